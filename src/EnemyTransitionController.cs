@@ -5,7 +5,8 @@ public class EnemyTransitionController : MonoBehaviour{
 		NONE,
 		SHOOT,
 		INFINITE_SHOOT,
-		WAIT
+		WAIT,
+		CHANGE_GOAL
 	}
 	public TRIGGER_TYPE triggerType;
 	public EnemyTransitionController[] onTriggerEnableOtherETC;

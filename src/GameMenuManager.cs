@@ -377,7 +377,7 @@ public class GameMenuManager : MonoBehaviour {
 			sprintAbilityImage.sprite = DoubleJumpSprite;
 			sprintGrayAbilityImage.sprite = DoubleJumpSprite;
 		}
-		else if (type == GameModeManager.NINJA_TYPE.BLUE_NINJA)
+		else if (type == GameModeManager.NINJA_TYPE.PURPLE_NINJA)
 		{
 			sprintAbilityImage.sprite = SprintSprite;
 			sprintGrayAbilityImage.sprite = SprintSprite;

@@ -38,7 +38,7 @@ public class SecretColliderController : MonoBehaviour {
 	public bool teleportCamera = true;
 	public float teleportDelay = 1f;
 	public Vector2 teleportLocation;
-	public GameManager.STARTING_DIRECTION teleportSpawnDirection = GameManager.STARTING_DIRECTION.E;
+	public GameManager.STARTING_DIRECTION teleportSpawnDirection = GameManager.STARTING_DIRECTION.RIGHT;
 
 	public bool makesPlayerWin;
 	public bool makesPlayerLose;
@@ -364,7 +364,7 @@ public class SecretColliderController : MonoBehaviour {
 		}
 
 		// TELEPORT AND PLAYER STARTS FACING THE DIRECTION THAT THE ENDPOINT IS LOOKING
-		if (teleportSpawnDirection == GameManager.STARTING_DIRECTION.E) {
+		if (teleportSpawnDirection == GameManager.STARTING_DIRECTION.RIGHT) {
 			player.GetComponent<PlayerController2D>().collisions.faceDir = 1;
 			player.GetComponent<Player>().velocity.x = 0.2f;
 		}

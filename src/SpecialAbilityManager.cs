@@ -156,7 +156,7 @@ public class SpecialAbilityManager : MonoBehaviour
 	//so we take column1, the load normal type ninja assets and abilities at type sprint
 	public ABILITY_TYPE getAbilityTypeFromNinjaType(GameModeManager.NINJA_TYPE type)
 	{
-		if(type == GameModeManager.NINJA_TYPE.RED_NINJA)
+		if(type == GameModeManager.NINJA_TYPE.PURPLE_NINJA)
 		{
 			return ABILITY_TYPE.SPRINT;
 		}

@@ -1,0 +1,94 @@
+// Stand-in for the Unity engine (not Unity itself): the EventSystem (UI selection) and its handler interfaces.
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+
+	public class BaseEventData
+	{
+		readonly EventSystem m_EventSystem;
+
+		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+
+		public GameObject selectedObject
+		{
+			get { return m_EventSystem.currentSelectedGameObject; }
+			set { m_EventSystem.SetSelectedGameObject(value, this); }
+		}
+	}
+
+	public class EventSystem : MonoBehaviour
+	{
+		static readonly List<EventSystem> s_Enabled = new List<EventSystem>();
+
+		GameObject m_CurrentSelected;
+		bool m_Selecting;
+
+		public GameObject firstSelectedGameObject;
+		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
+		public bool alreadySelecting { get { return m_Selecting; } }
+
+		// the most recently enabled EventSystem; one is made if none exists
+		public static EventSystem current
+		{
+			get
+			{
+				s_Enabled.RemoveAll(e => e == null || !e.enabled || !e.gameObject.activeInHierarchy);
+				if (s_Enabled.Count > 0) return s_Enabled[s_Enabled.Count - 1];
+				EventSystem made = new GameObject("EventSystem").AddComponent<EventSystem>();
+				if (!s_Enabled.Contains(made)) s_Enabled.Add(made);
+				return made;
+			}
+			set
+			{
+				s_Enabled.Remove(value);
+				s_Enabled.Add(value);
+			}
+		}
+
+		void OnEnable()
+		{
+			s_Enabled.Remove(this);
+			s_Enabled.Add(this);
+		}
+
+		void OnDisable() { s_Enabled.Remove(this); }
+
+		public void SetSelectedGameObject(GameObject selected) { SetSelectedGameObject(selected, new BaseEventData(this)); }
+
+		// OnDeselect on the old selection's handlers, then OnSelect on the new one's
+		public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
+		{
+			if (m_Selecting) return;
+			m_Selecting = true;
+			try
+			{
+				if (selected == m_CurrentSelected) return;
+				GameObject previous = m_CurrentSelected;
+				foreach (IDeselectHandler h in Handlers<IDeselectHandler>(previous)) h.OnDeselect(pointer);
+				m_CurrentSelected = selected;
+				foreach (ISelectHandler h in Handlers<ISelectHandler>(selected)) h.OnSelect(pointer);
+			}
+			finally { m_Selecting = false; }
+		}
+
+		// the enabled components of an active object that implement T
+		static List<T> Handlers<T>(GameObject go) where T : class
+		{
+			List<T> found = new List<T>();
+			if (go == null || !go.activeInHierarchy) return found;
+			foreach (Component c in go.GetComponents<Component>())
+			{
+				T h = c as T;
+				if (h == null) continue;
+				Behaviour b = c as Behaviour;
+				if (b != null && !b.enabled) continue;
+				found.Add(h);
+			}
+			return found;
+		}
+	}
+}

@@ -1,0 +1,244 @@
+// Stand-in for the Unity engine (not Unity itself): renderers, sprites, materials, particles, lights, cameras, animator, gizmos and display settings (they only keep what they are told).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Sprite : Object
+	{
+		Bounds m_Bounds = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
+
+		public Sprite() { }
+
+		// read-only in Unity; settable here so the host can size its placeholders
+		public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
+	}
+
+	public class Material : Object
+	{
+		public Material() { }
+
+		public Color color = Color.white;
+	}
+
+	public class RuntimeAnimatorController : Object
+	{
+		public RuntimeAnimatorController() { }
+	}
+
+	public class Renderer : Component
+	{
+		bool m_Enabled = true;
+		Material m_Material;
+
+		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+
+		// nothing is drawn: a renderer counts as seen while it is enabled on an active object
+		public bool isVisible { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
+
+		public Material material
+		{
+			get { if (m_Material == null) m_Material = new Material(); return m_Material; }
+			set { m_Material = value; }
+		}
+		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
+
+		public int sortingOrder;
+		public string sortingLayerName = "Default";
+	}
+
+	public class SpriteRenderer : Renderer
+	{
+		public Sprite sprite;
+		public Color color = Color.white;
+		public bool flipX;
+		public bool flipY;
+	}
+
+	public class LineRenderer : Renderer
+	{
+		Vector3[] m_Positions = new Vector3[2];
+
+		public bool useWorldSpace = true;
+		public Color startColor = Color.white;
+		public Color endColor = Color.white;
+		public float startWidth = 1f;
+		public float endWidth = 1f;
+
+		public int positionCount
+		{
+			get { return m_Positions.Length; }
+			set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
+		}
+		public void SetVertexCount(int count) { positionCount = count; }
+
+		public void SetPosition(int index, Vector3 position)
+		{
+			if (index >= 0 && index < m_Positions.Length) m_Positions[index] = position;
+		}
+		public Vector3 GetPosition(int index) { return m_Positions[index]; }
+
+		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+	}
+
+	public class TrailRenderer : Renderer
+	{
+		public float time = 5f;
+		public Color startColor = Color.white;
+		public Color endColor = Color.white;
+		public float startWidth = 1f;
+		public float endWidth = 1f;
+
+		public void Clear() { }
+	}
+
+	public class ParticleSystem : Component
+	{
+		bool m_Playing;
+		bool m_EmissionEnabled = true;
+
+		public Color startColor = Color.white;
+
+		public bool isPlaying { get { return m_Playing; } }
+
+		public void Play() { m_Playing = true; }
+		public void Play(bool withChildren) { m_Playing = true; }
+		public void Stop() { m_Playing = false; }
+		public void Stop(bool withChildren) { m_Playing = false; }
+		public void Pause() { m_Playing = false; }
+		public void Clear() { }
+
+		public EmissionModule emission { get { return new EmissionModule(this); } }
+
+		// a view of its system: setting enabled writes through, as in Unity
+		public struct EmissionModule
+		{
+			ParticleSystem m_ParticleSystem;
+
+			internal EmissionModule(ParticleSystem particleSystem) { m_ParticleSystem = particleSystem; }
+
+			public bool enabled
+			{
+				get { return m_ParticleSystem.m_EmissionEnabled; }
+				set { m_ParticleSystem.m_EmissionEnabled = value; }
+			}
+		}
+	}
+
+	public class Light : Behaviour
+	{
+		public Color color = Color.white;
+		public float intensity = 1f;
+		public float range = 10f;
+	}
+
+	public class Camera : Behaviour
+	{
+		public bool orthographic = true;
+		public float orthographicSize = 5f;
+		public float aspect = 16f / 9f;
+		public Color backgroundColor = Color.black;
+
+		// the enabled Camera on an active object tagged "MainCamera"
+		public static Camera main
+		{
+			get
+			{
+				foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+				{
+					Camera cam = go.GetComponent<Camera>();
+					if (cam != null && cam.enabled) return cam;
+				}
+				return null;
+			}
+		}
+
+		public int pixelWidth { get { return Screen.width; } }
+		public int pixelHeight { get { return Screen.height; } }
+
+		// orthographic view: viewport (0..1, 0..1, distance along the view) to world and back
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			Vector3 local = new Vector3((position.x - 0.5f) * 2f * orthographicSize * aspect, (position.y - 0.5f) * 2f * orthographicSize, position.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			return new Vector3(local.x / (2f * orthographicSize * aspect) + 0.5f, local.y / (2f * orthographicSize) + 0.5f, local.z);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
+		}
+	}
+
+	public class Animator : Behaviour
+	{
+		[Serializable]
+		class Parameter
+		{
+			public string name;
+			public bool boolValue;
+			public float floatValue;
+			public int intValue;
+		}
+
+		List<Parameter> parameters = new List<Parameter>();
+
+		public RuntimeAnimatorController runtimeAnimatorController;
+		public float speed = 1f;
+
+		Parameter Find(string name, bool create)
+		{
+			foreach (Parameter p in parameters) if (p.name == name) return p;
+			if (!create) return null;
+			Parameter added = new Parameter { name = name };
+			parameters.Add(added);
+			return added;
+		}
+
+		public void SetBool(string name, bool value) { Find(name, true).boolValue = value; }
+		public bool GetBool(string name) { Parameter p = Find(name, false); return p != null && p.boolValue; }
+		public void SetFloat(string name, float value) { Find(name, true).floatValue = value; }
+		public float GetFloat(string name) { Parameter p = Find(name, false); return p != null ? p.floatValue : 0f; }
+		public void SetInteger(string name, int value) { Find(name, true).intValue = value; }
+		public int GetInteger(string name) { Parameter p = Find(name, false); return p != null ? p.intValue : 0; }
+		// no state machine consumes triggers here: a trigger stays set until ResetTrigger
+		public void SetTrigger(string name) { Find(name, true).boolValue = true; }
+		public void ResetTrigger(string name) { Find(name, true).boolValue = false; }
+
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color = Color.white;
+
+		public static void DrawLine(Vector3 from, Vector3 to) { }
+		public static void DrawRay(Vector3 from, Vector3 direction) { }
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+	}
+
+	public enum CursorLockMode { None, Locked, Confined }
+
+	public static class Cursor
+	{
+		public static bool visible = true;
+		public static CursorLockMode lockState = CursorLockMode.None;
+	}
+
+	public static class QualitySettings
+	{
+		public static int vSyncCount = 1;
+	}
+
+	public static class Screen
+	{
+		public static int width = 1920;
+		public static int height = 1080;
+	}
+}
