@@ -430,6 +430,8 @@ namespace UnityEngine
 			SendTrigger(ct.b.m_GameObject, ct.a, kind);
 		}
 
+		static readonly object[] s_triggerArg = new object[1];
+
 		static void SendTrigger(GameObject go, Collider2D other, int kind)
 		{
 			if (!go.activeInHierarchy) return;
@@ -441,7 +443,9 @@ namespace UnityEngine
 				System.Reflection.MethodInfo mi = kind == 0 ? m.TriggerEnter : kind == 1 ? m.TriggerStay : m.TriggerExit;
 				if (mi == null || c.m_destroyed) continue;
 				bool arg = kind == 0 ? m.TriggerEnterArg : kind == 1 ? m.TriggerStayArg : m.TriggerExitArg;
-				Call(c, mi, arg ? new object[] { other } : null);
+				if (arg) s_triggerArg[0] = other;
+				Call(c, mi, arg ? s_triggerArg : null);
+				s_triggerArg[0] = null;
 				if (!go.activeInHierarchy) return;
 			}
 		}

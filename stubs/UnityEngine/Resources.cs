@@ -6,7 +6,11 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		// There is no asset database here, so the untyped Load tells sound from its folder.
+		public static Object Load(string path)
+		{
+			return Load(path, path != null && path.StartsWith("SFX/") ? typeof(AudioClip) : typeof(Object));
+		}
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
