@@ -14,6 +14,9 @@ public static partial class Scenes
 	public const float WinPointX = 8f;
 	public static readonly Vector3 CollectablePosition = new Vector3(4f, 2.2f, 0f);
 	public const float SpikeX = -5f;
+	// A level's camera x bounds (its CameraSettingsColliderC at the spawn).
+	public const float CameraXMin = -2f;
+	public const float CameraXMax = 5f;
 	public const float FirstDoorX = 3f;
 	public const float DoorSpacing = 3f;
 	public const float BossDoorX = 34f;
@@ -290,8 +293,9 @@ public static partial class Scenes
 	/// <summary>
 	/// A level (all levels share this layout): ground and walls, the spawn point, a spike left of
 	/// the spawn, the collectable above the way (a jump takes it), the WinPoint WinPointX units to
-	/// the right, a fall killzone below, the ninja, the level managers and the common objects.
-	/// Level1G (the tutorial) also has a tip zone with its off zone on the way.
+	/// the right, a fall killzone below, the camera bounds zone at the spawn, the ninja, the level
+	/// managers and the common objects. Level1G (the tutorial) also has a tip zone with its off
+	/// zone on the way.
 	/// </summary>
 	public static void BuildLevel(string sceneName, int world, string nextLevel, bool isBossLevel, PersistantManager.MUSIC_TYPES music)
 	{
@@ -324,6 +328,14 @@ public static partial class Scenes
 		AddSound(win);
 		Add<WinPoint>(win).winClip = Sound("SFX/Win");
 		Activate(win);
+
+		// Camera bounds, set as the ninja spawns in this zone: x from CameraXMin to CameraXMax
+		// (the other camera settings stay as they are).
+		GameObject camZone = TriggerBox("CameraBounds", new Vector2(SpawnPosition.x, GroundTop + 1f), new Vector2(2f, 2f));
+		CameraSettingsColliderC camSettings = Add<CameraSettingsColliderC>(camZone);
+		camSettings.xCamAdjustMinMax = new Vector2(CameraXMin, CameraXMax);
+		camSettings.newOrthographicSize = 7f;
+		Activate(camZone);
 
 		if (sceneName == "Level1G")
 		{

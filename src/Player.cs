@@ -1383,6 +1383,11 @@ public class Player : MonoBehaviour {
 				// to the recorded position only when drift passes 0.02. After the last frame the
 				// player holds the final position and cheers.
 				pif = playerReplayerList[currentListIndex];
+				// A frame holds the position from before its inputs were processed, so the drift is
+				// checked before they move the player; after the move it would be one frame behind.
+				if(Mathf.Abs(Vector2.Distance(pif.position, transform.position)) > DISTANCE_TO_UPDATE_REPLAY_PLAYER) {
+					transform.position = (Vector3)pif.position;
+				}
 			}else {
 				pif = new PlayerFrameController.PlayerInputFrame();
 			}
@@ -1431,16 +1436,10 @@ public class Player : MonoBehaviour {
 			handleAnimationSounds();
 
 			if(!replayDone) {
-				//don't update transform constantly
-				if(Mathf.Abs(Vector2.Distance(pif.position, transform.position)) > DISTANCE_TO_UPDATE_REPLAY_PLAYER) {
-					transform.position = (Vector3)pif.position;
-				}
-
 				currentListIndex++;
 				if(currentListIndex >= playerReplayerList.Count) {
-					
-					isJumpCheering = true;
-					transform.position = pif.position;
+					// Stops and cheers as the won run did, so he stays where it ended.
+					playerWin();
 					replayDone = true;
 				}
 			}

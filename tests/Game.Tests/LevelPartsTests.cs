@@ -1,0 +1,586 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 6's level parts, each built into the Level1G layout the way a scene holds it (created
+/// inactive, components added, fields set, then activated) and run frame by frame.
+/// </summary>
+public class LevelPartsTests : IDisposable
+{
+	readonly string root = Path.Combine(Path.GetTempPath(), "levelparts_" + Guid.NewGuid().ToString("N"));
+
+	public void Dispose()
+	{
+		Input.SetAxis("Horizontal", 0f);
+		if (Directory.Exists(root))
+		{
+			Directory.Delete(root, true);
+		}
+	}
+
+	[Fact]
+	public void SwitchOpensAWallAndAPressurePlateHoldsAnotherOpenWhileStoodOn()
+	{
+		Player ninja = LevelParts.StartLevel(root);
+		GameObject switchWall = LevelParts.SlidingWall("SwitchWall", new Vector2(15f, 1.5f));
+		GameObject plateWall = LevelParts.SlidingWall("PlateWall", new Vector2(17f, 1.5f));
+		LevelParts.Switch(new Vector2(2f, 0.25f), switchWall);
+		LevelParts.PressurePlate(new Vector2(-2f, -0.25f), plateWall);
+		Engine.Step(5);
+		Assert.Equal(0, LevelParts.WallState(switchWall));
+
+		// Walking right through the switch opens its wall for good.
+		LevelParts.WalkTo(ninja, 2.5f);
+		Engine.Step(5);
+		Assert.Equal(1, LevelParts.WallState(switchWall));
+		Assert.Equal(0, LevelParts.WallState(plateWall));
+
+		// Standing on the plate holds the other wall open; stepping off closes it again.
+		LevelParts.WalkTo(ninja, -2f);
+		Engine.Step(30);
+		Assert.Equal(1, LevelParts.WallState(plateWall));
+		LevelParts.WalkTo(ninja, 0.5f);
+		Engine.Step(30);
+		Assert.False(plateWall.GetComponent<ActivateeController>().isActive());
+		Assert.Equal(0, LevelParts.WallState(plateWall));
+		Assert.Equal(1, LevelParts.WallState(switchWall));
+		Assert.True(ninja.IsAlive());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void RetractableBlockCyclesFanPushesTheNinjaUpAndAPounderCrushesHim()
+	{
+		Player ninja = LevelParts.StartLevel(root);
+		BoxCollider2D block = LevelParts.RetractableBlock(new Vector2(-3f, 2f), 1f, 1f).GetComponent<BoxCollider2D>();
+		LevelParts.Fan(new Vector2(2f, -0.75f), 3f);
+		PounderControllerN pounder = LevelParts.Pounder(new Vector2(6f, 3.2f));
+		bool retracted = false, cameBack = false;
+		float highest = 0f;
+		Action watch = () =>
+		{
+			retracted |= !block.enabled;
+			cameBack |= retracted && block.enabled;
+			highest = Mathf.Max(highest, ninja.transform.position.y);
+		};
+
+		// The block is solid for activeDuration, gone for retractedDuration, then pops back.
+		LevelParts.Run(40, watch);
+		Assert.True(block.enabled);
+		Assert.False(retracted);
+		LevelParts.Run(100, watch);
+		Assert.True(retracted && cameBack);
+
+		// Over the fan set in the floor, its wind lifts the ninja well above a standing height.
+		LevelParts.WalkTo(ninja, 2f);
+		LevelParts.Run(60, watch);
+		Assert.True(highest > 1.5f);
+		Assert.True(ninja.IsAlive());
+
+		// Under the pounder he is crushed when it comes down, and its head shows the blood.
+		LevelParts.WalkTo(ninja, 6f);
+		Assert.True(LevelParts.RunUntil(150, () => !ninja.IsAlive()));
+		Assert.Same(pounder.pounderBloodSprite, pounder.GetComponent<SpriteRenderer>().sprite);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void EnemiesTurretAndLaserKillTheNinja()
+	{
+		// A switch turns the spawner on; its gunman walks its waypoints, spots the ninja and his
+		// bullet kills him.
+		Player ninja = LevelParts.StartLevel(root);
+		PartPrefabs fx = new PartPrefabs();
+		GameObject spawner = LevelParts.EnemySpawner(new Vector2(6f, 0.5f), fx, new Vector3(0f, 0f, 0f), new Vector3(-1f, 0f, 0f));
+		LevelParts.Switch(new Vector2(-2f, 0.25f), spawner);
+		Engine.Step(30);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<EnemyController>());
+		LevelParts.WalkTo(ninja, -2f);
+		EnemyController gunman = UnityEngine.Object.FindObjectOfType<EnemyController>();
+		Assert.NotNull(gunman);
+		Assert.True(LevelParts.RunUntil(240, () => !ninja.IsAlive()));
+		Assert.NotNull(UnityEngine.Object.FindObjectOfType<BulletS>());
+		Assert.True(gunman.transform.position.x < 6f);
+		Assert.Empty(Engine.Exceptions);
+
+		// A sword enemy out of lunge range runs at him, then lunges and cuts him down.
+		ninja = LevelParts.StartLevel(root);
+		fx = new PartPrefabs();
+		EnemySwordController sword = LevelParts.SwordEnemy(new Vector2(11f, 0.5f), fx, new Vector3(0f, 0f, 0f), new Vector3(-2f, 0f, 0f));
+		Animator swordAnim = sword.GetComponent<Animator>();
+		bool lunged = false;
+		Assert.True(LevelParts.RunUntil(300, () => (lunged |= swordAnim.GetBool("isAttacking")) && !ninja.IsAlive()));
+		Assert.True(sword.transform.position.x < 4f);
+		Assert.Empty(Engine.Exceptions);
+
+		// A turret facing him shoots him on its timer.
+		ninja = LevelParts.StartLevel(root);
+		LevelParts.Turret(new Vector2(6f, 0.5f), 180f, new PartPrefabs());
+		Assert.True(LevelParts.RunUntil(120, () => !ninja.IsAlive()));
+		Assert.Empty(Engine.Exceptions);
+
+		// A timed laser (its activatee on, as the scene sets it) kills him once it fires.
+		ninja = LevelParts.StartLevel(root);
+		LevelParts.Laser(new Vector2(-9f, 0.5f));
+		Engine.Step(20);
+		Assert.True(ninja.IsAlive());
+		Assert.True(LevelParts.RunUntil(120, () => !ninja.IsAlive()));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void RocketsBreakAWallAndKunaiBreakARockAndSetOffABoxChain()
+	{
+		Player ninja = LevelParts.StartLevel(root);
+		PartPrefabs fx = new PartPrefabs();
+		DestructableWallController wall = LevelParts.DestructableWall(new Vector2(12f, 1.5f));
+		LevelParts.Turret(new Vector2(16f, 2f), 180f, fx, TurretController.TurretAmmo.MISSLE_STRAIGHT, 0.5f);
+		DestRockController rock = LevelParts.DestRock(new Vector2(2f, 0.5f));
+		ExploadingBoxC box1 = LevelParts.ExploadingBox(new Vector2(4f, 0.5f));
+		ExploadingBoxC box2 = LevelParts.ExploadingBox(new Vector2(5f, 0.5f));
+
+		// A kunai thrown at the rock crumbles it away.
+		LevelParts.Press("Weapon");
+		Assert.True(LevelParts.RunUntil(200, () => rock == null));
+
+		// The turret's rockets crack the wall sprite by sprite until it falls.
+		Assert.True(LevelParts.RunUntil(200, () => wall.isDestroyed()));
+		Assert.False(wall.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(1, wall.GetComponent<Animator>().GetInteger("state"));
+
+		// With the rock gone the next kunai (after the throw cooldown) hits the first box, which
+		// sets off the one beside it.
+		Engine.Step(60);
+		LevelParts.Press("Weapon");
+		Assert.True(LevelParts.RunUntil(60, () => box1.isExploaded()));
+		Assert.False(box2.isExploaded());
+		Assert.True(LevelParts.RunUntil(60, () => box2.isExploaded()));
+		Assert.True(ninja.IsAlive());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void SpringAndCrankLaunchTheNinjaAndWindGivesOneMoreJump()
+	{
+		Player ninja = LevelParts.StartLevel(root);
+		Animator spring = LevelParts.Spring(new Vector2(-2f, 0.2f));
+		Animator wind = LevelParts.WindJump(new Vector2(-1.5f, 3f));
+		LevelParts.CrankBoost(new Vector2(5f, 0.5f));
+		Engine.Step(5);
+
+		// The spring throws him up into the wind pad, where Jump gives him one more jump.
+		Input.SetAxis("Horizontal", -1f);
+		Assert.True(LevelParts.RunUntil(120, () => spring.GetBool("Spring")));
+		Input.SetAxis("Horizontal", 0f);
+		Assert.True(LevelParts.RunUntil(30, () => ninja.transform.position.y > 3f));
+		Assert.Equal(0, wind.GetInteger("state"));
+		LevelParts.Press("Jump");
+		Assert.Equal(1, wind.GetInteger("state"));
+		float highest = 0f;
+		LevelParts.Run(40, () => highest = Mathf.Max(highest, ninja.transform.position.y));
+		Assert.True(highest > 7f);
+
+		// Walking on right, he runs into the crank, which shoots him on far faster than he runs.
+		Input.SetAxis("Horizontal", 1f);
+		Assert.True(LevelParts.RunUntil(240, () => ninja.velocity.x > 15f));
+		Assert.True(ninja.IsAlive());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void StormStrikesLightningAndABirdFliesUntilAKunaiKillsIt()
+	{
+		Player ninja = LevelParts.StartLevel(root);
+		Light storm = LevelParts.Storm();
+		BirdController bird = LevelParts.Bird(new Vector2(3f, 0.5f));
+		Engine.Step();
+		Animator lightning = UnityEngine.Object.FindObjectOfType<LightningController>().GetComponent<Animator>();
+		bool struck = false, facedLeft = false, facedRight = false;
+		float birdMaxX = 3f;
+		Action watch = () =>
+		{
+			struck |= lightning.GetBool("strike");
+			float scaleX = bird.transform.localScale.x;
+			facedRight |= scaleX < 0f;
+			facedLeft |= scaleX > 0f && facedRight;
+			birdMaxX = Mathf.Max(birdMaxX, bird.transform.position.x);
+		};
+
+		// The storm starts dark; after its off time a strike flashes in view and the light comes up.
+		LevelParts.Run(30, watch);
+		Assert.False(struck);
+		Assert.Equal(0f, storm.intensity);
+		LevelParts.Run(60, watch);
+		Assert.True(struck);
+		Vector3 flash = lightning.transform.position;
+		Camera view = Camera.main;
+		Assert.InRange(flash.x, view.ViewportToWorldPoint(new Vector3(0.1f, 0.5f, 15f)).x, view.ViewportToWorldPoint(new Vector3(0.9f, 0.5f, 15f)).x);
+		Assert.Equal(view.transform.position.z + 15f, flash.z, 3);
+		LevelParts.Run(30, watch);
+		Assert.Equal(8f, storm.intensity, 3);
+
+		// The bird flies out and back, turning to face its way.
+		Assert.True(birdMaxX > 4.9f && facedRight && facedLeft);
+
+		// A kunai brings it down.
+		LevelParts.Press("Weapon");
+		Assert.True(LevelParts.RunUntil(30, () => bird.IsDead()));
+		Assert.False(bird.GetComponent<SpriteRenderer>().enabled);
+		Engine.Step(70);
+		Assert.True(bird == null);
+		Assert.True(ninja.IsAlive());
+		Assert.Empty(Engine.Exceptions);
+	}
+}
+
+/// <summary>
+/// Issue 6's level parts laid out as a scene holds them, and a few moves of the ninja.
+/// </summary>
+internal static class LevelParts
+{
+	public const int PlayerMask = 1 << Scenes.LayerPlayer;
+	public const int ObstacleMask = 1 << Scenes.LayerObstacle;
+
+	// A fresh level (save under root); the ninja has spawned and the level clock runs.
+	public static Player StartLevel(string root, string scene = "Level1G")
+	{
+		GameModeManager.resetGoingToNewLevel();
+		GameModeManager.resetSpawnpointChanged();
+		GameModeManager.JUST_UNLOCKED_NINJA_SWITCHER = false;
+		Scenes.Start(Path.Combine(root, "save"), scene);
+		Engine.Step();
+		return GameManager.Instance.getPlayer();
+	}
+
+	// Holds Horizontal toward x until the ninja passes it, then lets go and lets him stop.
+	public static void WalkTo(Player ninja, float x)
+	{
+		float dir = Mathf.Sign(x - ninja.transform.position.x);
+		Input.SetAxis("Horizontal", dir);
+		RunUntil(600, () => (x - ninja.transform.position.x) * dir <= 0f);
+		Input.SetAxis("Horizontal", 0f);
+		Engine.Step(15);
+	}
+
+	// Holds a button for one frame and lets go.
+	public static void Press(string button)
+	{
+		Input.SetButton(button, true);
+		Engine.Step();
+		Input.SetButton(button, false);
+		Engine.Step();
+	}
+
+	public static void Run(int frames, Action each)
+	{
+		RunUntil(frames, () => { each(); return false; });
+	}
+
+	public static bool RunUntil(int maxFrames, Func<bool> done)
+	{
+		for (int i = 0; i < maxFrames; i++)
+		{
+			Engine.Step();
+			if (done())
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	// A part still inactive: sprite, animator, sound and a box collider of the given size (a
+	// trigger unless solid).
+	public static GameObject Part(string name, Vector2 position, Vector2 size, bool solid = false, int layer = Scenes.LayerTrigger, string tag = "Untagged")
+	{
+		GameObject go = Scenes.TriggerBox(name, position, size, layer, tag);
+		go.GetComponent<BoxCollider2D>().isTrigger = !solid;
+		Scenes.Add<SpriteRenderer>(go).sprite = Scenes.Art("Parts/" + name, size.x, size.y);
+		Scenes.Add<Animator>(go);
+		Scenes.AddSound(go);
+		return go;
+	}
+
+	// ------------------------------------------------------------ switches and plates
+
+	// A sliding wall: its SlidingWall child holds the collider and the animator the state drives.
+	public static GameObject SlidingWall(string name, Vector2 position)
+	{
+		GameObject go = Scenes.NewObject(name, position);
+		Scenes.AddSound(go);
+		Scenes.Add<ActivateeController>(go);
+		GameObject wall = Scenes.NewChild(go, "SlidingWall");
+		wall.layer = Scenes.LayerObstacle;
+		Scenes.Add<BoxCollider2D>(wall).size = new Vector2(1f, 3f);
+		Scenes.Add<Animator>(wall);
+		SlidingWallController c = Scenes.Add<SlidingWallController>(go);
+		c.rayMask = PlayerMask;
+		return Scenes.Activate(go);
+	}
+
+	public static int WallState(GameObject wall)
+	{
+		return wall.transform.FindChild("SlidingWall").GetComponent<Animator>().GetInteger("state");
+	}
+
+	public static void Switch(Vector2 position, GameObject target)
+	{
+		GameObject go = Part("Switch", position, new Vector2(0.5f, 0.5f));
+		Scenes.Add<LightSpriteController>(go);
+		SwitchController s = Scenes.Add<SwitchController>(go);
+		s.activateObjs = new GameObject[] { target };
+		s.deactivateObjs = new GameObject[0];
+		s.switchUsed = Scenes.Art("Parts/SwitchUsed");
+		Scenes.Activate(go);
+	}
+
+	// A plate set into the ground (its top at position.y + 0.25); its rays look up for the ninja.
+	public static void PressurePlate(Vector2 position, GameObject target)
+	{
+		GameObject go = Part("PressurePlate", position, new Vector2(1f, 0.5f));
+		PressurePlateController p = Scenes.Add<PressurePlateController>(go);
+		p.layerMask = PlayerMask;
+		p.activateObjs = new GameObject[] { target };
+		Scenes.Activate(go);
+	}
+
+	// ------------------------------------------------------------ timed hazards
+
+	public static GameObject RetractableBlock(Vector2 position, float activeDuration, float retractedDuration)
+	{
+		GameObject go = Part("RetractableBlock", position, Vector2.one, true, Scenes.LayerObstacle, "Obstacle");
+		RetractableBlockController b = Scenes.Add<RetractableBlockController>(go);
+		b.activeDuration = activeDuration;
+		b.retractedDuration = retractedDuration;
+		return Scenes.Activate(go);
+	}
+
+	// An always-on fan (its activatee starts active) blowing along its up axis.
+	public static void Fan(Vector2 position, float force)
+	{
+		GameObject go = Part("Fan", position, new Vector2(1f, 0.3f));
+		Scenes.Add<ActivateeController>(go).active = true;
+		FanPropellerController f = Scenes.Add<FanPropellerController>(go);
+		f.force = force;
+		f.layerMask = PlayerMask;
+		Scenes.Activate(go);
+	}
+
+	static GameObject PounderBrick(string name)
+	{
+		GameObject go = Part(name, Vector2.zero, new Vector2(1f, 0.5f), true, Scenes.LayerDefault, "Pounder");
+		Scenes.Add<PounderBrickVisableController>(go);
+		return Scenes.Prefab(go);
+	}
+
+	// A pounder whose 1 unit tall head comes down 1.8 units (two brick pairs) every cycle.
+	public static PounderControllerN Pounder(Vector2 position)
+	{
+		GameObject go = Part("Pounder", position, new Vector2(1.5f, 1f), true, Scenes.LayerDefault, "Pounder");
+		PounderControllerN p = Scenes.Add<PounderControllerN>(go);
+		p.pounderTop = PounderBrick("PounderTop");
+		p.pounderBottom = PounderBrick("PounderBottom");
+		p.spawnDownCount = 2;
+		p.upWaitTime = 0.5f;
+		p.downWaitTime = 0.5f;
+		p.layerMask = PlayerMask;
+		p.pounderBloodSprite = Scenes.Art("Parts/PounderBlood");
+		Scenes.Activate(go);
+		return p;
+	}
+
+	// ------------------------------------------------------------ enemies
+
+	static void SetGunman(EnemyController e, PartPrefabs fx)
+	{
+		e.normalAnimatorController = Scenes.AnimController("Enemies/Normal");
+		e.bazookaAnimatorController = Scenes.AnimController("Enemies/Bazooka");
+		e.normalArmorAnimatorController = Scenes.AnimController("Enemies/NormalArmor");
+		e.bazookaArmorAnimatorController = Scenes.AnimController("Enemies/BazookaArmor");
+		e.targetLayerMask = PlayerMask | ObstacleMask;
+		e.verticalCollisionMask = ObstacleMask;
+		e.localWaypoints = new Vector3[0];
+		e.bulletToShoot = fx.bullet;
+		e.missleToShoot = fx.rocket;
+		e.barrelFlash = fx.flash;
+		e.bazookaFlash = fx.flash;
+		e.bloodHitDirection = fx.blood;
+		e.bloodHit = fx.blood;
+		e.bloodExplosion = fx.blood;
+		e.discoverPlayer = fx.discover;
+	}
+
+	// A spawner (its activatee starts off) that sends out one gunman with these waypoints.
+	public static GameObject EnemySpawner(Vector2 position, PartPrefabs fx, params Vector3[] wayPoints)
+	{
+		GameObject enemy = Part("Enemy", Vector2.zero, new Vector2(0.6f, 1f), true, Scenes.LayerEnemy, "Enemy");
+		Scenes.NewChild(enemy, "Nozzle", new Vector3(0.4f, 0.1f, 0f));
+		Scenes.NewChild(enemy, "Head", new Vector3(0f, 0.3f, 0f));
+		Scenes.NewChild(enemy, "BazookaNozzle", new Vector3(0.4f, 0.3f, 0f));
+		SetGunman(Scenes.Add<EnemyController>(enemy), fx);
+
+		GameObject go = Scenes.NewObject("EnemySpawner", position);
+		Scenes.Add<SpriteRenderer>(go);
+		Scenes.Add<ActivateeController>(go);
+		EnemySpawner s = Scenes.Add<EnemySpawner>(go);
+		s.enemyToSpawn = Scenes.Prefab(enemy);
+		s.wayPoints = wayPoints;
+		s.randomEnemy = false;
+		return Scenes.Activate(go);
+	}
+
+	public static EnemySwordController SwordEnemy(Vector2 position, PartPrefabs fx, params Vector3[] wayPoints)
+	{
+		GameObject go = Part("EnemySword", position, new Vector2(0.6f, 1f), true, Scenes.LayerEnemy, "EnemySword");
+		Scenes.Add<TrailRenderer>(go).enabled = false;
+		Scenes.NewChild(go, "Head", new Vector3(0f, 0.3f, 0f));
+		GameObject blade = Scenes.NewChild(go, "SwordCollider", new Vector3(0.5f, 0f, 0f));
+		BoxCollider2D bladeBox = Scenes.Add<BoxCollider2D>(blade);
+		bladeBox.size = new Vector2(0.6f, 0.8f);
+		bladeBox.isTrigger = true;
+		Scenes.Add<EnemySwordColliderC>(blade);
+		EnemySwordController e = Scenes.Add<EnemySwordController>(go);
+		e.targetLayerMask = PlayerMask | ObstacleMask;
+		e.collisionMask = ObstacleMask;
+		e.localWaypoints = wayPoints;
+		e.bloodHit = fx.blood;
+		e.bloodHitDirection = fx.blood;
+		e.bloodExplosion = fx.blood;
+		e.discoverPlayer = fx.discover;
+		Scenes.Activate(go);
+		return e;
+	}
+
+	// A turret (activatee on) turned by angle, shooting along its right axis every rateOfFire.
+	public static void Turret(Vector2 position, float angle, PartPrefabs fx, TurretController.TurretAmmo ammo = TurretController.TurretAmmo.BULLET, float rateOfFire = 1f)
+	{
+		GameObject go = Part("Turret", position, Vector2.one);
+		go.transform.rotation = Quaternion.Euler(0f, 0f, angle);
+		Scenes.Add<ActivateeController>(go).active = true;
+		Scenes.NewChild(go, "Nozzle", new Vector3(0.6f, 0f, 0f));
+		TurretController t = Scenes.Add<TurretController>(go);
+		t.rateOfFire = rateOfFire;
+		t.turretAmmo = ammo;
+		t.bulletToShoot = fx.bullet;
+		t.missleToShoot = fx.rocket;
+		t.barrelFlash = fx.flash;
+		t.targetLayerMask = PlayerMask;
+		Scenes.Activate(go);
+	}
+
+	// A laser on the shared timed cycle, beaming along +x to the first obstacle. Its activatee is
+	// set on: the timed cycle also casts nothing while it is off.
+	public static void Laser(Vector2 position)
+	{
+		GameObject hit = Scenes.NewObject("LazerHit");
+		Scenes.AddSound(hit);
+		Scenes.Add<ParticleSystem>(Scenes.NewChild(hit, "Sparks"));
+		Scenes.Add<LazerHitController>(hit);
+
+		GameObject go = Part("Laser", position, new Vector2(0.3f, 0.3f));
+		Scenes.Add<ActivateeController>(go).active = true;
+		LaserController l = Scenes.Add<LaserController>(go);
+		l.layerMask = ObstacleMask;
+		l.killMask = PlayerMask;
+		l.offDuration = 0.2f;
+		l.beginDuration = 0.2f;
+		l.chargingDuration = 0.2f;
+		l.lengthOfLineRenderer = 40f;
+		l.lazerHitEmitter = Scenes.Prefab(hit);
+		Scenes.Activate(go);
+	}
+
+	// ------------------------------------------------------------ destructibles
+
+	public static DestructableWallController DestructableWall(Vector2 position)
+	{
+		GameObject go = Part("DestructableWall", position, new Vector2(1f, 3f), true, Scenes.LayerObstacle, "DestructableWall");
+		DestructableWallController w = Scenes.Add<DestructableWallController>(go);
+		w.sprites = new Sprite[] { Scenes.Art("Parts/Wall0"), Scenes.Art("Parts/Wall1"), Scenes.Art("Parts/Wall2") };
+		Scenes.Activate(go);
+		return w;
+	}
+
+	public static DestRockController DestRock(Vector2 position)
+	{
+		GameObject go = Part("DestRock", position, Vector2.one, true, Scenes.LayerObstacle, "DestRock");
+		Scenes.Add<DestRockController>(go).layerMask = PlayerMask;
+		return Scenes.Activate(go).GetComponent<DestRockController>();
+	}
+
+	public static ExploadingBoxC ExploadingBox(Vector2 position)
+	{
+		GameObject go = Part("ExploadingBox", position, Vector2.one, true, Scenes.LayerObstacle, "ExploadingBox");
+		Scenes.Add<ActivateeController>(go);
+		ExploadingBoxC b = Scenes.Add<ExploadingBoxC>(go);
+		b.explosion = Scenes.EffectPrefab("BoxExplosion");
+		b.otherBoxsMask = ObstacleMask;
+		Scenes.Activate(go);
+		return b;
+	}
+
+	// ------------------------------------------------------------ movement aids
+
+	// A spring on the ground; its Spring child points up and holds the bounce animator.
+	public static Animator Spring(Vector2 position)
+	{
+		GameObject go = Part("SpringPad", position, new Vector2(1f, 0.4f));
+		Animator a = Scenes.Add<Animator>(Scenes.NewChild(go, "Spring"));
+		Scenes.Add<SpringController>(go);
+		Scenes.Activate(go);
+		return a;
+	}
+
+	public static Animator WindJump(Vector2 position)
+	{
+		GameObject go = Part("WindJump", position, new Vector2(1.5f, 1.5f));
+		Scenes.Add<WindJumpController>(go);
+		return Scenes.Activate(go).GetComponent<Animator>();
+	}
+
+	// A crank booster launching along +x; it winds back through three sprites.
+	public static void CrankBoost(Vector2 position)
+	{
+		GameObject go = Part("CrankBoost", position, new Vector2(0.5f, 1f));
+		Scenes.Add<CrankBoostController>(go).crankBackSprites = new Sprite[] { Scenes.Art("Parts/Crank1"), Scenes.Art("Parts/Crank2"), Scenes.Art("Parts/Crank3") };
+		Scenes.Activate(go);
+	}
+
+	// ------------------------------------------------------------ ambience
+
+	// The storm's light (1 s dark, then a strike, 0.5 s fades, 1 s lit) and its lightning flash.
+	public static Light Storm()
+	{
+		GameObject flash = Part("Lightning", Vector2.zero, Vector2.one);
+		LightningController l = Scenes.Add<LightningController>(flash);
+		l.ThunderClips = new AudioClip[] { Scenes.Sound("SFX/Thunder1"), Scenes.Sound("SFX/Thunder2") };
+		l.lightningAnimators = new RuntimeAnimatorController[] { Scenes.AnimController("Parts/Lightning1"), Scenes.AnimController("Parts/Lightning2") };
+
+		GameObject go = Scenes.NewObject("DirectionalLight");
+		Light light = Scenes.Add<Light>(go);
+		light.intensity = 0f;
+		DirectionalLightController d = Scenes.Add<DirectionalLightController>(go);
+		d.lightningGO = Scenes.Prefab(flash);
+		d.offDuration = 1f;
+		d.onDuration = 1f;
+		d.transitionTime = 0.5f;
+		Scenes.Activate(go);
+		return light;
+	}
+
+	// A bird flying 2 units right of position and back.
+	public static BirdController Bird(Vector2 position)
+	{
+		GameObject go = Part("Bird", position, new Vector2(0.5f, 0.4f), false, Scenes.LayerEnemy, "Bird");
+		MoveController m = Scenes.Add<MoveController>(go);
+		m.moveDistance = 2f;
+		m.moveSpeed = 4f;
+		BirdController b = Scenes.Add<BirdController>(go);
+		b.brownOnly = true;
+		b.bloodExplosion = Scenes.EffectPrefab("BirdBlood");
+		Scenes.Activate(go);
+		return b;
+	}
+}
