@@ -135,16 +135,7 @@ public static partial class Scenes
 	/// </summary>
 	public static GameObject AIPlayerPrefab(LevelPrefabs p)
 	{
-		GameObject go = NewObject("AIPlayer");
-		go.tag = "AIPlayer";
-		go.layer = LayerAIPlayer;
-		Add<BoxCollider2D>(go).size = NinjaSize;
-		Rigidbody2D body = Add<Rigidbody2D>(go);
-		body.isKinematic = true;
-		body.gravityScale = 0f;
-		Add<PlayerController2D>(go).collisionMask = 1 << LayerObstacle;
-		Add<SpriteRenderer>(go).sprite = Art("Ninja/Ninja", NinjaSize.x, NinjaSize.y);
-		Add<Animator>(go);
+		GameObject go = NinjaBody(NewObject("AIPlayer"), "AIPlayer", LayerAIPlayer);
 		AddSound(go);
 		AIPlayerController ai = Add<AIPlayerController>(go);
 		ai.bloodExplosion = p.bloodExplosion;
@@ -155,15 +146,13 @@ public static partial class Scenes
 	}
 
 	/// <summary>
-	/// The ninja: a "Player"-tagged object on the Player layer with its box collider (1 unit
-	/// tall), a kinematic body (so triggers see him), PlayerController2D colliding with the
-	/// Obstacle layer, and the parts Player uses. Position is the centre of his box.
+	/// What the ninja and an AI runner share: the tag and layer, the box collider, a kinematic body
+	/// (so triggers see them), PlayerController2D colliding with the Obstacle layer, sprite, animator.
 	/// </summary>
-	public static GameObject BuildNinja(Vector3 position, LevelPrefabs p)
+	static GameObject NinjaBody(GameObject go, string tag, int layer)
 	{
-		GameObject go = NewObject("Player", position);
-		go.tag = "Player";
-		go.layer = LayerPlayer;
+		go.tag = tag;
+		go.layer = layer;
 		Add<BoxCollider2D>(go).size = NinjaSize;
 		Rigidbody2D body = Add<Rigidbody2D>(go);
 		body.isKinematic = true;
@@ -171,6 +160,17 @@ public static partial class Scenes
 		Add<PlayerController2D>(go).collisionMask = 1 << LayerObstacle;
 		Add<SpriteRenderer>(go).sprite = Art("Ninja/Ninja", NinjaSize.x, NinjaSize.y);
 		Add<Animator>(go);
+		return go;
+	}
+
+	/// <summary>
+	/// The ninja: a "Player"-tagged object on the Player layer with its box collider (1 unit
+	/// tall), a kinematic body (so triggers see him), PlayerController2D colliding with the
+	/// Obstacle layer, and the parts Player uses. Position is the centre of his box.
+	/// </summary>
+	public static GameObject BuildNinja(Vector3 position, LevelPrefabs p)
+	{
+		GameObject go = NinjaBody(NewObject("Player", position), "Player", LayerPlayer);
 		Add<TrailRenderer>(go).enabled = false;
 		AddSound(go);
 

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,22 +5,12 @@ using Xunit;
 /// Issue 6's bosses built into the Level1G layout and steered by BossTransitionController zones:
 /// the helicopter with its guns, and the mech that ends in the jetpack boss.
 /// </summary>
-public class BossTests : IDisposable
+public class BossTests : GameTest
 {
-	readonly string root = Path.Combine(Path.GetTempPath(), "bosstests_" + Guid.NewGuid().ToString("N"));
-
-	public void Dispose()
-	{
-		if (Directory.Exists(root))
-		{
-			Directory.Delete(root, true);
-		}
-	}
-
 	[Fact]
 	public void HelicopterFliesItsPathFiresWhenAZoneSaysAndItsDeathBringsTheEnding()
 	{
-		Player ninja = LevelParts.StartLevel(root);
+		Player ninja = StartLevel();
 		EndGameCollider end = Scenes.Add<EndGameCollider>(Scenes.TriggerBox("EndGameCollider", new Vector2(14f, 1f), new Vector2(1f, 2f)));
 		end.isEnabled = false;
 		Scenes.Activate(end.gameObject);
@@ -56,7 +44,7 @@ public class BossTests : IDisposable
 	[Fact]
 	public void MechSlidesFiresAMissileAndItsJetpackBossCompletesTheLevel()
 	{
-		Player ninja = LevelParts.StartLevel(root);
+		Player ninja = StartLevel();
 		MechControllerSMB mech = Mech(new Vector2(10f, 1f), new PartPrefabs());
 		BossZone(new Vector2(11.5f, 1f), BossTransitionController.TRIGGER_TYPE.TRIGGER_MECH_SLIDING);
 		BossZone(new Vector2(14f, 1f), BossTransitionController.TRIGGER_TYPE.TRIGGER_MECH_SHOOT_MISSLE).intValues = new int[] { 1 };

@@ -95,7 +95,7 @@ public class EndingsTests : SecretSceneTests
 		// Once with the secret ending zone walked into, once with the ninja killed by a secret.
 		foreach (bool killed in new[] { false, true })
 		{
-			StartFresh("LevelBOSSG");
+			NewRun("LevelBOSSG");
 			SecretColliderController alternate = Zone("AlternateEndingZone", 2f);
 			SecretColliderController killer = Zone("KillerZone", -2f);
 			killer.killPlayer = true;
@@ -111,17 +111,17 @@ public class EndingsTests : SecretSceneTests
 			Input.SetAxis("Horizontal", 0f);
 			Assert.Equal(killed, alternate.notTriggeredAndEnabled());
 			Assert.Equal(killed, !Ninja.IsAlive());
-			Assert.True(StepUntil(() => Console()[1] == "Time for something else.", 900));
+			StepUntil(() => Console()[1] == "Time for something else.", 900);
 			Assert.Equal("Whoa, you broke it.", Console()[0]);
 
 			// The winning AI ninja runs through the end collider, switched off on this path.
-			Assert.True(StepUntil(() => winner.getAIPlayer().transform.position.x > 12.5f, 120));
+			StepUntil(() => winner.getAIPlayer().transform.position.x > 12.5f, 120);
 			bool credits = false;
-			Assert.True(StepUntil(() =>
+			StepUntil(() =>
 			{
 				credits |= GameObject.Find("EndGameCanvas(Clone)") != null;
 				return Scene == Scenes.Pong;
-			}, 400));
+			}, 400);
 			Assert.False(credits);
 			Assert.Empty(Engine.Exceptions);
 		}
@@ -162,15 +162,10 @@ public class EndingsTests : SecretSceneTests
 		Scenes.Activate(go);
 	}
 
-	static int Count(string name)
-	{
-		return Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-	}
-
 	[Fact]
 	public void FinalRoomFollowsTheConsoleLines()
 	{
-		StartFresh("LevelBOSSB");
+		NewRun("LevelBOSSB");
 		SecretWriteToConsoleIntervals script = ConsoleScript("FinalRoom", true, 0.5f, Enumerable.Range(0, 17).Select(i => "Line " + i).ToArray());
 		GameObject door = Scenes.Block("EndGameDoor", new Vector2(4f, 1.5f), new Vector2(1f, 3f));
 		door.SetActive(false);
@@ -205,26 +200,26 @@ public class EndingsTests : SecretSceneTests
 
 		// Line 2 opens the door, line 4 brings the collectable and waits for the ninja to take it;
 		// then the door shuts behind him.
-		Assert.True(StepUntil(() => Count("SecretCollectable(Clone)") == 1, 300));
+		StepUntil(() => Count("SecretCollectable(Clone)") == 1, 300);
 		Assert.False(door.GetComponent<BoxCollider2D>().enabled);
 		Engine.Step(60);
 		Assert.Equal("Line 4", Console()[0]);
 		Input.SetAxis("Horizontal", 1f);
-		Assert.True(StepUntil(() => Count("SecretCollectable(Clone)") == 0, 120));
+		StepUntil(() => Count("SecretCollectable(Clone)") == 0, 120);
 		Input.SetAxis("Horizontal", 0f);
 		Engine.Step();
 		Assert.True(door.GetComponent<BoxCollider2D>().enabled);
 		Assert.True(c.AmbientAfterDoorClose.isActive());
 
 		// Line 8: the door goes, the lasers kill the AI ninjas and a pad of each one's type is left.
-		Assert.True(StepUntil(() => Count("NinjaChangePad(Clone)") == 2, 300));
+		StepUntil(() => Count("NinjaChangePad(Clone)") == 2, 300);
 		Assert.True(door == null);
 		Assert.Equal(new[] { GameModeManager.NINJA_TYPE.BLACK_NINJA, GameModeManager.NINJA_TYPE.PURPLE_NINJA },
 			Object.FindObjectsOfType<NinjaChangeController>().OrderBy(n => n.transform.position.x).Select(n => n.typeToChangeTo));
 
 		// Lines 10 to 16: boxes and lasers go, the enemy spawners start, then the turrets fire.
 		Assert.Equal(0, Count("Bullet(Clone)"));
-		Assert.True(StepUntil(() => Count("Bullet(Clone)") > 0, 600));
+		StepUntil(() => Count("Bullet(Clone)") > 0, 600);
 		Assert.Equal(0, Count("WoodBox") + Count("Laser"));
 		Assert.True(c.enemySpawner1.isActive() && c.enemySpawner2.isActive());
 		Assert.Empty(Engine.Exceptions);
@@ -233,20 +228,20 @@ public class EndingsTests : SecretSceneTests
 	[Fact]
 	public void ChestHitsAndOpeningPrintTheirLines()
 	{
-		StartFresh(Scenes.SecretEndScene);
+		NewRun(Scenes.SecretEndScene);
 		SecretChestController chest = GameObject.Find("SecretChest").GetComponent<SecretChestController>();
 		Engine.Step(30);
 		// Kunai after kunai at the chest: the 10th hit, the 15th and the 16th (it opens) say something.
 		foreach (var (hits, line) in new[] { (10, "Stop hitting the chest!"), (15, "I said STOP!"), (16, "I hope you are happy now.") })
 		{
-			Assert.True(StepUntil(() =>
+			StepUntil(() =>
 			{
 				Input.SetButton("Weapon", Engine.FrameCount % 2 == 0);
 				return chest.getHitCount() == hits;
-			}, 1200));
+			}, 1200);
 			Input.SetButton("Weapon", false);
 			Assert.Equal(hits == 16, chest.opened);
-			Assert.True(StepUntil(() => Console().Contains(line), 400));
+			StepUntil(() => Console().Contains(line), 400);
 		}
 		Assert.Contains("Great. You opened it.", Console());
 		Assert.Empty(Engine.Exceptions);
@@ -255,12 +250,12 @@ public class EndingsTests : SecretSceneTests
 	[Fact]
 	public void LeftAloneTheChestGoesAndTheEndingFadesToTheCredits()
 	{
-		StartFresh(Scenes.SecretEndScene);
-		Assert.True(StepUntil(() => Console().Contains("Ok chest gone... Thanks for listening for once."), 2400));
+		NewRun(Scenes.SecretEndScene);
+		StepUntil(() => Console().Contains("Ok chest gone... Thanks for listening for once."), 2400);
 		Assert.Null(GameObject.Find("SecretChest"));
-		Assert.True(StepUntil(() => GameObject.Find("EndGameCanvas(Clone)") != null, 700));
+		StepUntil(() => GameObject.Find("EndGameCanvas(Clone)") != null, 700);
 		Assert.Contains("I'm glad this ended well.", Console());
-		Assert.True(StepUntil(() => Scene == Scenes.CreditsMenu, 600));
+		StepUntil(() => Scene == Scenes.CreditsMenu, 600);
 		Assert.Equal("1337.00", SavedLevel("LevelBOSSB").timeCompleted);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -268,7 +263,7 @@ public class EndingsTests : SecretSceneTests
 	[Fact]
 	public void AIPlayerAtTheEndColliderFadesToTheCredits()
 	{
-		StartFresh("LevelBOSSB");
+		NewRun("LevelBOSSB");
 		GameModeManager.SHOW_REPLAY = false;
 		EndGameCollider end = EndCollider(6f);
 		ActivateeController on = Activatee("FriendsFreed", false);
@@ -277,10 +272,10 @@ public class EndingsTests : SecretSceneTests
 		end.activateesToSetDisabled = new[] { off };
 		AISpawner("FriendSpawner", 2f, true, new Vector3(6f, 0f, 0f));
 
-		Assert.True(StepUntil(() => on.isActive(), 120));
+		StepUntil(() => on.isActive(), 120);
 		Assert.False(off.isActive());
-		Assert.True(StepUntil(() => GameObject.Find("EndGameCanvas(Clone)") != null, 240));
-		Assert.True(StepUntil(() => Scene == Scenes.CreditsMenu, 600));
+		StepUntil(() => GameObject.Find("EndGameCanvas(Clone)") != null, 240);
+		StepUntil(() => Scene == Scenes.CreditsMenu, 600);
 		Assert.True(SavedLevel("LevelBOSSB").levelCompleted());
 		Assert.Empty(Engine.Exceptions);
 	}

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,18 +5,8 @@ using Xunit;
 /// <summary>
 /// Issue 7: the HUD's special ability icon follows the ninja type.
 /// </summary>
-public class HudIconTests : IDisposable
+public class HudIconTests : GameTest
 {
-	readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-	public void Dispose()
-	{
-		if (Directory.Exists(folder))
-		{
-			Directory.Delete(folder, true);
-		}
-	}
-
 	static Sprite AbilityIcon()
 	{
 		Sprite icon = GameObject.Find("InnerAbility2").GetComponent<Image>().sprite;
@@ -29,16 +17,11 @@ public class HudIconTests : IDisposable
 	[Fact]
 	public void TheHudShowsTheSprintIconForAPurpleNinjaAndTheDoubleJumpIconForAGreenOne()
 	{
-		Directory.CreateDirectory(folder);
-		GameModeManager.JUST_UNLOCKED_NINJA_SWITCHER = false;
-
 		// The level's GameManager sets the icon of its spawn type.
-		Scenes.Start(Path.Combine(folder, "save"), "Level1C");
-		Engine.Step();
+		StartLevel("Level1C");
 		Assert.Same(GameMenuManager.Instance.SprintSprite, AbilityIcon());
 
-		Scenes.Start(Path.Combine(folder, "save"), "Level1G");
-		Engine.Step();
+		StartLevel("Level1G");
 		Assert.Same(GameMenuManager.Instance.DoubleJumpSprite, AbilityIcon());
 
 		// The HUD starts out with the sprint icon, so the purple case only shows when the green

@@ -4,12 +4,11 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class LetterGradeTests
+public class LetterGradeTests : GameTest
 {
     [Fact]
     public void GradesTheActiveLevelsTimeAgainstItsLimits()
     {
-        Engine.Reset();
         SceneManager.LoadScene("Level1G");
         Engine.Step();
 

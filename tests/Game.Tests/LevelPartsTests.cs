@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -7,23 +6,12 @@ using Xunit;
 /// Issue 6's level parts, each built into the Level1G layout the way a scene holds it (created
 /// inactive, components added, fields set, then activated) and run frame by frame.
 /// </summary>
-public class LevelPartsTests : IDisposable
+public class LevelPartsTests : GameTest
 {
-	readonly string root = Path.Combine(Path.GetTempPath(), "levelparts_" + Guid.NewGuid().ToString("N"));
-
-	public void Dispose()
-	{
-		Input.SetAxis("Horizontal", 0f);
-		if (Directory.Exists(root))
-		{
-			Directory.Delete(root, true);
-		}
-	}
-
 	[Fact]
 	public void SwitchOpensAWallAndAPressurePlateHoldsAnotherOpenWhileStoodOn()
 	{
-		Player ninja = LevelParts.StartLevel(root);
+		Player ninja = StartLevel();
 		GameObject switchWall = LevelParts.SlidingWall("SwitchWall", new Vector2(15f, 1.5f));
 		GameObject plateWall = LevelParts.SlidingWall("PlateWall", new Vector2(17f, 1.5f));
 		LevelParts.Switch(new Vector2(2f, 0.25f), switchWall);
@@ -53,7 +41,7 @@ public class LevelPartsTests : IDisposable
 	[Fact]
 	public void RetractableBlockCyclesFanPushesTheNinjaUpAndAPounderCrushesHim()
 	{
-		Player ninja = LevelParts.StartLevel(root);
+		Player ninja = StartLevel();
 		BoxCollider2D block = LevelParts.RetractableBlock(new Vector2(-3f, 2f), 1f, 1f).GetComponent<BoxCollider2D>();
 		LevelParts.Fan(new Vector2(2f, -0.75f), 3f);
 		PounderControllerN pounder = LevelParts.Pounder(new Vector2(6f, 3.2f));
@@ -91,7 +79,7 @@ public class LevelPartsTests : IDisposable
 	{
 		// A switch turns the spawner on; its gunman walks its waypoints, spots the ninja and his
 		// bullet kills him.
-		Player ninja = LevelParts.StartLevel(root);
+		Player ninja = StartLevel();
 		PartPrefabs fx = new PartPrefabs();
 		GameObject spawner = LevelParts.EnemySpawner(new Vector2(6f, 0.5f), fx, new Vector3(0f, 0f, 0f), new Vector3(-1f, 0f, 0f));
 		LevelParts.Switch(new Vector2(-2f, 0.25f), spawner);
@@ -106,7 +94,7 @@ public class LevelPartsTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 
 		// A sword enemy out of lunge range runs at him, then lunges and cuts him down.
-		ninja = LevelParts.StartLevel(root);
+		ninja = StartLevel();
 		fx = new PartPrefabs();
 		EnemySwordController sword = LevelParts.SwordEnemy(new Vector2(11f, 0.5f), fx, new Vector3(0f, 0f, 0f), new Vector3(-2f, 0f, 0f));
 		Animator swordAnim = sword.GetComponent<Animator>();
@@ -116,13 +104,13 @@ public class LevelPartsTests : IDisposable
 		Assert.Empty(Engine.Exceptions);
 
 		// A turret facing him shoots him on its timer.
-		ninja = LevelParts.StartLevel(root);
+		ninja = StartLevel();
 		LevelParts.Turret(new Vector2(6f, 0.5f), 180f, new PartPrefabs());
 		Assert.True(LevelParts.RunUntil(120, () => !ninja.IsAlive()));
 		Assert.Empty(Engine.Exceptions);
 
 		// A timed laser (its activatee on, as the scene sets it) kills him once it fires.
-		ninja = LevelParts.StartLevel(root);
+		ninja = StartLevel();
 		LevelParts.Laser(new Vector2(-9f, 0.5f));
 		Engine.Step(20);
 		Assert.True(ninja.IsAlive());
@@ -133,7 +121,7 @@ public class LevelPartsTests : IDisposable
 	[Fact]
 	public void RocketsBreakAWallAndKunaiBreakARockAndSetOffABoxChain()
 	{
-		Player ninja = LevelParts.StartLevel(root);
+		Player ninja = StartLevel();
 		PartPrefabs fx = new PartPrefabs();
 		DestructableWallController wall = LevelParts.DestructableWall(new Vector2(12f, 1.5f));
 		LevelParts.Turret(new Vector2(16f, 2f), 180f, fx, TurretController.TurretAmmo.MISSLE_STRAIGHT, 0.5f);
@@ -142,7 +130,7 @@ public class LevelPartsTests : IDisposable
 		ExploadingBoxC box2 = LevelParts.ExploadingBox(new Vector2(5f, 0.5f));
 
 		// A kunai thrown at the rock crumbles it away.
-		LevelParts.Press("Weapon");
+		Press("Weapon");
 		Assert.True(LevelParts.RunUntil(200, () => rock == null));
 
 		// The turret's rockets crack the wall sprite by sprite until it falls.
@@ -153,7 +141,7 @@ public class LevelPartsTests : IDisposable
 		// With the rock gone the next kunai (after the throw cooldown) hits the first box, which
 		// sets off the one beside it.
 		Engine.Step(60);
-		LevelParts.Press("Weapon");
+		Press("Weapon");
 		Assert.True(LevelParts.RunUntil(60, () => box1.isExploaded()));
 		Assert.False(box2.isExploaded());
 		Assert.True(LevelParts.RunUntil(60, () => box2.isExploaded()));
@@ -164,7 +152,7 @@ public class LevelPartsTests : IDisposable
 	[Fact]
 	public void SpringAndCrankLaunchTheNinjaAndWindGivesOneMoreJump()
 	{
-		Player ninja = LevelParts.StartLevel(root);
+		Player ninja = StartLevel();
 		Animator spring = LevelParts.Spring(new Vector2(-2f, 0.2f));
 		Animator wind = LevelParts.WindJump(new Vector2(-1.5f, 3f));
 		LevelParts.CrankBoost(new Vector2(5f, 0.5f));
@@ -176,7 +164,7 @@ public class LevelPartsTests : IDisposable
 		Input.SetAxis("Horizontal", 0f);
 		Assert.True(LevelParts.RunUntil(30, () => ninja.transform.position.y > 3f));
 		Assert.Equal(0, wind.GetInteger("state"));
-		LevelParts.Press("Jump");
+		Press("Jump");
 		Assert.Equal(1, wind.GetInteger("state"));
 		float highest = 0f;
 		LevelParts.Run(40, () => highest = Mathf.Max(highest, ninja.transform.position.y));
@@ -192,7 +180,7 @@ public class LevelPartsTests : IDisposable
 	[Fact]
 	public void StormStrikesLightningAndABirdFliesUntilAKunaiKillsIt()
 	{
-		Player ninja = LevelParts.StartLevel(root);
+		Player ninja = StartLevel();
 		Light storm = LevelParts.Storm();
 		BirdController bird = LevelParts.Bird(new Vector2(3f, 0.5f));
 		Engine.Step();
@@ -225,7 +213,7 @@ public class LevelPartsTests : IDisposable
 		Assert.True(birdMaxX > 4.9f && facedRight && facedLeft);
 
 		// A kunai brings it down.
-		LevelParts.Press("Weapon");
+		Press("Weapon");
 		Assert.True(LevelParts.RunUntil(30, () => bird.IsDead()));
 		Assert.False(bird.GetComponent<SpriteRenderer>().enabled);
 		Engine.Step(70);
@@ -243,17 +231,6 @@ internal static class LevelParts
 	public const int PlayerMask = 1 << Scenes.LayerPlayer;
 	public const int ObstacleMask = 1 << Scenes.LayerObstacle;
 
-	// A fresh level (save under root); the ninja has spawned and the level clock runs.
-	public static Player StartLevel(string root, string scene = "Level1G")
-	{
-		GameModeManager.resetGoingToNewLevel();
-		GameModeManager.resetSpawnpointChanged();
-		GameModeManager.JUST_UNLOCKED_NINJA_SWITCHER = false;
-		Scenes.Start(Path.Combine(root, "save"), scene);
-		Engine.Step();
-		return GameManager.Instance.getPlayer();
-	}
-
 	// Holds Horizontal toward x until the ninja passes it, then lets go and lets him stop.
 	public static void WalkTo(Player ninja, float x)
 	{
@@ -262,15 +239,6 @@ internal static class LevelParts
 		RunUntil(600, () => (x - ninja.transform.position.x) * dir <= 0f);
 		Input.SetAxis("Horizontal", 0f);
 		Engine.Step(15);
-	}
-
-	// Holds a button for one frame and lets go.
-	public static void Press(string button)
-	{
-		Input.SetButton(button, true);
-		Engine.Step();
-		Input.SetButton(button, false);
-		Engine.Step();
 	}
 
 	public static void Run(int frames, Action each)

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -9,20 +7,12 @@ using Xunit;
 /// The ninja in the example's levels and lobbies: running, jumping and wall jumps, the three
 /// special abilities, the kunai, killzone deaths, the replay of a won run and conveyors.
 /// </summary>
-public class NinjaTests
+public class NinjaTests : GameTest
 {
-	/// <summary>
-	/// A fresh save and scene, with the statics a new game starts with: no replay pending, no
-	/// ghosts stored, replays on, attempt count 1.
-	/// </summary>
-	static Player StartScene(string scene)
+	// A new run of the game in scene.
+	Player StartScene(string scene)
 	{
-		GameModeManager.resetGoingToNewLevel();
-		GameModeManager.resetSpawnpointChanged();
-		GameModeManager.SHOW_REPLAY = true;
-		GameModeManager.CAN_SWITCH_NINJA = false;
-		SpawnManagerLevel.resetDeathCount();
-		Scenes.Start(Path.Combine(Path.GetTempPath(), "ninja-" + Guid.NewGuid().ToString("N")), scene);
+		NewRun(scene);
 		// The spawn places him and unpauses him on the next frames.
 		Engine.Step(3);
 		return Ninja();
@@ -31,16 +21,6 @@ public class NinjaTests
 	static Player Ninja()
 	{
 		return GameObject.FindWithTag("Player").GetComponent<Player>();
-	}
-
-	static int Count(string name)
-	{
-		int n = 0;
-		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
-		{
-			if (t.name == name) n++;
-		}
-		return n;
 	}
 
 	static Image AbilityFill()
@@ -314,8 +294,6 @@ public class NinjaTests
 		Assert.Equal(runEnd.x, p.transform.position.x, 2);
 		Assert.Equal(runEnd.y, p.transform.position.y, 2);
 		Assert.Empty(Engine.Exceptions);
-		// Leave no replay pending for the next test.
-		GameModeManager.resetGoingToNewLevel();
 	}
 
 	static ConveryorController BuildConveyor(string name, float centerX, float speed)

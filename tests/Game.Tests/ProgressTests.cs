@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -9,54 +8,8 @@ using Xunit;
 /// <summary>
 /// Issue 3: progress and settings in the save file, lobby spawns and the boss rule.
 /// </summary>
-public class ProgressTests : IDisposable
+public class ProgressTests : GameTest
 {
-	// The save is written beside the save path (path + ".dat"), so the path sits inside a
-	// folder of the test's own that is removed afterwards.
-	readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-	readonly string save;
-
-	public ProgressTests()
-	{
-		Directory.CreateDirectory(folder);
-		save = Path.Combine(folder, "save");
-	}
-
-	public void Dispose()
-	{
-		Directory.Delete(folder, true);
-	}
-
-	// A fresh engine in sceneName, with the static game state a new run would have (a new save
-	// takes the settings held in memory).
-	void Start(string sceneName)
-	{
-		GameModeManager.MUSIC_VOLUME = 0.5f;
-		GameModeManager.SFX_VOLUME = 0.5f;
-		GameModeManager.GAME_SPEED = 1.15f;
-		GameModeManager.SHOW_REPLAY = true;
-		GameModeManager.resetGoingToNewLevel();
-		GameModeManager.resetSpawnpointChanged();
-		GameModeManager.JUST_UNLOCKED_NINJA_SWITCHER = false;
-		SpawnManagerLevel.resetDeathCount();
-		Scenes.Start(save, sceneName);
-	}
-
-	static void StepUntil(Func<bool> done, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-		{
-			Engine.Step();
-		}
-		Assert.True(done(), "not reached within " + maxFrames + " frames");
-	}
-
-	static void StepUntilScene(string sceneName, int maxFrames)
-	{
-		StepUntil(() => SceneManager.GetActiveScene().name == sceneName, maxFrames);
-		Engine.Step();
-	}
-
 	static Transform Ninja()
 	{
 		return GameObject.Find("Player").transform;
@@ -77,22 +30,9 @@ public class ProgressTests : IDisposable
 		Input.SetButton("Jump", false);
 	}
 
-	static void Press(string button)
-	{
-		Input.SetButton(button, true);
-		Engine.Step();
-		Input.SetButton(button, false);
-		Engine.Step();
-	}
-
 	static void Click(string name)
 	{
 		GameObject.Find(name).GetComponent<Button>().onClick.Invoke();
-	}
-
-	static string HudText(string name)
-	{
-		return GameObject.Find(name).GetComponent<Text>().text;
 	}
 
 	static string[] SignTexts(string door)
@@ -100,27 +40,19 @@ public class ProgressTests : IDisposable
 		return Array.ConvertAll(GameObject.Find(door).GetComponentsInChildren<ConvertTextToSprite>(), s => s.text);
 	}
 
-	GameSavedData ReadSaveFile()
-	{
-		using (FileStream file = File.OpenRead(save + ".dat"))
-		{
-			return (GameSavedData)new BinaryFormatter().Deserialize(file);
-		}
-	}
-
 	[Fact]
 	public void AWonLevelIsSavedAndLoadedBackAfterARestart()
 	{
-		Start("Level1G");
+		NewRun("Level1G");
 		Engine.Step();
-		Assert.True(File.Exists(save + ".dat"));
+		Assert.True(File.Exists(SaveFile));
 
 		WinLevel(true);
 		string time = GameManager.Instance.getTimerValue();
 		Engine.Step(2);
 
 		// A new engine and a new GameSavedManager read the file.
-		Start(Scenes.StartMenu);
+		NewRun(Scenes.StartMenu);
 		GameSavedData data = GameSavedManager.Instance.getGameSavedData();
 		GameSavedData.SAVED_LEVEL level = GameSavedManager.Instance.getLevelInfo("Level1G");
 		Assert.Equal("Level1G", data.lastLevelCompleted);
@@ -136,10 +68,10 @@ public class ProgressTests : IDisposable
 	[Fact]
 	public void ACorruptOrOldVersionSaveIsReplacedByAFreshOne()
 	{
-		File.WriteAllText(save + ".dat", "not a save file");
-		Start(Scenes.StartMenu);
+		File.WriteAllText(SaveFile, "not a save file");
+		NewRun(Scenes.StartMenu);
 		Engine.Step();
-		GameSavedData fresh = ReadSaveFile();
+		GameSavedData fresh = ReadSave();
 		Assert.Equal(GameModeManager.CFG_VERSION, fresh.cfgVersion);
 		Assert.Equal(GameSavedManager.LAST_LVL_COMPLETED_NONE, fresh.lastLevelCompleted);
 
@@ -148,11 +80,11 @@ public class ProgressTests : IDisposable
 		GameSavedManager.Instance.getGameSavedData().cfgVersion = GameModeManager.CFG_VERSION - 1;
 		GameSavedManager.Instance.SaveDataToFile();
 		Engine.Step(2);
-		Assert.Equal("Level2G", ReadSaveFile().lastLevelCompleted);
+		Assert.Equal("Level2G", ReadSave().lastLevelCompleted);
 
-		Start(Scenes.StartMenu);
+		NewRun(Scenes.StartMenu);
 		Engine.Step();
-		GameSavedData replaced = ReadSaveFile();
+		GameSavedData replaced = ReadSave();
 		Assert.Equal(GameModeManager.CFG_VERSION, replaced.cfgVersion);
 		Assert.Equal(GameSavedManager.LAST_LVL_COMPLETED_NONE, replaced.lastLevelCompleted);
 		Assert.False(GameSavedManager.Instance.getLevelInfo("Level2G").levelCompleted());
@@ -163,7 +95,7 @@ public class ProgressTests : IDisposable
 	[Fact]
 	public void SettingsChosenInTheOptionsMenuSurviveARestart()
 	{
-		Start(Scenes.OptionsMenu);
+		NewRun(Scenes.OptionsMenu);
 		Engine.Step(40);
 		OptionsMenuManager options = UnityEngine.Object.FindObjectOfType<OptionsMenuManager>();
 		options.musicVolumeSlider.value = 0.2f;
@@ -174,7 +106,7 @@ public class ProgressTests : IDisposable
 		Click("BackButton");
 		StepUntilScene(Scenes.StartMenu, 150);
 
-		Start(Scenes.OptionsMenu);
+		NewRun(Scenes.OptionsMenu);
 		Engine.Step();
 		options = UnityEngine.Object.FindObjectOfType<OptionsMenuManager>();
 		Assert.Equal(0.2f, options.musicVolumeSlider.value, 3);
@@ -188,7 +120,7 @@ public class ProgressTests : IDisposable
 	[Fact]
 	public void TheLobbyPlacesTheNinjaAtTheRightDoorAndALevelRespawnsAtItsCheckpoint()
 	{
-		Start(Scenes.StartMenu);
+		NewRun(Scenes.StartMenu);
 		GameSavedManager.Instance.setWatchedIntro();
 		GameSavedManager.Instance.CompletedLevel("Level3G", "12.00", false, 1);
 
@@ -238,7 +170,7 @@ public class ProgressTests : IDisposable
 	[Fact]
 	public void TheBossOpensAfterNineLevelsOfTheNinjasWorldAndLevelsShowTheirDisplayNames()
 	{
-		Start("Level10G");
+		NewRun("Level10G");
 		GameModeManager.SHOW_REPLAY = false;
 		for (int i = 1; i <= 6; i++)
 		{
@@ -248,12 +180,12 @@ public class ProgressTests : IDisposable
 		GameSavedManager.Instance.CompletedLevel("Level7G", "ERROR", false, 1);
 		GameSavedManager.Instance.CompletedLevel("Level1C", "20.00", false, 1);
 		Engine.Step();
-		Assert.Equal("10 Up Down Up", HudText("LevelNumText"));
+		Assert.Equal("10 Up Down Up", TextAt("LevelNumText"));
 
 		// Level10G makes 8 of 10: the boss is refused and the lobby opens at the Level10G door.
 		WinLevel(false);
 		StepUntilScene("ZLevelGLobby", 300);
-		Assert.Equal("Completed 8/10", HudText("LevelNumText"));
+		Assert.Equal("Completed 8/10", TextAt("LevelNumText"));
 		Assert.Equal(Scenes.DoorX(10), Ninja().position.x, 2);
 		Engine.Step(5);
 		Assert.Contains("10", SignTexts("Door_Level10G"));

@@ -1,48 +1,16 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Shared by the secret tests: a temporary save, a fresh start in one of the example's layouts,
-/// and secret objects built into it as a scene holds them (inactive, fields set as Unity
-/// serializes them, strings and arrays empty rather than null, then woken).
+/// Shared by the secret tests: secret objects built into the example's layouts as a scene holds
+/// them (inactive, fields set as Unity serializes them, strings and arrays empty rather than
+/// null, then woken), and what the save and the console show.
 /// </summary>
-public abstract class SecretSceneTests : IDisposable
+public abstract class SecretSceneTests : GameTest
 {
-	readonly string tempDir = Path.Combine(Path.GetTempPath(), "secrets-" + Guid.NewGuid().ToString("N"));
-	protected string Save { get { return Path.Combine(tempDir, "save"); } }
-
-	public void Dispose()
-	{
-		GameModeManager.SHOW_REPLAY = true;
-		if (Directory.Exists(tempDir))
-		{
-			Directory.Delete(tempDir, true);
-		}
-	}
-
-	protected void StartFresh(string scene)
-	{
-		Directory.CreateDirectory(tempDir);
-		GameModeManager.resetGoingToNewLevel();
-		GameModeManager.resetSpawnpointChanged();
-		GameModeManager.resetSecretStuffOnLose();
-		GameModeManager.JUST_UNLOCKED_NINJA_SWITCHER = false;
-		Scenes.Start(Save, scene);
-	}
-
-	protected GameSavedData ReadSave()
-	{
-		using (FileStream f = File.OpenRead(Save + ".dat"))
-		{
-			return (GameSavedData)new BinaryFormatter().Deserialize(f);
-		}
-	}
-
 	protected GameSavedData.SAVED_LEVEL SavedLevel(string name)
 	{
 		GameSavedData data = ReadSave();
@@ -56,15 +24,6 @@ public abstract class SecretSceneTests : IDisposable
 	protected static string[] Console()
 	{
 		return UnityEngine.Object.FindObjectOfType<ConsoleController>().texts.Select(t => t.text).ToArray();
-	}
-
-	protected static bool StepUntil(Func<bool> done, int maxFrames)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-		{
-			Engine.Step();
-		}
-		return done();
 	}
 
 	// A secret zone 2 units tall on the ground at x, still asleep: set its fields, then activate it.
@@ -118,7 +77,7 @@ public class SecretsTests : SecretSceneTests
 	[Fact]
 	public void SecretZoneFiresOnceAndDoesWhatItsFieldsSay()
 	{
-		StartFresh("Level2G");
+		NewRun("Level2G");
 		ActivateeController door = Activatee("SecretDoor", false);
 		ActivateeController light = Activatee("SecretLight", true);
 		// A, on the way, teleports the ninja ahead into B, which only A enables; D, between them,
@@ -149,14 +108,14 @@ public class SecretsTests : SecretSceneTests
 		Player ninja = Ninja;
 		Engine.Step(30);
 		Input.SetAxis("Horizontal", 1f);
-		Assert.True(StepUntil(() => Console()[0] != "", 120));
+		StepUntil(() => Console()[0] != "", 120);
 		Assert.True(door.isActive());
 		Assert.False(light.isActive());
 		Assert.Equal(GameModeManager.NINJA_TYPE.PURPLE_NINJA, ninja.currentNinjaType);
-		Assert.Equal("ERROR", GameObject.Find("TimeText").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("ERROR", TextAt("TimeText"));
 
 		// Teleported, the camera with him, into B.
-		Assert.True(StepUntil(() => ninja.transform.position.x > 5f, 40));
+		StepUntil(() => ninja.transform.position.x > 5f, 40);
 		Engine.Step();
 		Assert.InRange(Camera.main.transform.position.x, 4.5f, 6.5f);
 
@@ -170,7 +129,7 @@ public class SecretsTests : SecretSceneTests
 	[Fact]
 	public void SecretLoseIsForcedAndKeepsTheCheckpointThenSecretWinSavesError()
 	{
-		StartFresh("Level3G");
+		NewRun("Level3G");
 		int attempts = SpawnManagerLevel.getAttemptCount("Level3G");
 		SecretColliderController lose = Zone("LoseZone", 2f);
 		lose.killPlayer = true;
@@ -182,11 +141,11 @@ public class SecretsTests : SecretSceneTests
 		GameManager first = GameManager.Instance;
 		Engine.Step(30);
 		Input.SetAxis("Horizontal", 1f);
-		Assert.True(StepUntil(() => Console()[0] == "Told you so.", 120));
+		StepUntil(() => Console()[0] == "Told you so.", 120);
 		Input.SetAxis("Horizontal", 0f);
 
 		// The level reloads with the ninja at the checkpoint; no attempt is counted.
-		Assert.True(StepUntil(() => GameManager.Instance != first, 300));
+		StepUntil(() => GameManager.Instance != first, 300);
 		Engine.Step(2);
 		Assert.Equal("Level3G", Scene);
 		Assert.Equal(-2f, Ninja.transform.position.x, 2);
@@ -198,7 +157,7 @@ public class SecretsTests : SecretSceneTests
 		Scenes.Activate(win.gameObject);
 		Engine.Step(30);
 		Input.SetAxis("Horizontal", 1f);
-		Assert.True(StepUntil(() => Scene == "Level4G", 400));
+		StepUntil(() => Scene == "Level4G", 400);
 		GameSavedData.SAVED_LEVEL saved = SavedLevel("Level3G");
 		Assert.Equal("ERROR", saved.timeCompleted);
 		Assert.True(saved.secretCompleted);
@@ -209,14 +168,14 @@ public class SecretsTests : SecretSceneTests
 	[Fact]
 	public void CrashSecretSavesTheLevelAndTheNextStartRecovers()
 	{
-		StartFresh("Level5G");
+		NewRun("Level5G");
 		SecretColliderController crash = Zone("CrashZone", 2f);
 		crash.crashGame = true;
 		crash.delayWinLose = 0.5f;
 		Scenes.Activate(crash.gameObject);
 		Engine.Step(30);
 		Input.SetAxis("Horizontal", 1f);
-		Assert.True(StepUntil(() => Scene == Scenes.CrashGameScene, 300));
+		StepUntil(() => Scene == Scenes.CrashGameScene, 300);
 		Input.SetAxis("Horizontal", 0f);
 		Assert.True(ReadSave().gameCrashed);
 		Assert.Equal("ERROR", SavedLevel("Level5G").timeCompleted);
@@ -224,7 +183,7 @@ public class SecretsTests : SecretSceneTests
 		Assert.Empty(Engine.Exceptions);
 
 		// The game starts again on the saved data: the next level writes the recovery lines.
-		Scenes.Start(Save, "Level6G");
+		NewRun("Level6G");
 		Engine.Step(300);
 		Assert.False(GameSavedManager.Instance.getGameSavedData().gameCrashed);
 		Assert.Equal(new[] { "Wow! That was a close one.", "Uhh.. level complete. Yay!", "", "" }, Console());
@@ -256,7 +215,7 @@ public class SecretsTests : SecretSceneTests
 	[Fact]
 	public void NinjaChangerUnlocksTheSwitch()
 	{
-		StartFresh("LevelBOSSB");
+		NewRun("LevelBOSSB");
 		SecretNinjaChangerController changer = NinjaChanger(2f);
 		Engine.Step(150);
 		Assert.Equal(Scenes.SpawnPosition.y, changer.transform.position.y, 2);
@@ -266,7 +225,7 @@ public class SecretsTests : SecretSceneTests
 		Input.SetAxis("Horizontal", 1f);
 		int changes = 0;
 		GameModeManager.NINJA_TYPE last = ninja.currentNinjaType;
-		Assert.True(StepUntil(() =>
+		StepUntil(() =>
 		{
 			if (ninja != null && ninja.currentNinjaType != last)
 			{
@@ -274,7 +233,7 @@ public class SecretsTests : SecretSceneTests
 				last = ninja.currentNinjaType;
 			}
 			return Scene == "Level1G";
-		}, 600));
+		}, 600);
 		Input.SetAxis("Horizontal", 0f);
 		Assert.Equal(12, changes);
 		Assert.True(ReadSave().switchNinjaTypeUnlocked);
@@ -293,14 +252,14 @@ public class SecretsTests : SecretSceneTests
 		Engine.Step(2);
 		Assert.Equal(GameModeManager.NINJA_TYPE.GREEN_NINJA, ninja.currentNinjaType);
 		Input.SetAxis("Horizontal", 1f);
-		Assert.True(StepUntil(() => ninja.currentNinjaType == GameModeManager.NINJA_TYPE.PURPLE_NINJA, 60));
+		StepUntil(() => ninja.currentNinjaType == GameModeManager.NINJA_TYPE.PURPLE_NINJA, 60);
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
 	public void TimedConsoleLinesWaitForTheirActivateeAndPongEndsInTheSecretScene()
 	{
-		StartFresh("Level7G");
+		NewRun("Level7G");
 		SecretWriteToConsoleIntervals lines = ConsoleScript("SecretScript", false, 1f, "Hello?", "Is this thing on?");
 		lines.durationsToWait[1] = 2f;
 		Scenes.Activate(lines.gameObject);
@@ -310,13 +269,13 @@ public class SecretsTests : SecretSceneTests
 		zone.clearConsole = true;
 		zone.clearConsoleWait = 60f;
 		Scenes.Activate(zone.gameObject);
-		Func<string> time = () => GameObject.Find("TimeText").GetComponent<UnityEngine.UI.Text>().text;
+		Func<string> time = () => TextAt("TimeText");
 
 		Engine.Step(120);
 		Assert.Equal(new[] { "", "", "", "" }, Console());
 		Assert.NotEqual("ERROR", time());
 		Input.SetAxis("Horizontal", 1f);
-		Assert.True(StepUntil(() => lines.GetComponent<ActivateeController>().isActive(), 60));
+		StepUntil(() => lines.GetComponent<ActivateeController>().isActive(), 60);
 		Input.SetAxis("Horizontal", 0f);
 		Engine.Step(45);
 		Assert.Equal("", Console()[0]);
@@ -328,15 +287,15 @@ public class SecretsTests : SecretSceneTests
 		Assert.Empty(Engine.Exceptions);
 
 		// Pong: a ball more on the third line, five more after the fourth, then SecretEndScene.
-		Scenes.Start(Save, Scenes.Pong);
+		Scenes.Start(SavePath, Scenes.Pong);
 		Func<int> balls = () => UnityEngine.Object.FindObjectsOfType<Ball>().Length;
 		Assert.Equal(1, balls());
-		Assert.True(StepUntil(() => balls() > 1, 700));
+		StepUntil(() => balls() > 1, 700);
 		Assert.Equal(2, balls());
 		Assert.StartsWith("H", Console()[2]);
-		Assert.True(StepUntil(() => balls() == 7, 600));
+		StepUntil(() => balls() == 7, 600);
 		Assert.Equal(new[] { "Here, have another ball.", "And some more!" }, Console().Skip(2));
-		Assert.True(StepUntil(() => Scene == Scenes.SecretEndScene, 600));
+		StepUntil(() => Scene == Scenes.SecretEndScene, 600);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

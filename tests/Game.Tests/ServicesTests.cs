@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -9,38 +7,12 @@ using Xunit;
 /// The services of issue 4 (scene fade, pause input, secret console, SFX volume, camera) through
 /// the scenes that use them.
 /// </summary>
-public class ServicesTests
+public class ServicesTests : GameTest
 {
-	static string NewSaveDir()
-	{
-		return Path.Combine(Path.GetTempPath(), "svc_" + Guid.NewGuid().ToString("N"));
-	}
-
-	// A level as first entered: no replay, checkpoint or lobby choice left by an earlier test.
-	static void StartLevel(string scene)
-	{
-		GameModeManager.resetGoingToNewLevel();
-		GameModeManager.resetSpawnpointChanged();
-		Scenes.Start(NewSaveDir(), scene);
-	}
-
-	static void Press(string button)
-	{
-		Input.SetButton(button, true);
-		Engine.Step();
-		Input.SetButton(button, false);
-		Engine.Step();
-	}
-
-	static string TextOf(string name)
-	{
-		return GameObject.Find(name).GetComponent<Text>().text;
-	}
-
 	[Fact]
 	public void MenuButtonFadesOutAndActivatesTheNextSceneAfterTheSwitchTime()
 	{
-		Scenes.Start(NewSaveDir());
+		NewRun(Scenes.StartMenu);
 		// Past the menu's own fade in from black (1 s).
 		Engine.Step(70);
 		Image fade = SceneFadeInOut.Instance.fadeImage;
@@ -68,7 +40,7 @@ public class ServicesTests
 	[Fact]
 	public void CancelPausesTheLevelAndCancelAgainResumes()
 	{
-		StartLevel("Level1G");
+		NewRun("Level1G");
 		Engine.Step(10);
 		Player player = GameManager.Instance.getPlayer();
 
@@ -76,32 +48,32 @@ public class ServicesTests
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(player.isPaused());
 		Assert.True(SFXManager.sfxManager.isSFXPaused());
-		Assert.Equal("Quit Game", TextOf("HUDCanvas(Clone)/QuitGameButton/Text"));
+		Assert.Equal("Quit Game", TextAt("HUDCanvas(Clone)/QuitGameButton/Text"));
 
 		Press("Cancel");
 		Assert.Equal(GameManager.Instance.m_timeScale, Time.timeScale);
 		Assert.True(Time.timeScale > 0f);
 		Assert.False(player.isPaused());
 		Assert.False(SFXManager.sfxManager.isSFXPaused());
-		Assert.Equal(string.Empty, TextOf("HUDCanvas(Clone)/QuitGameButton/Text"));
+		Assert.Equal(string.Empty, TextAt("HUDCanvas(Clone)/QuitGameButton/Text"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
 	public void ConsoleTypesALineAndTheDeathTextWhenTheNinjaDies()
 	{
-		StartLevel("Level1G");
+		NewRun("Level1G");
 		Engine.Step(5);
 
 		ConsoleManager.Instance.writeToConsole("Who goes there?", "");
 		ConsoleManager.Instance.setDeathTextConsole("Told you so.");
 		Assert.True(ConsoleManager.Instance.consoleCanvasShowing());
 		Engine.Step(3);
-		Assert.StartsWith("W", TextOf("ConsoleLine1"));
-		Assert.NotEqual("Who goes there?", TextOf("ConsoleLine1"));
+		Assert.StartsWith("W", TextAt("ConsoleLine1"));
+		Assert.NotEqual("Who goes there?", TextAt("ConsoleLine1"));
 		Engine.Step(60);
-		Assert.Equal("Who goes there?", TextOf("ConsoleLine1"));
-		Assert.Equal(string.Empty, TextOf("ConsoleLine2"));
+		Assert.Equal("Who goes there?", TextAt("ConsoleLine1"));
+		Assert.Equal(string.Empty, TextAt("ConsoleLine2"));
 
 		// Run left onto the spike.
 		Input.SetAxis("Horizontal", -1f);
@@ -112,7 +84,7 @@ public class ServicesTests
 		Input.SetAxis("Horizontal", 0f);
 		Assert.False(GameManager.Instance.getPlayer().IsAlive());
 		Engine.Step(60);
-		Assert.Equal("Told you so.", TextOf("ConsoleLine2"));
+		Assert.Equal("Told you so.", TextAt("ConsoleLine2"));
 		Assert.Equal("Level1G", SceneManager.GetActiveScene().name);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -121,7 +93,7 @@ public class ServicesTests
 	public void SfxSliderSetsTheVolumeOfTheScenesSoundControllers()
 	{
 		// A new save starts the SFX volume at 0.5.
-		Scenes.Start(NewSaveDir(), Scenes.OptionsMenu);
+		NewRun(Scenes.OptionsMenu);
 		Engine.Step(5);
 		AudioSource console = GameObject.Find("Console").GetComponent<AudioSource>();
 		Assert.Equal(0.5f, console.volume);
@@ -139,7 +111,7 @@ public class ServicesTests
 	[Fact]
 	public void CameraFollowsTheNinjaInsideTheBoundsOfTheCameraCollider()
 	{
-		StartLevel("Level2G");
+		NewRun("Level2G");
 		Engine.Step(30);
 		Transform cam = Camera.main.transform;
 		Transform ninja = GameManager.Instance.getPlayerObject().transform;

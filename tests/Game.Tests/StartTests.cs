@@ -1,9 +1,7 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
@@ -34,46 +32,15 @@ public class StartTests : FlowTest
 }
 
 /// <summary>
-/// What the flow tests share: a fresh save folder (deleted afterwards), the game statics reset,
-/// and input given as a player would.
+/// What the flow tests share: starting a scene, a save filled in first, and input given as a
+/// player would.
 /// </summary>
-public abstract class FlowTest : IDisposable
+public abstract class FlowTest : GameTest
 {
-	readonly string root = Path.Combine(Path.GetTempPath(), "flow-" + Guid.NewGuid().ToString("N"));
-
-	// Application.persistentDataPath; the save file is this plus ".dat", inside root.
-	protected string SavePath { get { return Path.Combine(root, "data"); } }
-
-	protected FlowTest()
-	{
-		Directory.CreateDirectory(root);
-		GameModeManager.resetGoingToNewLevel();
-		GameModeManager.resetSpawnpointChanged();
-		GameModeManager.resetSecretStuffOnWin();
-		// A new save takes the settings these hold (GameSavedManager.SaveMiscVariables).
-		GameModeManager.MUSIC_VOLUME = 0.5f;
-		GameModeManager.SFX_VOLUME = 0.5f;
-		GameModeManager.GAME_SPEED = 1.15f;
-		GameModeManager.SHOW_REPLAY = true;
-		GameModeManager.INTRO_LAUNCHED_FROM_OPTIONS = false;
-		GameModeManager.JUST_UNLOCKED_NINJA_SWITCHER = false;
-		GameModeManager.currentKnifeType = GameModeManager.KNIFE_TYPE.KNIFE1;
-		GameModeManager.currentKnifeTrail = GameModeManager.KNIFE_TRAIL_COLOR.WHITE;
-		GameModeManager.KNIFE_SPIN = false;
-		WorkbenchCanvasManager.workBenchMode = false;
-		SpawnManagerLevel.resetDeathCount();
-	}
-
-	public void Dispose()
-	{
-		Engine.Reset();
-		Directory.Delete(root, true);
-	}
-
-	// Loads the scene on a fresh engine; its objects have started when this returns.
+	// A new run of the game in scene; its objects have started when this returns.
 	protected void Start(string scene)
 	{
-		Scenes.Start(SavePath, scene);
+		NewRun(scene);
 		Engine.Step();
 	}
 
@@ -95,30 +62,6 @@ public abstract class FlowTest : IDisposable
 		Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.gameObject.name == name && x.interactable);
 		Assert.True(b != null, "no clickable " + name);
 		b.onClick.Invoke();
-	}
-
-	protected static void Press(string button)
-	{
-		Input.SetButton(button, true);
-		Engine.Step();
-		Input.SetButton(button, false);
-		Engine.Step();
-	}
-
-	protected static void StepUntil(Func<bool> done, int maxFrames, string what)
-	{
-		for (int i = 0; i < maxFrames && !done(); i++)
-		{
-			Engine.Step();
-		}
-		Assert.True(done(), what + " (scene " + SceneManager.GetActiveScene().name + ")");
-	}
-
-	protected static void StepUntilScene(string scene, int maxFrames)
-	{
-		StepUntil(() => SceneManager.GetActiveScene().name == scene, maxFrames, "scene " + scene);
-		// The new scene's objects start.
-		Engine.Step();
 	}
 
 	protected static Player Ninja()
