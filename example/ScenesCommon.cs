@@ -11,19 +11,21 @@ public static partial class Scenes
 {
 	/// <summary>
 	/// The objects each scene of the game holds. Copies of the kept-across-scenes managers
-	/// (PersistantManager with GameSavedManager, SceneFadeInOut, GlobalInputManager) remove
-	/// themselves when one already exists; the others belong to the scene (their Instance is the
-	/// last one to wake).
+	/// (PersistantManager with GameSavedManager and TutorialManager, SceneFadeInOut,
+	/// GlobalInputManager) remove themselves when one already exists; the others belong to the
+	/// scene (their Instance is the last one to wake).
 	/// </summary>
 	public static void BuildCommon(PersistantManager.MUSIC_TYPES music)
 	{
-		// PersistantManager keeps its GameObject across scenes; GameSavedManager sits on the same
-		// object, which is what keeps it too (it has no DontDestroyOnLoad of its own). A later
+		// PersistantManager keeps its GameObject across scenes; GameSavedManager and TutorialManager
+		// sit on the same object, which is what keeps them too (they have no DontDestroyOnLoad of
+		// their own). A later
 		// scene's copy passes its music on and destroys itself in Start.
 		GameObject persistant = NewObject("PersistantManager");
 		Add<AudioSource>(persistant).playOnAwake = false;
 		Add<PersistantManager>(persistant).levelMusic = music;
 		Add<GameSavedManager>(persistant);
+		Add<TutorialManager>(persistant);
 		Activate(persistant);
 
 		GameObject input = NewObject("GlobalInputManager");

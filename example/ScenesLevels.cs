@@ -283,10 +283,6 @@ public static partial class Scenes
 		menu.DashSprite = Art("UI/Dash");
 		Activate(menuGO);
 
-		GameObject tutorialGO = NewObject("TutorialManager");
-		Add<TutorialManager>(tutorialGO);
-		Activate(tutorialGO);
-
 		return gm;
 	}
 
@@ -436,7 +432,7 @@ public static partial class Scenes
 	/// <summary>
 	/// A world's lobby: the spawn at x = 0, a door per level of the world every DoorSpacing units
 	/// to the right ("Door_Level1G"...), the boss door ("Door_Boss") after them, and the
-	/// workbench canvas (hidden until setWorkBenchCanvasVisible).
+	/// workbench canvas (hidden until its WorkbenchButton is clicked).
 	/// </summary>
 	public static void BuildLobby(int world)
 	{
@@ -531,8 +527,8 @@ public static partial class Scenes
 
 	/// <summary>
 	/// The workbench screen (WorkbenchCanvasManager) with its knife buttons, the collectable
-	/// points text, and the Yes/No and OK dialogs it instantiates. Its labels are blank until it
-	/// is first shown.
+	/// points text, the Yes/No and OK dialogs it instantiates, and the WorkbenchButton that opens
+	/// it. Its labels are blank until it is first shown.
 	/// </summary>
 	public static WorkbenchCanvasManager BuildWorkbench()
 	{
@@ -551,6 +547,8 @@ public static partial class Scenes
 		WorkbenchCanvasManager bench = Add<WorkbenchCanvasManager>(canvas);
 		bench.gameMenu = unlockMenu;
 		bench.okPopup = popup;
+		// The lobby's button that opens the bench: its onClick is the scene's wiring.
+		UIButton(canvas, "WorkbenchButton", "Workbench", new Vector3(-300f, 200f, 0f)).onClick.AddListener(() => bench.setWorkBenchCanvasVisible(true));
 		Activate(canvas);
 		return bench;
 	}

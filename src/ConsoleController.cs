@@ -21,7 +21,6 @@ public class ConsoleController : MonoBehaviour {
 	private AudioSFXController audioSFXC;
 	private int textCount = 0;
 	private bool currentlyWritting = false;
-	private bool clearingText = false;
 
 	// Use this for initialization
 	void Start () {
@@ -34,17 +33,21 @@ public class ConsoleController : MonoBehaviour {
 	void playerDiedCB(){
 		// An empty death text writes nothing on death.
 		if (deathText != string.Empty) {
-			writeText(deathText);
+			ConsoleManager.Instance.writeToConsole(deathText, string.Empty);
 		}
 	}
     
 	public void clearText(){
 		textCount = 0;
-		clearingText = true;
+		// A line still typing stops here, with its keyboard loop.
+		StopAllCoroutines();
+		if (currentlyWritting) {
+			audioSFXC.turnOffLooping();
+			currentlyWritting = false;
+		}
 		foreach (Text textToClear in texts) {
 			textToClear.text = string.Empty;
 		}
-		clearingText = false;
 	}
 
 	IEnumerator waitToFinishThenClear(){
@@ -108,10 +111,6 @@ public class ConsoleController : MonoBehaviour {
 		currentlyWritting = true;
 		audioSFXC.turnOnLooping ();
  		while (textPosition < textToWrite.Length) {
-			if (clearingText){
-				break;
-			}
-
  			texts[textCountLocal].text += textToWrite [textPosition++];
 			yield return new WaitForSeconds (writeSpeed);
 		}

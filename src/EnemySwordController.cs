@@ -703,7 +703,7 @@ public class EnemySwordController : MonoBehaviour
                 }
                 else if (etc.triggerType == EnemyTransitionController.TRIGGER_TYPE.CHANGE_GOAL)
                 {
-					
+                    goalNum = etc.intValues[0];
                 }
             }
 

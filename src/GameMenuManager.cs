@@ -799,7 +799,11 @@ public class GameMenuManager : MonoBehaviour {
 
 	private IEnumerator setAudioSFXVolume(int ctr, float delay, float value)
 	{
-		yield return new WaitForSeconds(delay);
+		// Real time: the pause menu holds game time at 0.
+		float applyTime = Time.realtimeSinceStartup + delay;
+		while (Time.realtimeSinceStartup < applyTime) {
+			yield return null;
+		}
 		
 		// Only the last slider change within 0.1 seconds reaches the effects volume. A drag that
 		// fires many value changes starts many coroutines, but every one except the newest finds a

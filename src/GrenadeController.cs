@@ -93,7 +93,7 @@ public class GrenadeController : MonoBehaviour {
 		checkCollisions();
 		if(velocity.x != 0)
 			transform.Rotate(Vector3.forward * Time.deltaTime * rotateSpeed * -velocity.x);
-		transform.Translate(velocity * Time.deltaTime);
+		transform.Translate(velocity * Time.deltaTime, Space.World);
 	}
 	
 	/// <summary>

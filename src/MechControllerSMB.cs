@@ -496,7 +496,7 @@ public class MechControllerSMB : MonoBehaviour {
     {
         GameObject barrelFlashI = Instantiate(barrelFlash, gunNozzle.position, gunNozzle.transform.rotation) as GameObject;
         barrelFlashI.transform.parent = transform;
-        GameObject missileC = (GameObject)Instantiate(missleToShoot, gunNozzle.position, gameObject.transform.rotation);
+        GameObject missileC = (GameObject)Instantiate(missleToShoot, gunNozzle.position, Quaternion.Euler(0f, 0f, faceDir == 1 ? 0f : 180f));
         missileC.GetComponent<RocketController>().setGoStraight(missleSpeed);
         missileC.GetComponentInChildren<AudioSFXController>().setLoopingSFX(rocketClip, true);
         Invoke("stopShootAnimation", shootAnimationStop);
@@ -512,7 +512,7 @@ public class MechControllerSMB : MonoBehaviour {
     {
         GameObject barrelFlashI = Instantiate(barrelFlash, gunNozzle.position, gunNozzle.transform.rotation) as GameObject;
         barrelFlashI.transform.parent = transform;
-        GameObject missileC = (GameObject)Instantiate(missleToShoot, gunNozzle.position, gameObject.transform.rotation);
+        GameObject missileC = (GameObject)Instantiate(missleToShoot, gunNozzle.position, Quaternion.Euler(0f, 0f, faceDir == 1 ? 0f : 180f));
         missileC.GetComponent<RocketController>().setTargetPlayerNumber(targetedPlayer, missleSpeed, 40);
         missileC.GetComponentInChildren<AudioSFXController>().setLoopingSFX(rocketClip, true);
         Invoke("stopShootAnimation", shootAnimationStop);
@@ -620,7 +620,7 @@ public class MechControllerSMB : MonoBehaviour {
     /// and a step of 6.
     /// </summary>
     bool playerInFOV() {
-        Vector2 targetDir = transform.right;
+        Vector2 targetDir = transform.right * faceDir;
 
         Vector2 ourAngle = targetDir;
 

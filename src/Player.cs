@@ -522,6 +522,7 @@ public class Player : MonoBehaviour {
 
 		if(GameManager.Instance.startingDirection == GameManager.STARTING_DIRECTION.LEFT) {
 			reversePlayerScale(true,false);
+			controller.collisions.faceDir = -1;
 		}
 		
 		facingDir = controller.collisions.faceDir;

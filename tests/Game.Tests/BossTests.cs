@@ -67,6 +67,24 @@ public class BossTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void TurnedMechFiresAtTheNinjaAhead()
+	{
+		Player ninja = StartLevel();
+		MechControllerSMB mech = Mech(new Vector2(9f, 1f), new PartPrefabs());
+		BossZone(new Vector2(11f, 1f), BossTransitionController.TRIGGER_TYPE.TRIGGER_MECH_SLIDING_FINISH).triggerCompletedAction = BossTransitionController.TRIGGER_COMPLETE_ACTION.MECH_TURN_AROUND_AND_CHASE;
+
+		// It walks right into the zone, turns round and chases left: it sees the ninja ahead, and
+		// its missile flies at him.
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<RocketController>() != null, 300, "a missile");
+		Transform missile = UnityEngine.Object.FindObjectOfType<RocketController>().transform;
+		Assert.True(mech.transform.position.x - ninja.transform.position.x > 5f);
+		float firedAt = missile.position.x;
+		Engine.Step(5);
+		Assert.True(missile.position.x < firedAt - 0.5f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	static BossTransitionController BossZone(Vector2 position, BossTransitionController.TRIGGER_TYPE type)
 	{
 		GameObject go = Scenes.TriggerBox("BossZone", position, new Vector2(1f, 3f), Scenes.LayerTrigger, "BossTransitionCollider");

@@ -402,6 +402,7 @@ internal static class LevelParts
 	public static EnemySwordController SwordEnemy(Vector2 position, PartPrefabs fx, params Vector3[] wayPoints)
 	{
 		GameObject go = Part("EnemySword", position, new Vector2(0.6f, 1f), true, Scenes.LayerEnemy, "EnemySword");
+		Scenes.Add<Rigidbody2D>(go).isKinematic = true;
 		Scenes.Add<TrailRenderer>(go).enabled = false;
 		Scenes.NewChild(go, "Head", new Vector3(0f, 0.3f, 0f));
 		GameObject blade = Scenes.NewChild(go, "SwordCollider", new Vector3(0.5f, 0f, 0f));
