@@ -27,14 +27,14 @@ public class BossTests : GameTest
 		// It waits, then flies right; its guns stay quiet until it reaches the shooting zone.
 		Engine.Step(30);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<BulletS>());
-		Assert.True(LevelParts.RunUntil(300, () => UnityEngine.Object.FindObjectOfType<BulletS>() != null));
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<BulletS>() != null, 300);
 		Assert.True(heli.transform.position.x > -5f);
 
 		// The death zone brings it down, then the ending's AI runner comes out.
 		Animator body = heli.transform.Find("EnemyHelicopter").GetComponent<Animator>();
-		Assert.True(LevelParts.RunUntil(300, () => body.GetInteger("state") == 1));
+		StepUntil(() => body.GetInteger("state") == 1, 300);
 		float crashY = heli.transform.position.y;
-		Assert.True(LevelParts.RunUntil(400, () => GameObject.FindWithTag("AIPlayer") != null));
+		StepUntil(() => GameObject.FindWithTag("AIPlayer") != null, 400);
 		Assert.True(heli.transform.position.y < crashY - 0.5f);
 		Assert.True(end.notTriggeredAndEnabled());
 		Assert.True(ninja.inCinematicMode);
@@ -52,16 +52,16 @@ public class BossTests : GameTest
 
 		bool slid = false, fired = false;
 		Animator anim = mech.GetComponent<Animator>();
-		Assert.True(LevelParts.RunUntil(600, () =>
+		StepUntil(() =>
 		{
 			slid |= anim.GetBool("isSliding");
 			fired |= UnityEngine.Object.FindObjectOfType<RocketController>() != null;
 			return UnityEngine.Object.FindObjectOfType<MechbossJetpackC>() != null;
-		}));
+		}, 600);
 		Assert.True(slid && fired);
 
 		// The jetpack boss flies its waypoints; the last one completes the level.
-		Assert.True(LevelParts.RunUntil(300, () => GameManager.Instance.levelCompleted));
+		StepUntil(() => GameManager.Instance.levelCompleted, 300);
 		Assert.NotEqual("--.--", GameSavedManager.Instance.getLevelInfo("Level1G").timeCompleted);
 		Assert.True(ninja.IsAlive());
 		Assert.Empty(Engine.Exceptions);

@@ -110,7 +110,7 @@ public class EndingsTests : SecretSceneTests
 			Engine.Step(20);
 			Input.SetAxis("Horizontal", 0f);
 			Assert.Equal(killed, alternate.notTriggeredAndEnabled());
-			Assert.Equal(killed, !Ninja.IsAlive());
+			Assert.Equal(killed, !Ninja().IsAlive());
 			StepUntil(() => Console()[1] == "Time for something else.", 900);
 			Assert.Equal("Whoa, you broke it.", Console()[0]);
 

@@ -72,11 +72,12 @@ public abstract class GameTest : IDisposable
 		Scenes.Start(SavePath, scene);
 	}
 
-	// A new run in a level: the ninja has spawned and the level clock runs.
+	// A new run in a level: the ninja has spawned, the level clock runs and he takes input (the
+	// spawn places him on the first frame and unpauses him on the second).
 	protected Player StartLevel(string scene = "Level1G")
 	{
 		NewRun(scene);
-		Engine.Step();
+		Engine.Step(3);
 		return GameManager.Instance.getPlayer();
 	}
 
@@ -87,6 +88,33 @@ public abstract class GameTest : IDisposable
 		{
 			return (GameSavedData)new BinaryFormatter().Deserialize(f);
 		}
+	}
+
+	// The ninja of the scene (null while none is active).
+	protected static Player Ninja()
+	{
+		return UnityEngine.Object.FindObjectOfType<Player>();
+	}
+
+	protected static void Click(string name)
+	{
+		Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.gameObject.name == name && x.interactable);
+		Assert.True(b != null, "no clickable " + name);
+		b.onClick.Invoke();
+	}
+
+	protected static void WalkRightTo(float x)
+	{
+		Input.SetAxis("Horizontal", 1f);
+		StepUntil(() => Ninja().transform.position.x >= x, 600, "ninja walks to " + x);
+		Input.SetAxis("Horizontal", 0f);
+	}
+
+	protected static void WalkLeftTo(float x)
+	{
+		Input.SetAxis("Horizontal", -1f);
+		StepUntil(() => Ninja().transform.position.x <= x, 600, "ninja walks to " + x);
+		Input.SetAxis("Horizontal", 0f);
 	}
 
 	// Holds a button for one frame and lets go.

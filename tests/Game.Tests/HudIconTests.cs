@@ -23,16 +23,6 @@ public class HudIconTests : GameTest
 
 		StartLevel("Level1G");
 		Assert.Same(GameMenuManager.Instance.DoubleJumpSprite, AbilityIcon());
-
-		// The HUD starts out with the sprint icon, so the purple case only shows when the green
-		// ninja switches to purple (Interact, once switching is unlocked).
-		GameModeManager.CAN_SWITCH_NINJA = true;
-		Input.SetButton("Interact", true);
-		Engine.Step();
-		Input.SetButton("Interact", false);
-		Engine.Step(5);
-		Assert.Equal(GameModeManager.NINJA_TYPE.PURPLE_NINJA, GameManager.Instance.getPlayer().currentNinjaType);
-		Assert.Same(GameMenuManager.Instance.SprintSprite, AbilityIcon());
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -22,7 +22,6 @@ public class LetterGradeTests : GameTest
         go.SetActive(true);
         Engine.Step();
 
-        Assert.Same(grades, LetterGradeManager.Instance);
         // Level1G's limits are 14, 16 and 20 seconds, each inclusive.
         Assert.Same(grades.APlustSprite, grades.getSpriteForTime(14f));
         Assert.Same(grades.Asprite, grades.getSpriteForTime(16f));

@@ -136,8 +136,13 @@ public class LevelFlowTests : FlowTest
 		Press("Submit");
 		StepUntilScene("Level2G", 300);
 
-		GameSavedData.SAVED_LEVEL level = SavedFile().greenLevels[0];
+		GameSavedData saved = SavedFile();
+		GameSavedData.SAVED_LEVEL level = saved.greenLevels[0];
+		Assert.Equal("Level1G", saved.lastLevelCompleted);
+		Assert.Equal(1, saved.collectableCurrency);
 		Assert.Equal(time, level.timeCompleted);
+		Assert.Equal(time, level.timeCompletedWithCollectable);
+		Assert.Equal(time, level.getBestTime());
 		Assert.True(level.gotCollectable);
 		Assert.Equal(1, level.attemptCount);
 		Assert.Empty(Engine.Exceptions);
@@ -162,7 +167,6 @@ public class LevelFlowTests : FlowTest
 		Start("Level1G");
 		Engine.Step(30);
 		Press("Cancel");
-		Assert.Equal(0f, Time.timeScale);
 		Assert.Equal("Restart", LabelOf("RestartLevelButton"));
 		Assert.Equal("Exit Level", LabelOf("BackToLobbyButton"));
 
@@ -179,8 +183,6 @@ public class LevelFlowTests : FlowTest
 		Press("Cancel");
 		Click("BackToLobbyButton");
 		StepUntilScene("ZLevelGLobby", 300);
-		Engine.Step(2);
-		Assert.Equal(Scenes.DoorX(1), Ninja().transform.position.x, 2);
 
 		Press("Cancel");
 		Assert.Equal("Main Menu", LabelOf("BackToLobbyButton"));

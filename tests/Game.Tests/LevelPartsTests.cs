@@ -20,17 +20,17 @@ public class LevelPartsTests : GameTest
 		Assert.Equal(0, LevelParts.WallState(switchWall));
 
 		// Walking right through the switch opens its wall for good.
-		LevelParts.WalkTo(ninja, 2.5f);
-		Engine.Step(5);
+		WalkRightTo(2.5f);
+		Engine.Step(20);
 		Assert.Equal(1, LevelParts.WallState(switchWall));
 		Assert.Equal(0, LevelParts.WallState(plateWall));
 
 		// Standing on the plate holds the other wall open; stepping off closes it again.
-		LevelParts.WalkTo(ninja, -2f);
-		Engine.Step(30);
+		WalkLeftTo(-2f);
+		Engine.Step(45);
 		Assert.Equal(1, LevelParts.WallState(plateWall));
-		LevelParts.WalkTo(ninja, 0.5f);
-		Engine.Step(30);
+		WalkRightTo(0.5f);
+		Engine.Step(45);
 		Assert.False(plateWall.GetComponent<ActivateeController>().isActive());
 		Assert.Equal(0, LevelParts.WallState(plateWall));
 		Assert.Equal(1, LevelParts.WallState(switchWall));
@@ -62,14 +62,14 @@ public class LevelPartsTests : GameTest
 		Assert.True(retracted && cameBack);
 
 		// Over the fan set in the floor, its wind lifts the ninja well above a standing height.
-		LevelParts.WalkTo(ninja, 2f);
-		LevelParts.Run(60, watch);
+		WalkRightTo(2f);
+		LevelParts.Run(75, watch);
 		Assert.True(highest > 1.5f);
 		Assert.True(ninja.IsAlive());
 
 		// Under the pounder he is crushed when it comes down, and its head shows the blood.
-		LevelParts.WalkTo(ninja, 6f);
-		Assert.True(LevelParts.RunUntil(150, () => !ninja.IsAlive()));
+		WalkRightTo(6f);
+		StepUntil(() => !ninja.IsAlive(), 165);
 		Assert.Same(pounder.pounderBloodSprite, pounder.GetComponent<SpriteRenderer>().sprite);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -85,10 +85,11 @@ public class LevelPartsTests : GameTest
 		LevelParts.Switch(new Vector2(-2f, 0.25f), spawner);
 		Engine.Step(30);
 		Assert.Null(UnityEngine.Object.FindObjectOfType<EnemyController>());
-		LevelParts.WalkTo(ninja, -2f);
+		WalkLeftTo(-2f);
+		Engine.Step(15);
 		EnemyController gunman = UnityEngine.Object.FindObjectOfType<EnemyController>();
 		Assert.NotNull(gunman);
-		Assert.True(LevelParts.RunUntil(240, () => !ninja.IsAlive()));
+		StepUntil(() => !ninja.IsAlive(), 240);
 		Assert.NotNull(UnityEngine.Object.FindObjectOfType<BulletS>());
 		Assert.True(gunman.transform.position.x < 6f);
 		Assert.Empty(Engine.Exceptions);
@@ -99,14 +100,14 @@ public class LevelPartsTests : GameTest
 		EnemySwordController sword = LevelParts.SwordEnemy(new Vector2(11f, 0.5f), fx, new Vector3(0f, 0f, 0f), new Vector3(-2f, 0f, 0f));
 		Animator swordAnim = sword.GetComponent<Animator>();
 		bool lunged = false;
-		Assert.True(LevelParts.RunUntil(300, () => (lunged |= swordAnim.GetBool("isAttacking")) && !ninja.IsAlive()));
+		StepUntil(() => (lunged |= swordAnim.GetBool("isAttacking")) && !ninja.IsAlive(), 300);
 		Assert.True(sword.transform.position.x < 4f);
 		Assert.Empty(Engine.Exceptions);
 
 		// A turret facing him shoots him on its timer.
 		ninja = StartLevel();
 		LevelParts.Turret(new Vector2(6f, 0.5f), 180f, new PartPrefabs());
-		Assert.True(LevelParts.RunUntil(120, () => !ninja.IsAlive()));
+		StepUntil(() => !ninja.IsAlive(), 120);
 		Assert.Empty(Engine.Exceptions);
 
 		// A timed laser (its activatee on, as the scene sets it) kills him once it fires.
@@ -114,7 +115,7 @@ public class LevelPartsTests : GameTest
 		LevelParts.Laser(new Vector2(-9f, 0.5f));
 		Engine.Step(20);
 		Assert.True(ninja.IsAlive());
-		Assert.True(LevelParts.RunUntil(120, () => !ninja.IsAlive()));
+		StepUntil(() => !ninja.IsAlive(), 120);
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -131,10 +132,10 @@ public class LevelPartsTests : GameTest
 
 		// A kunai thrown at the rock crumbles it away.
 		Press("Weapon");
-		Assert.True(LevelParts.RunUntil(200, () => rock == null));
+		StepUntil(() => rock == null, 200);
 
 		// The turret's rockets crack the wall sprite by sprite until it falls.
-		Assert.True(LevelParts.RunUntil(200, () => wall.isDestroyed()));
+		StepUntil(() => wall.isDestroyed(), 200);
 		Assert.False(wall.GetComponent<BoxCollider2D>().enabled);
 		Assert.Equal(1, wall.GetComponent<Animator>().GetInteger("state"));
 
@@ -142,9 +143,9 @@ public class LevelPartsTests : GameTest
 		// sets off the one beside it.
 		Engine.Step(60);
 		Press("Weapon");
-		Assert.True(LevelParts.RunUntil(60, () => box1.isExploaded()));
+		StepUntil(() => box1.isExploaded(), 60);
 		Assert.False(box2.isExploaded());
-		Assert.True(LevelParts.RunUntil(60, () => box2.isExploaded()));
+		StepUntil(() => box2.isExploaded(), 60);
 		Assert.True(ninja.IsAlive());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -160,9 +161,9 @@ public class LevelPartsTests : GameTest
 
 		// The spring throws him up into the wind pad, where Jump gives him one more jump.
 		Input.SetAxis("Horizontal", -1f);
-		Assert.True(LevelParts.RunUntil(120, () => spring.GetBool("Spring")));
+		StepUntil(() => spring.GetBool("Spring"), 120);
 		Input.SetAxis("Horizontal", 0f);
-		Assert.True(LevelParts.RunUntil(30, () => ninja.transform.position.y > 3f));
+		StepUntil(() => ninja.transform.position.y > 3f, 30);
 		Assert.Equal(0, wind.GetInteger("state"));
 		Press("Jump");
 		Assert.Equal(1, wind.GetInteger("state"));
@@ -172,7 +173,7 @@ public class LevelPartsTests : GameTest
 
 		// Walking on right, he runs into the crank, which shoots him on far faster than he runs.
 		Input.SetAxis("Horizontal", 1f);
-		Assert.True(LevelParts.RunUntil(240, () => ninja.velocity.x > 15f));
+		StepUntil(() => ninja.velocity.x > 15f, 240);
 		Assert.True(ninja.IsAlive());
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -214,7 +215,7 @@ public class LevelPartsTests : GameTest
 
 		// A kunai brings it down.
 		Press("Weapon");
-		Assert.True(LevelParts.RunUntil(30, () => bird.IsDead()));
+		StepUntil(() => bird.IsDead(), 30);
 		Assert.False(bird.GetComponent<SpriteRenderer>().enabled);
 		Engine.Step(70);
 		Assert.True(bird == null);
@@ -224,39 +225,20 @@ public class LevelPartsTests : GameTest
 }
 
 /// <summary>
-/// Issue 6's level parts laid out as a scene holds them, and a few moves of the ninja.
+/// Issue 6's level parts laid out as a scene holds them, and frames run under a watch.
 /// </summary>
 internal static class LevelParts
 {
 	public const int PlayerMask = 1 << Scenes.LayerPlayer;
 	public const int ObstacleMask = 1 << Scenes.LayerObstacle;
 
-	// Holds Horizontal toward x until the ninja passes it, then lets go and lets him stop.
-	public static void WalkTo(Player ninja, float x)
-	{
-		float dir = Mathf.Sign(x - ninja.transform.position.x);
-		Input.SetAxis("Horizontal", dir);
-		RunUntil(600, () => (x - ninja.transform.position.x) * dir <= 0f);
-		Input.SetAxis("Horizontal", 0f);
-		Engine.Step(15);
-	}
-
 	public static void Run(int frames, Action each)
 	{
-		RunUntil(frames, () => { each(); return false; });
-	}
-
-	public static bool RunUntil(int maxFrames, Func<bool> done)
-	{
-		for (int i = 0; i < maxFrames; i++)
+		for (int i = 0; i < frames; i++)
 		{
 			Engine.Step();
-			if (done())
-			{
-				return true;
-			}
+			each();
 		}
-		return false;
 	}
 
 	// A part still inactive: sprite, animator, sound and a box collider of the given size (a

@@ -72,6 +72,7 @@ public class MenuFlowTests : FlowTest
 		Assert.Equal(0.9f, SliderOf("SoundFXSlider").value, 3);
 		Assert.Equal("80%", TextOf("GameSpeedNumText"));
 		Assert.Equal("Replays: OFF", LabelOf("ReplayButton"));
+		Assert.Equal(0.8f, GameModeManager.GAME_SPEED, 3);
 		Assert.Empty(Engine.Exceptions);
 	}
 

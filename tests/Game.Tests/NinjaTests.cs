@@ -9,20 +9,6 @@ using Xunit;
 /// </summary>
 public class NinjaTests : GameTest
 {
-	// A new run of the game in scene.
-	Player StartScene(string scene)
-	{
-		NewRun(scene);
-		// The spawn places him and unpauses him on the next frames.
-		Engine.Step(3);
-		return Ninja();
-	}
-
-	static Player Ninja()
-	{
-		return GameObject.FindWithTag("Player").GetComponent<Player>();
-	}
-
 	static Image AbilityFill()
 	{
 		return GameObject.Find("InnerAbility2").GetComponent<Image>();
@@ -39,17 +25,10 @@ public class NinjaTests : GameTest
 		return Ninja();
 	}
 
-	static void Tap(string button)
-	{
-		Input.SetButton(button, true);
-		Engine.Step();
-		Input.SetButton(button, false);
-	}
-
 	[Fact]
 	public void RunsJumpsAndWallJumpsOffTheLobbyWall()
 	{
-		Player p = StartScene(Scenes.Lobbies[0]);
+		Player p = StartLevel(Scenes.Lobbies[0]);
 		Vector3 start = p.transform.position;
 
 		// Holding left runs him along the ground, raising run dust.
@@ -95,7 +74,7 @@ public class NinjaTests : GameTest
 	public void SprintDoubleJumpAndDashFillTheAbilityIconAgain()
 	{
 		// Purple (a C level): sprint is faster while held and leaves fading after-images.
-		Player p = StartScene("Level1C");
+		Player p = StartLevel("Level1C");
 		Input.SetAxis("Horizontal", 1f);
 		Engine.Step(15);
 		float x0 = p.transform.position.x;
@@ -117,7 +96,7 @@ public class NinjaTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 
 		// Green (a G level): a second Jump in the air jumps again, higher than one jump reaches.
-		p = StartScene("Level1G");
+		p = StartLevel("Level1G");
 		Input.SetButton("Jump", true);
 		Engine.Step(18);
 		Input.SetButton("Jump", false);
@@ -137,10 +116,10 @@ public class NinjaTests : GameTest
 
 		// Black (a B level): the dash pushes him forward from standing, then the icon refills
 		// over the 3 s cooldown.
-		p = StartScene("Level1B");
+		p = StartLevel("Level1B");
 		x0 = p.transform.position.x;
-		Tap("SpecialAbility");
-		Engine.Step(5);
+		Press("SpecialAbility");
+		Engine.Step(4);
 		Assert.Equal(0f, AbilityFill().fillAmount);
 		Engine.Step(25);
 		Assert.True(p.transform.position.x > x0 + 1f);
@@ -154,7 +133,7 @@ public class NinjaTests : GameTest
 	[Fact]
 	public void KunaiKillsAnEnemyAndSticksInAWoodWall()
 	{
-		Player p = StartScene("Level1G");
+		Player p = StartLevel("Level1G");
 		Scenes.LevelPrefabs fx = new Scenes.LevelPrefabs();
 
 		// An enemy standing to his right (no waypoints, so it stays put), as a level places one.
@@ -178,8 +157,8 @@ public class NinjaTests : GameTest
 		// A wooden wall to his left.
 		Scenes.Block("WoodWall", new Vector2(-3f, 1.5f), new Vector2(1f, 3f), "ObstacleNoWallSlide");
 
-		Tap("Weapon");
-		Engine.Step(15);
+		Press("Weapon");
+		Engine.Step(14);
 		Assert.True(enemy.IsDead());
 		Assert.Equal(1, Count("BloodHitDirection(Clone)"));
 		Assert.Equal(0, Count("Kunai(Clone)"));
@@ -189,8 +168,8 @@ public class NinjaTests : GameTest
 		Engine.Step(2);
 		Input.SetAxis("Horizontal", 0f);
 		Engine.Step(130);
-		Tap("Weapon");
-		Engine.Step(15);
+		Press("Weapon");
+		Engine.Step(14);
 		Assert.Equal(0, Count("Kunai(Clone)"));
 		GameObject stuck = GameObject.FindWithTag("WallWep");
 		Assert.NotNull(stuck);
@@ -216,7 +195,7 @@ public class NinjaTests : GameTest
 			(KillzoneController.KILLZONE_TYPE.LAVA, "LavaSplash(Clone)"),
 		};
 
-		Player p = StartScene("Level1G");
+		Player p = StartLevel("Level1G");
 		int attempt = 1;
 		foreach (var c in cases)
 		{
@@ -239,7 +218,7 @@ public class NinjaTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 
 		// In a lobby he comes back at the spawn point instead.
-		p = StartScene(Scenes.Lobbies[0]);
+		p = StartLevel(Scenes.Lobbies[0]);
 		Input.SetAxis("Horizontal", -1f);
 		Engine.Step(15);
 		Input.SetAxis("Horizontal", 0f);
@@ -262,7 +241,7 @@ public class NinjaTests : GameTest
 	public void WinReplaysTheRunToWhereItEndedWithGhostsOfFailedAttempts()
 	{
 		// A failed attempt: run left into the spike.
-		Player p = StartScene("Level1G");
+		Player p = StartLevel("Level1G");
 		Input.SetAxis("Horizontal", -1f);
 		p = StepUntilReload(p);
 		Input.SetAxis("Horizontal", 0f);
@@ -270,7 +249,7 @@ public class NinjaTests : GameTest
 		// The winning run: jump once on the way and run into the WinPoint.
 		Input.SetAxis("Horizontal", 1f);
 		Engine.Step(10);
-		Tap("Jump");
+		Press("Jump");
 		for (int i = 0; i < 200 && !GameManager.Instance.levelCompleted; i++) Engine.Step();
 		Assert.True(GameManager.Instance.levelCompleted);
 		Input.SetAxis("Horizontal", 0f);
@@ -317,7 +296,7 @@ public class NinjaTests : GameTest
 	[Fact]
 	public void ConveyorsMoveANinjaOnTheirSeamOncePerFrame()
 	{
-		Player p = StartScene("Level1G");
+		Player p = StartLevel("Level1G");
 		// Two belt segments meeting under him: both find him with their rays.
 		BuildConveyor("ConveyorA", -1f, -1f);
 		BuildConveyor("ConveyorB", 1f, -1f);

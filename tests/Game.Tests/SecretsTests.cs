@@ -19,8 +19,6 @@ public abstract class SecretSceneTests : GameTest
 
 	protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
 
-	protected static Player Ninja { get { return GameObject.Find("Player").GetComponent<Player>(); } }
-
 	protected static string[] Console()
 	{
 		return UnityEngine.Object.FindObjectOfType<ConsoleController>().texts.Select(t => t.text).ToArray();
@@ -105,7 +103,7 @@ public class SecretsTests : SecretSceneTests
 			Scenes.Activate(z.gameObject);
 		}
 
-		Player ninja = Ninja;
+		Player ninja = Ninja();
 		Engine.Step(30);
 		Input.SetAxis("Horizontal", 1f);
 		StepUntil(() => Console()[0] != "", 120);
@@ -148,7 +146,7 @@ public class SecretsTests : SecretSceneTests
 		StepUntil(() => GameManager.Instance != first, 300);
 		Engine.Step(2);
 		Assert.Equal("Level3G", Scene);
-		Assert.Equal(-2f, Ninja.transform.position.x, 2);
+		Assert.Equal(-2f, Ninja().transform.position.x, 2);
 		Assert.Equal(1, GameModeManager.forcedToLoseSecret);
 		Assert.Equal(attempts, SpawnManagerLevel.getAttemptCount("Level3G"));
 
@@ -221,7 +219,7 @@ public class SecretsTests : SecretSceneTests
 		Assert.Equal(Scenes.SpawnPosition.y, changer.transform.position.y, 2);
 
 		// Touched, it cycles the ninja's colours, then Level1G loads.
-		Player ninja = Ninja;
+		Player ninja = Ninja();
 		Input.SetAxis("Horizontal", 1f);
 		int changes = 0;
 		GameModeManager.NINJA_TYPE last = ninja.currentNinjaType;
@@ -240,7 +238,7 @@ public class SecretsTests : SecretSceneTests
 		Assert.Equal("ERROR", SavedLevel("LevelBOSSB").timeCompleted);
 
 		// The black ninja and the explanation lines; Interact switches him, a pad changes him.
-		ninja = Ninja;
+		ninja = Ninja();
 		Scenes.Activate(NinjaChangePad(4f, GameModeManager.NINJA_TYPE.PURPLE_NINJA));
 		Engine.Step(500);
 		Assert.Equal(GameModeManager.NINJA_TYPE.BLACK_NINJA, ninja.currentNinjaType);

@@ -18,8 +18,8 @@ public class StartTests : FlowTest
 		Click("PlayButton");
 		StepUntilScene(Scenes.IntroScene, 200);
 
-		Press("Submit");
-		StepUntilScene("ZLevelGLobby", 200);
+		// The intro plays all its lines (33 s), then the lobby loads.
+		StepUntilScene("ZLevelGLobby", 2400);
 		Engine.Step(2);
 		Assert.Equal(Scenes.SpawnPosition, Ninja().transform.position);
 
@@ -55,32 +55,6 @@ public abstract class FlowTest : GameTest
 		GameSavedManager.Instance.SaveDataToFile();
 		Engine.Step(2);
 		Start(scene);
-	}
-
-	protected static void Click(string name)
-	{
-		Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.gameObject.name == name && x.interactable);
-		Assert.True(b != null, "no clickable " + name);
-		b.onClick.Invoke();
-	}
-
-	protected static Player Ninja()
-	{
-		return UnityEngine.Object.FindObjectOfType<Player>();
-	}
-
-	protected static void WalkRightTo(float x)
-	{
-		Input.SetAxis("Horizontal", 1f);
-		StepUntil(() => Ninja().transform.position.x >= x, 600, "ninja walks to " + x);
-		Input.SetAxis("Horizontal", 0f);
-	}
-
-	protected static void WalkLeftTo(float x)
-	{
-		Input.SetAxis("Horizontal", -1f);
-		StepUntil(() => Ninja().transform.position.x <= x, 600, "ninja walks to " + x);
-		Input.SetAxis("Horizontal", 0f);
 	}
 
 	// The text shown by an active Text object of that name ("" when none shows any).
