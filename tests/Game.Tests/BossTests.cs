@@ -204,7 +204,7 @@ internal class PartPrefabs
 	public GameObject blood = Scenes.EffectPrefab("BloodExplosion");
 	public GameObject flash = Scenes.EffectPrefab("BarrelFlash");
 	public GameObject discover = Scenes.EffectPrefab("Discovered");
-	public GameObject bullet, rocket;
+	public GameObject bullet, rocket, grenade;
 
 	public PartPrefabs()
 	{
@@ -219,5 +219,11 @@ internal class PartPrefabs
 		Scenes.Add<Rigidbody2D>(r).gravityScale = 0f;
 		Scenes.Add<RocketController>(r).rocketCollisionPrefab = Scenes.EffectPrefab("RocketExplosion");
 		rocket = Scenes.Prefab(r);
+
+		GameObject g = LevelParts.Part("Grenade", Vector2.zero, new Vector2(0.3f, 0.3f), false, Scenes.LayerWeapon, "Grenade");
+		GrenadeController gc = Scenes.Add<GrenadeController>(g);
+		gc.collisionMask = LevelParts.ObstacleMask;
+		gc.explosionEffect = Scenes.EffectPrefab("Explosion");
+		grenade = Scenes.Prefab(g);
 	}
 }

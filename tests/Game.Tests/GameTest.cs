@@ -136,6 +136,17 @@ public abstract class GameTest : IDisposable
 		Assert.True(done(), "not within " + maxFrames + " frames: " + what + " (scene " + SceneManager.GetActiveScene().name + ")");
 	}
 
+	/// <summary>
+	/// Steps until a new scene has replaced the ninja (a reload), at most maxFrames.
+	/// </summary>
+	protected static Player StepUntilReload(Player old, int maxFrames = 400)
+	{
+		for (int i = 0; i < maxFrames && Ninja() == old; i++) Engine.Step();
+		Assert.NotSame(old, Ninja());
+		Engine.Step(3);
+		return Ninja();
+	}
+
 	protected static void StepUntilScene(string scene, int maxFrames)
 	{
 		StepUntil(() => SceneManager.GetActiveScene().name == scene, maxFrames, "scene " + scene);

@@ -73,7 +73,7 @@ public class LevelFlowTests : FlowTest
 	{
 		StartWithSave(g => g.addToCollectableCurrency(7), "ZLevelGLobby");
 		Engine.Step(30);
-		Object.FindObjectOfType<WorkbenchCanvasManager>().setWorkBenchCanvasVisible(true);
+		Click("WorkbenchButton");
 		Assert.Equal("Collectable Points: 7", TextOf("CollectableText"));
 		Assert.Equal("Unlock Grasshopper (7)", LabelOf("Knife2Button"));
 
@@ -194,6 +194,25 @@ public class LevelFlowTests : FlowTest
 	}
 
 	[Fact]
+	public void AnEffectsVolumeSetInThePauseMenuIsSavedOnQuit()
+	{
+		Start("Level1G");
+		Engine.Step(30);
+		Press("Cancel");
+		Click("SoundOptionsButton");
+		Engine.Step();
+		Object.FindObjectsOfType<Slider>().First(s => s.name == "SoundFXVolumeSlider").value = 0.1f;
+		Engine.Step(10);
+		Press("Cancel");
+		Click("QuitGameButton");
+		Engine.Step(2);
+		Click("YesButton");
+		StepUntil(() => Application.QuitRequested, 10, "quit asked");
+		Assert.Equal(0.1f, ReadSave().SFX_VOLUME);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void TutorialTipShowsOnceInItsZoneAndClearsAtItsOffZone()
 	{
 		Start("Level1G");
@@ -206,7 +225,10 @@ public class LevelFlowTests : FlowTest
 		Engine.Step(2);
 		Assert.Equal("", TextOf("MainText"));
 
-		WalkLeftTo(0.5f);
+		// Nor after a death on the spike has reloaded the level.
+		Input.SetAxis("Horizontal", -1f);
+		StepUntilReload(Ninja());
+		Input.SetAxis("Horizontal", 0f);
 		WalkRightTo(2.5f);
 		Engine.Step(2);
 		Assert.Equal("", TextOf("MainText"));

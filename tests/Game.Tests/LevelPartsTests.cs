@@ -120,6 +120,34 @@ public class LevelPartsTests : GameTest
 	}
 
 	[Fact]
+	public void AGrenadeTurretsGrenadeFliesAtTheNinjaAndKillsHim()
+	{
+		// Thrown spinning, it still flies the way the turret faces.
+		Player ninja = StartLevel();
+		LevelParts.Turret(new Vector2(5f, 0.5f), 180f, new PartPrefabs(), TurretController.TurretAmmo.GRENADE);
+		StepUntil(() => !ninja.IsAlive(), 200, "the grenade kills him");
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AChangeGoalAreaGivesTheSwordEnemyItsGoal()
+	{
+		// Walking right, the enemy reaches an area whose goal is 2 (turn around) and heads back.
+		StartLevel();
+		GameObject area = Scenes.TriggerBox("EnemyTransition", new Vector2(14f, 1f), new Vector2(1f, 2f), Scenes.LayerTrigger, "EnemyTransitionCollider");
+		EnemyTransitionController change = Scenes.Add<EnemyTransitionController>(area);
+		change.triggerType = EnemyTransitionController.TRIGGER_TYPE.CHANGE_GOAL;
+		change.intValues = new int[] { 2 };
+		change.onTriggerEnableOtherETC = new EnemyTransitionController[0];
+		Scenes.Activate(area);
+		EnemySwordController sword = LevelParts.SwordEnemy(new Vector2(11f, 0.5f), new PartPrefabs(), Vector3.zero, new Vector3(7f, 0f, 0f));
+		Engine.Step(120);
+		Assert.True(sword.transform.localScale.x < 0f);
+		Assert.InRange(sword.transform.position.x, 11f, 15f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void RocketsBreakAWallAndKunaiBreakARockAndSetOffABoxChain()
 	{
 		Player ninja = StartLevel();
@@ -416,6 +444,7 @@ internal static class LevelParts
 		t.turretAmmo = ammo;
 		t.bulletToShoot = fx.bullet;
 		t.missleToShoot = fx.rocket;
+		t.grenadeToShoot = fx.grenade;
 		t.barrelFlash = fx.flash;
 		t.targetLayerMask = PlayerMask;
 		Scenes.Activate(go);

@@ -14,17 +14,6 @@ public class NinjaTests : GameTest
 		return GameObject.Find("InnerAbility2").GetComponent<Image>();
 	}
 
-	/// <summary>
-	/// Steps until a new scene has replaced the ninja (a reload), at most maxFrames.
-	/// </summary>
-	static Player StepUntilReload(Player old, int maxFrames = 400)
-	{
-		for (int i = 0; i < maxFrames && Ninja() == old; i++) Engine.Step();
-		Assert.NotSame(old, Ninja());
-		Engine.Step(3);
-		return Ninja();
-	}
-
 	[Fact]
 	public void RunsJumpsAndWallJumpsOffTheLobbyWall()
 	{
@@ -174,6 +163,22 @@ public class NinjaTests : GameTest
 		GameObject stuck = GameObject.FindWithTag("WallWep");
 		Assert.NotNull(stuck);
 		Assert.InRange(stuck.transform.position.x, -3.8f, -2.2f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ALevelStartingLeftThrowsTheFirstKunaiLeftAndTurnsRightAgain()
+	{
+		NewRun("Level1G");
+		GameManager.Instance.startingDirection = GameManager.STARTING_DIRECTION.LEFT;
+		Engine.Step(30);
+		Press("Weapon");
+		Assert.True(GameObject.FindWithTag("Kunai").GetComponent<Rigidbody2D>().velocity.x < 0f);
+
+		Input.SetAxis("Horizontal", 1f);
+		Engine.Step(2);
+		Input.SetAxis("Horizontal", 0f);
+		Assert.True(Ninja().transform.localScale.x > 0f);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -90,6 +90,23 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
+	public void AConsoleClearStopsTheLineStillTyping()
+	{
+		StartLevel();
+		ConsoleManager.Instance.writeToConsole("You found the switch.", "");
+		Engine.Step(8);
+		ConsoleManager.Instance.clearAndHideConsole();
+		Engine.Step(10);
+		Assert.Equal(string.Empty, TextAt("ConsoleLine1"));
+		Assert.False(GameObject.Find("Console").GetComponent<AudioSource>().isPlaying);
+
+		ConsoleManager.Instance.writeToConsole("Next.", "");
+		Engine.Step(60);
+		Assert.Equal("Next.", TextAt("ConsoleLine1"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void SfxSliderSetsTheVolumeOfTheScenesSoundControllers()
 	{
 		// A new save starts the SFX volume at 0.5.
