@@ -162,7 +162,7 @@ public class LevelFlowTests : FlowTest
 	}
 
 	[Fact]
-	public void PauseMenuRestartsExitsAndQuitsOnlyOnYes()
+	public void PauseMenuRestartsExitsSetsTheEffectsVolumeAndQuitsOnlyOnYes()
 	{
 		Start("Level1G");
 		Engine.Step(30);
@@ -186,19 +186,6 @@ public class LevelFlowTests : FlowTest
 
 		Press("Cancel");
 		Assert.Equal("Main Menu", LabelOf("BackToLobbyButton"));
-		Click("QuitGameButton");
-		Engine.Step(2);
-		Click("YesButton");
-		StepUntil(() => Application.QuitRequested, 10, "quit asked");
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void AnEffectsVolumeSetInThePauseMenuIsSavedOnQuit()
-	{
-		Start("Level1G");
-		Engine.Step(30);
-		Press("Cancel");
 		Click("SoundOptionsButton");
 		Engine.Step();
 		Object.FindObjectsOfType<Slider>().First(s => s.name == "SoundFXVolumeSlider").value = 0.1f;
@@ -208,6 +195,7 @@ public class LevelFlowTests : FlowTest
 		Engine.Step(2);
 		Click("YesButton");
 		StepUntil(() => Application.QuitRequested, 10, "quit asked");
+		// The effects volume set while paused is in the save.
 		Assert.Equal(0.1f, ReadSave().SFX_VOLUME);
 		Assert.Empty(Engine.Exceptions);
 	}

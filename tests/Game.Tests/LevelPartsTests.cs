@@ -75,7 +75,7 @@ public class LevelPartsTests : GameTest
 	}
 
 	[Fact]
-	public void EnemiesTurretAndLaserKillTheNinja()
+	public void EnemiesTurretsAndLaserKillTheNinja()
 	{
 		// A switch turns the spawner on; its gunman walks its waypoints, spots the ninja and his
 		// bullet kills him.
@@ -110,6 +110,12 @@ public class LevelPartsTests : GameTest
 		StepUntil(() => !ninja.IsAlive(), 120);
 		Assert.Empty(Engine.Exceptions);
 
+		// So does a grenade turret: its grenade, thrown spinning, flies the way the turret faces.
+		ninja = StartLevel();
+		LevelParts.Turret(new Vector2(5f, 0.5f), 180f, new PartPrefabs(), TurretController.TurretAmmo.GRENADE);
+		StepUntil(() => !ninja.IsAlive(), 200);
+		Assert.Empty(Engine.Exceptions);
+
 		// A timed laser (its activatee on, as the scene sets it) kills him once it fires.
 		ninja = StartLevel();
 		LevelParts.Laser(new Vector2(-9f, 0.5f));
@@ -120,25 +126,14 @@ public class LevelPartsTests : GameTest
 	}
 
 	[Fact]
-	public void AGrenadeTurretsGrenadeFliesAtTheNinjaAndKillsHim()
-	{
-		// Thrown spinning, it still flies the way the turret faces.
-		Player ninja = StartLevel();
-		LevelParts.Turret(new Vector2(5f, 0.5f), 180f, new PartPrefabs(), TurretController.TurretAmmo.GRENADE);
-		StepUntil(() => !ninja.IsAlive(), 200, "the grenade kills him");
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void AChangeGoalAreaGivesTheSwordEnemyItsGoal()
 	{
-		// Walking right, the enemy reaches an area whose goal is 2 (turn around) and heads back.
+		// Walking right, the enemy enters an area giving goal 2 (turn around) and heads back.
 		StartLevel();
 		GameObject area = Scenes.TriggerBox("EnemyTransition", new Vector2(14f, 1f), new Vector2(1f, 2f), Scenes.LayerTrigger, "EnemyTransitionCollider");
 		EnemyTransitionController change = Scenes.Add<EnemyTransitionController>(area);
 		change.triggerType = EnemyTransitionController.TRIGGER_TYPE.CHANGE_GOAL;
 		change.intValues = new int[] { 2 };
-		change.onTriggerEnableOtherETC = new EnemyTransitionController[0];
 		Scenes.Activate(area);
 		EnemySwordController sword = LevelParts.SwordEnemy(new Vector2(11f, 0.5f), new PartPrefabs(), Vector3.zero, new Vector3(7f, 0f, 0f));
 		Engine.Step(120);

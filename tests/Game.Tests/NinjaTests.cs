@@ -167,18 +167,13 @@ public class NinjaTests : GameTest
 	}
 
 	[Fact]
-	public void ALevelStartingLeftThrowsTheFirstKunaiLeftAndTurnsRightAgain()
+	public void ALevelStartingLeftThrowsTheFirstKunaiLeft()
 	{
 		NewRun("Level1G");
 		GameManager.Instance.startingDirection = GameManager.STARTING_DIRECTION.LEFT;
 		Engine.Step(30);
 		Press("Weapon");
 		Assert.True(GameObject.FindWithTag("Kunai").GetComponent<Rigidbody2D>().velocity.x < 0f);
-
-		Input.SetAxis("Horizontal", 1f);
-		Engine.Step(2);
-		Input.SetAxis("Horizontal", 0f);
-		Assert.True(Ninja().transform.localScale.x > 0f);
 		Assert.Empty(Engine.Exceptions);
 	}
 

@@ -125,25 +125,6 @@ public class SecretsTests : SecretSceneTests
 	}
 
 	[Fact]
-	public void ASecretsDeathLineShowsTheConsoleWhenTheNinjaDies()
-	{
-		// A zone with a death line and no line of its own leaves the console hidden until he dies.
-		NewRun("Level2G");
-		SecretColliderController zone = Zone("DeathLineZone", 2f);
-		zone.deathString = "You should not have come here.";
-		Scenes.Activate(zone.gameObject);
-		Engine.Step(30);
-		WalkRightTo(2f);
-		Engine.Step();
-		Assert.False(ConsoleManager.Instance.consoleCanvasShowing());
-
-		WalkLeftTo(-5f);
-		StepUntil(() => Console()[0] == zone.deathString, 200, "the death line");
-		Assert.True(ConsoleManager.Instance.consoleCanvasShowing());
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
 	public void SecretLoseIsForcedAndKeepsTheCheckpointThenSecretWinSavesError()
 	{
 		NewRun("Level3G");

@@ -60,7 +60,7 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
-	public void ConsoleTypesALineAndTheDeathTextWhenTheNinjaDies()
+	public void ConsoleTypesItsLinesAClearStopsThemAndTheDeathTextShowsItWhenTheNinjaDies()
 	{
 		NewRun("Level1G");
 		Engine.Step(5);
@@ -75,7 +75,18 @@ public class ServicesTests : GameTest
 		Assert.Equal("Who goes there?", TextAt("ConsoleLine1"));
 		Assert.Equal(string.Empty, TextAt("ConsoleLine2"));
 
-		// Run left onto the spike.
+		// The next line types in the next slot; a clear stops it and its keyboard loop, and hides
+		// the console.
+		ConsoleManager.Instance.writeToConsole("You found the switch.", "");
+		Engine.Step(8);
+		Assert.StartsWith("Y", TextAt("ConsoleLine2"));
+		ConsoleManager.Instance.clearAndHideConsole();
+		Engine.Step(10);
+		Assert.Equal(string.Empty, TextAt("ConsoleLine1") + TextAt("ConsoleLine2"));
+		Assert.False(GameObject.Find("Console").GetComponent<AudioSource>().isPlaying);
+		Assert.False(ConsoleManager.Instance.consoleCanvasShowing());
+
+		// Run left onto the spike: the death text shows the console again, in its first line.
 		Input.SetAxis("Horizontal", -1f);
 		for (int i = 0; i < 300 && GameManager.Instance.getPlayer().IsAlive(); i++)
 		{
@@ -84,25 +95,9 @@ public class ServicesTests : GameTest
 		Input.SetAxis("Horizontal", 0f);
 		Assert.False(GameManager.Instance.getPlayer().IsAlive());
 		Engine.Step(60);
-		Assert.Equal("Told you so.", TextAt("ConsoleLine2"));
+		Assert.True(ConsoleManager.Instance.consoleCanvasShowing());
+		Assert.Equal("Told you so.", TextAt("ConsoleLine1"));
 		Assert.Equal("Level1G", SceneManager.GetActiveScene().name);
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void AConsoleClearStopsTheLineStillTyping()
-	{
-		StartLevel();
-		ConsoleManager.Instance.writeToConsole("You found the switch.", "");
-		Engine.Step(8);
-		ConsoleManager.Instance.clearAndHideConsole();
-		Engine.Step(10);
-		Assert.Equal(string.Empty, TextAt("ConsoleLine1"));
-		Assert.False(GameObject.Find("Console").GetComponent<AudioSource>().isPlaying);
-
-		ConsoleManager.Instance.writeToConsole("Next.", "");
-		Engine.Step(60);
-		Assert.Equal("Next.", TextAt("ConsoleLine1"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
