@@ -7,8 +7,8 @@ namespace UnityEngine
 
 		public AudioClip() { }
 
-		// seconds; placeholders last one second (settable here for the host)
-		public float length { get { return m_Length; } set { m_Length = value; } }
+		// seconds; placeholders last one second
+		public float length { get { return m_Length; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -17,7 +17,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
 		public bool playOnAwake = true;
 
 		bool m_Playing;
@@ -54,15 +53,9 @@ namespace UnityEngine
 				if (len <= 0f) return 0f;
 				return loop ? t % len : Mathf.Min(t, len);
 			}
-			set
-			{
-				if (m_Paused) m_PausedPosition = value;
-				else m_StartTime = Now - value;
-			}
 		}
 
 		public void Play() { PlayDelayed(0f); }
-		public void Play(ulong delay) { PlayDelayed(delay / 44100f); } // delay in samples at 44.1 kHz
 
 		public void PlayDelayed(float delay)
 		{
@@ -71,8 +64,7 @@ namespace UnityEngine
 			m_StartTime = Now + delay;
 		}
 
-		public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
-		public void PlayOneShot(AudioClip clip, float volumeScale)
+		public void PlayOneShot(AudioClip clip)
 		{
 			if (clip == null) return;
 			m_OneShotEnd = Mathf.Max(m_OneShotEnd, Now + clip.length);

@@ -19,18 +19,14 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_done;
-		internal float m_progress;
 		public bool isDone { get { return m_done; } }
-		public float progress { get { return m_done ? 1f : m_progress; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_routine;
-		internal string m_methodName;
 		internal bool m_done;
 		internal Wait m_wait;
 		internal int m_yieldFrame;
@@ -48,7 +44,7 @@ namespace UnityEngine
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		static readonly Predicate<Coroutine> s_coDone = c => c.m_done;
 
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			if (!owner.m_GameObject.activeInHierarchy)
@@ -56,17 +52,17 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { m_owner = owner, m_routine = routine, m_methodName = methodName };
+			var co = new Coroutine { m_owner = owner, m_routine = routine };
 			s_coroutines.Add(co);
 			Advance(co);
 			return co;
 		}
 
-		// Stops the owner's coroutines that match (all when match is null).
-		internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> match)
+		// Stops the owner's coroutines.
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_coroutines)
-				if (!co.m_done && co.m_owner == (object)owner && (match == null || match(co))) co.m_done = true;
+				if (!co.m_done && co.m_owner == (object)owner) co.m_done = true;
 		}
 
 		// Runs the coroutine to its next yield and records what it waits for.

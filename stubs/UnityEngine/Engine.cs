@@ -9,7 +9,7 @@ namespace UnityEngine
 	public static partial class Engine
 	{
 		/// <summary>Real time one frame lasts.</summary>
-		public const float FrameTime = 1f / 60f;
+		internal const float FrameTime = 1f / 60f;
 
 		/// <summary>Exceptions thrown by game scripts (and logged) since the last Reset.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
@@ -26,7 +26,7 @@ namespace UnityEngine
 		struct PendingDestroy { public Object obj; public double due; }
 		static readonly List<PendingDestroy> s_pendingDestroy = new List<PendingDestroy>();
 
-		sealed class InvokeEntry { public MonoBehaviour owner; public string name; public double due; public float rate; public bool dead; }
+		sealed class InvokeEntry { public MonoBehaviour owner; public string name; public double due; public bool dead; }
 		static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
 
 		// ---------------- host API ----------------
@@ -81,7 +81,6 @@ namespace UnityEngine
 			Exceptions.Clear();
 			Time.Reset();
 			Input.Reset();
-			Physics2D.ResetSettings();
 			SceneManagement.SceneManager.Reset();
 			Application.Reset();
 		}
@@ -104,7 +103,7 @@ namespace UnityEngine
 			foreach (Component c in go.m_components)
 			{
 				c.m_enableCalled = false;
-				if (c is MonoBehaviour mb) { StopCoroutines(mb, null); CancelInvokes(mb, null); }
+				if (c is MonoBehaviour mb) { StopCoroutines(mb); CancelInvokes(mb); }
 			}
 			foreach (Transform child in go.m_transform.m_children) SetTemplate(child.m_GameObject);
 		}
@@ -196,7 +195,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in go.m_components.ToArray())
 			{
-				if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+				if (c is MonoBehaviour mb) StopCoroutines(mb);
 				if (c.m_enableCalled)
 				{
 					c.m_enableCalled = false;
@@ -234,7 +233,7 @@ namespace UnityEngine
 				c.m_started = true;
 				if (c.m_msgs.Start == null) continue;
 				object r = Call(c, c.m_msgs.Start);
-				if (r is System.Collections.IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e, "Start");
+				if (r is System.Collections.IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
 			}
 		}
 
@@ -255,23 +254,15 @@ namespace UnityEngine
 
 		static readonly Predicate<InvokeEntry> s_invokeDead = e => e.dead;
 
-		internal static void AddInvoke(MonoBehaviour owner, string name, float delay, float rate)
+		internal static void AddInvoke(MonoBehaviour owner, string name, float delay)
 		{
-			if (rate >= 0f && rate <= 1e-05f) throw new UnityException("Invoke repeat rate has to be larger than 0.00001F)");
-			s_invokes.Add(new InvokeEntry { owner = owner, name = name, due = Time.s_time + delay, rate = rate });
+			s_invokes.Add(new InvokeEntry { owner = owner, name = name, due = Time.s_time + delay });
 		}
 
-		internal static void CancelInvokes(MonoBehaviour owner, string name)
+		internal static void CancelInvokes(MonoBehaviour owner)
 		{
 			foreach (InvokeEntry e in s_invokes)
-				if (e.owner == (object)owner && (name == null || e.name == name)) e.dead = true;
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			foreach (InvokeEntry e in s_invokes)
-				if (!e.dead && e.owner == (object)owner && (name == null || e.name == name)) return true;
-			return false;
+				if (e.owner == (object)owner) e.dead = true;
 		}
 
 		static void InvokePass()
@@ -282,20 +273,11 @@ namespace UnityEngine
 				InvokeEntry e = s_invokes[i];
 				if (e.dead) continue;
 				if (!e.owner.Live) { e.dead = true; continue; }
-				while (!e.dead && e.due <= Time.s_time + 1e-9)
-				{
-					MethodInfo m = Messages.FindByName(e.owner.GetType(), e.name, 0);
-					if (m == null)
-					{
-						Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
-						e.dead = true;
-						break;
-					}
-					if (e.rate < 0f) e.dead = true;
-					else e.due += e.rate;
-					Call(e.owner, m);
-					if (!e.owner.Live) e.dead = true;
-				}
+				if (e.due > Time.s_time + 1e-9) continue;
+				e.dead = true;
+				MethodInfo m = Messages.FindByName(e.owner.GetType(), e.name, 0);
+				if (m == null) Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.name + " couldn't be called.");
+				else Call(e.owner, m);
 			}
 		}
 
@@ -358,14 +340,14 @@ namespace UnityEngine
 			foreach (Component c in go.m_components)
 			{
 				c.m_destroyed = true;
-				if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+				if (c is MonoBehaviour mb) StopCoroutines(mb);
 			}
 			foreach (Transform child in go.m_transform.m_children) MarkDestroyed(child.m_GameObject);
 		}
 
 		static void DestroyComponent(Component c)
 		{
-			if (c is MonoBehaviour mb) StopCoroutines(mb, null);
+			if (c is MonoBehaviour mb) StopCoroutines(mb);
 			if (c.m_enableCalled)
 			{
 				c.m_enableCalled = false;
@@ -442,8 +424,7 @@ namespace UnityEngine
 			if (s_required.TryGetValue(t, out Type[] r)) return r;
 			var list = new List<Type>();
 			foreach (RequireComponent a in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type x in new[] { a.m_Type0, a.m_Type1, a.m_Type2 })
-					if (x != null && !list.Contains(x)) list.Add(x);
+				if (a.m_Type0 != null && !list.Contains(a.m_Type0)) list.Add(a.m_Type0);
 			r = list.ToArray();
 			s_required[t] = r;
 			return r;

@@ -9,15 +9,7 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		readonly EventSystem m_EventSystem;
-
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem.currentSelectedGameObject; }
-			set { m_EventSystem.SetSelectedGameObject(value, this); }
-		}
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class EventSystem : MonoBehaviour
@@ -29,7 +21,6 @@ namespace UnityEngine.EventSystems
 
 		public GameObject firstSelectedGameObject;
 		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-		public bool alreadySelecting { get { return m_Selecting; } }
 
 		// the most recently enabled EventSystem; one is made if none exists
 		public static EventSystem current
@@ -41,11 +32,6 @@ namespace UnityEngine.EventSystems
 				EventSystem made = new GameObject("EventSystem").AddComponent<EventSystem>();
 				if (!s_Enabled.Contains(made)) s_Enabled.Add(made);
 				return made;
-			}
-			set
-			{
-				s_Enabled.Remove(value);
-				s_Enabled.Add(value);
 			}
 		}
 
@@ -80,7 +66,7 @@ namespace UnityEngine.EventSystems
 		{
 			List<T> found = new List<T>();
 			if (go == null || !go.activeInHierarchy) return found;
-			foreach (Component c in go.GetComponents<Component>())
+			foreach (Component c in go.m_components)
 			{
 				T h = c as T;
 				if (h == null) continue;

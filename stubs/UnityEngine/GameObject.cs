@@ -2,7 +2,6 @@
 // with an active state that sends Awake/OnEnable/OnDisable down its hierarchy.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -17,10 +16,6 @@ namespace UnityEngine
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool live)
 		{
 			this.name = name;
@@ -35,7 +30,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public string tag { get { return m_tag; } set { m_tag = value; } }
 		public int layer { get; set; }
-		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy { get { return m_live && ActiveChain; } }
 
 		// Active through its own hierarchy, whether or not it is in the scene.
@@ -48,8 +42,6 @@ namespace UnityEngine
 				return true;
 			}
 		}
-
-		public bool CompareTag(string tag) { return m_tag == tag; }
 
 		public void SetActive(bool value)
 		{
@@ -98,29 +90,6 @@ namespace UnityEngine
 				if (type.IsInstanceOfType(m_components[i])) return m_components[i];
 			return null;
 		}
-		public Component GetComponent(string type)
-		{
-			for (int i = 0; i < m_components.Count; i++)
-				if (m_components[i].GetType().Name == type) return m_components[i];
-			return null;
-		}
-		public T[] GetComponents<T>()
-		{
-			var list = new List<T>();
-			GetComponents(list);
-			return list.ToArray();
-		}
-		public void GetComponents<T>(List<T> results)
-		{
-			results.Clear();
-			foreach (Component c in m_components) if (c is T t) results.Add(t);
-		}
-		public Component[] GetComponents(Type type)
-		{
-			var list = new List<Component>();
-			foreach (Component c in m_components) if (type.IsInstanceOfType(c)) list.Add(c);
-			return list.ToArray();
-		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
@@ -140,12 +109,6 @@ namespace UnityEngine
 			for (int i = 0; i < arr.Length; i++) arr[i] = (T)(object)list[i];
 			return arr;
 		}
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			var list = new List<Component>();
-			Collect(m_transform, type, includeInactive, list, false);
-			return list.ToArray();
-		}
 
 		static bool Collect(Transform t, Type type, bool includeInactive, List<Component> list, bool firstOnly)
 		{
@@ -156,51 +119,6 @@ namespace UnityEngine
 			foreach (Transform child in t.m_children)
 				if (Collect(child, type, includeInactive, list, firstOnly) && firstOnly) return true;
 			return false;
-		}
-
-		public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
-		public Component GetComponentInParent(Type type)
-		{
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				if (!t.m_GameObject.ActiveChain) continue;
-				Component c = t.m_GameObject.GetComponent(type);
-				if (c != null) return c;
-			}
-			return null;
-		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			var list = new List<T>();
-			for (Transform t = m_transform; t != null; t = t.m_parent)
-			{
-				if (!includeInactive && !t.m_GameObject.ActiveChain) continue;
-				foreach (Component c in t.m_GameObject.m_components) if (c is T x) list.Add(x);
-			}
-			return list.ToArray();
-		}
-
-		// ---- messages ----
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (Component c in m_components.ToArray())
-			{
-				if (!(c is MonoBehaviour) || c.m_destroyed) continue;
-				MethodInfo m = value != null ? Messages.FindByName(c.GetType(), methodName, 1) : null;
-				if (m != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value)) m = null;
-				object[] args = null;
-				if (m != null) args = new object[] { value };
-				else m = Messages.FindByName(c.GetType(), methodName, 0);
-				if (m == null) continue;
-				received = true;
-				Engine.Call(c, m, args);
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
 		// ---- find ----

@@ -19,8 +19,6 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
 
-		public int GetInstanceID() { return m_id; }
-
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		// ---- null semantics ----
@@ -33,7 +31,6 @@ namespace UnityEngine
 			return ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public override bool Equals(object other)
 		{
@@ -43,34 +40,18 @@ namespace UnityEngine
 		public override int GetHashCode() { return m_id; }
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, null, null); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{ return Cloner.Clone(original, null, false, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{ return Cloner.Clone(original, parent, true, position, rotation); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false, null, null); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-		{ return Cloner.Clone(original, parent, instantiateInWorldSpace, null, null); }
+		{ return Cloner.Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 		{ return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{ return (T)Instantiate((Object)original, position, rotation, parent); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{ return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{ return (T)Instantiate((Object)original, parent, worldPositionStays); }
 
 		// ---- Destroy ----
 		public static void Destroy(Object obj, float t = 0f)
 		{
 			if (IsNull(obj)) return;
 			Engine.ScheduleDestroy(obj, t);
-		}
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
-		{
-			if (IsNull(obj)) return;
-			Engine.DestroyNow(obj);
 		}
 		[Obsolete("use Object.Destroy instead.")]
 		public static void DestroyObject(Object obj, float t = 0f) { Destroy(obj, t); }
@@ -97,7 +78,6 @@ namespace UnityEngine
 			for (int i = 0; i < arr.Length; i++) arr[i] = (T)list[i];
 			return arr;
 		}
-		public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type, false).ToArray(); }
 
 		internal Object CloneAsset()
 		{
@@ -124,7 +104,7 @@ namespace UnityEngine
 		static readonly Dictionary<Type, FieldInfo[]> s_plans = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<Type, Kind> s_kinds = new Dictionary<Type, Kind>();
 
-		public static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		public static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if ((object)original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject;
@@ -143,32 +123,20 @@ namespace UnityEngine
 			root.name = src.name + "(Clone)";
 
 			Transform rt = root.m_transform, st = src.m_transform;
-			if (parent != null)
-			{
-				rt.m_parent = parent;
-				parent.m_children.Add(rt);
-			}
 			if (position.HasValue)
 			{
 				rt.position = position.Value;
 				rt.rotation = rotation.Value;
 			}
-			else if (parent == null || worldSpace)
+			else
 			{
 				rt.position = st.position;
 				rt.rotation = st.rotation;
-				if (st.m_parent != null || parent != null)
-				{
-					Vector3 ls = st.lossyScale, ps = parent != null ? parent.lossyScale : new Vector3(1f, 1f, 1f);
-					rt.m_localScale = new Vector3(ps.x == 0f ? 0f : ls.x / ps.x, ps.y == 0f ? 0f : ls.y / ps.y, ps.z == 0f ? 0f : ls.z / ps.z);
-				}
+				if (st.m_parent != null) rt.m_localScale = st.lossyScale;
 			}
 
-			if (parent == null || parent.m_GameObject.m_live)
-			{
-				Register(root);
-				if (root.activeInHierarchy) Engine.Activate(root);
-			}
+			Register(root);
+			if (root.activeInHierarchy) Engine.Activate(root);
 			return original is Component c ? (Object)map[c] : root;
 		}
 

@@ -1,69 +1,31 @@
 // Stand-in for the Unity engine (not Unity itself): 2D physics without contact solving. Colliders
-// (box, circle), rigidbodies moved by their velocity, trigger messages, raycasts, layers and masks.
+// (box, circle), rigidbodies moved by their velocity, trigger messages, raycasts and masks.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
+	public enum ForceMode2D { Impulse = 1 }
 
 	public struct LayerMask
 	{
 		int m_Mask;
 
-		public int value { get { return m_Mask; } set { m_Mask = value; } }
-
 		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
-
-		static readonly string[] s_names = new string[32];
-		static LayerMask()
-		{
-			s_names[0] = "Default"; s_names[1] = "TransparentFX"; s_names[2] = "Ignore Raycast";
-			s_names[4] = "Water"; s_names[5] = "UI"; s_names[8] = "Player"; s_names[9] = "Obstacle";
-			s_names[10] = "Enemy"; s_names[11] = "Weapon"; s_names[12] = "Trigger"; s_names[13] = "Collectable";
-			s_names[14] = "Boss"; s_names[15] = "AIPlayer";
-		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? s_names[layer] ?? "" : ""; }
-		public static int NameToLayer(string layerName)
-		{
-			for (int i = 0; i < 32; i++) if (s_names[i] == layerName) return i;
-			return -1;
-		}
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames)
-			{
-				int l = NameToLayer(n);
-				if (l >= 0) mask |= 1 << l;
-			}
-			return mask;
-		}
 	}
 
 	public class Rigidbody2D : Component
 	{
 		public Vector2 velocity;
-		public float angularVelocity;
 		public float gravityScale = 1f;
 		public bool isKinematic;
-		public float mass = 1f;
-		public bool simulated = true;
 
-		public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-		public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0f, 0f, value); } }
-		public void MovePosition(Vector2 p) { position = p; }
-		public void MoveRotation(float angle) { rotation = angle; }
-
-		public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+		// an impulse on a body of mass 1: the velocity changes by the force
 		public void AddForce(Vector2 force, ForceMode2D mode)
 		{
 			if (isKinematic) return;
-			float m = mass > 0f ? mass : 1f;
-			if (mode == ForceMode2D.Impulse) velocity = velocity + force / m;
-			else velocity = velocity + force * (Time.fixedDeltaTime / m);
+			velocity = velocity + force;
 		}
 	}
 
@@ -94,8 +56,6 @@ namespace UnityEngine
 					new Vector3(s.maxX - s.minX, s.maxY - s.minY, 0f));
 			}
 		}
-
-		public bool OverlapPoint(Vector2 point) { return GetShape().Contains(point.x, point.y); }
 
 		// World-space shape: an axis-aligned box, or a circle with its box.
 		internal struct Shape
@@ -170,9 +130,6 @@ namespace UnityEngine
 		public Vector2 point { get; internal set; }
 		public Vector2 normal { get; internal set; }
 		public float distance { get; internal set; }
-		public float fraction { get; internal set; }
-		public Vector2 centroid { get { return point; } }
-		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
@@ -180,30 +137,11 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
-
-		public static Vector2 gravity = new Vector2(0f, -9.81f);
-		public static bool queriesHitTriggers = true;
-		public static bool queriesStartInColliders = true;
-
-		internal static void ResetSettings()
-		{
-			gravity = new Vector2(0f, -9.81f);
-			queriesHitTriggers = true;
-			queriesStartInColliders = true;
-		}
-
 		static bool Eligible(Collider2D c)
 		{
 			return c.Live && c.m_enabled && c.m_GameObject.activeInHierarchy;
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-		{ return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-		{ return Raycast(origin, direction, distance, DefaultRaycastLayers); }
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			RaycastHit2D best = default(RaycastHit2D);
@@ -214,43 +152,11 @@ namespace UnityEngine
 			}
 			return best;
 		}
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			var list = new List<RaycastHit2D>();
-			foreach (Collider2D c in Engine.s_colliders)
-				if (Hit(c, origin, direction, distance, layerMask, out RaycastHit2D h)) list.Add(h);
-			list.Sort((a, b) => a.distance.CompareTo(b.distance));
-			return list.ToArray();
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers)
-		{
-			foreach (Collider2D c in Engine.s_colliders)
-			{
-				if (!Eligible(c) || (layerMask & (1 << c.m_GameObject.layer)) == 0) continue;
-				if (c.isTrigger && !queriesHitTriggers) continue;
-				if (c.GetShape().Contains(point.x, point.y)) return c;
-			}
-			return null;
-		}
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-		{
-			var probe = new Collider2D.Shape { circle = true, cx = point.x, cy = point.y, r = radius,
-				minX = point.x - radius, maxX = point.x + radius, minY = point.y - radius, maxY = point.y + radius };
-			foreach (Collider2D c in Engine.s_colliders)
-			{
-				if (!Eligible(c) || (layerMask & (1 << c.m_GameObject.layer)) == 0) continue;
-				if (c.isTrigger && !queriesHitTriggers) continue;
-				if (Engine.Overlaps(probe, c.GetShape())) return c;
-			}
-			return null;
-		}
 
 		static bool Hit(Collider2D c, Vector2 o, Vector2 dir, float maxDist, int mask, out RaycastHit2D hit)
 		{
 			hit = default(RaycastHit2D);
 			if (!Eligible(c) || (mask & (1 << c.m_GameObject.layer)) == 0) return false;
-			if (c.isTrigger && !queriesHitTriggers) return false;
 			float len = (float)Math.Sqrt(dir.x * dir.x + dir.y * dir.y);
 			if (len == 0f) return false;
 			float dx = dir.x / len, dy = dir.y / len;
@@ -258,7 +164,6 @@ namespace UnityEngine
 			float t, nx = 0f, ny = 0f;
 			if (s.Contains(o.x, o.y))
 			{
-				if (!queriesStartInColliders) return false;
 				t = 0f; nx = -dx; ny = -dy;
 			}
 			else if (s.circle)
@@ -304,7 +209,6 @@ namespace UnityEngine
 			hit.distance = t;
 			hit.point = new Vector2(o.x + dx * t, o.y + dy * t);
 			hit.normal = new Vector2(nx, ny);
-			hit.fraction = float.IsInfinity(maxDist) || maxDist <= 0f ? 0f : t / maxDist;
 			return true;
 		}
 	}
@@ -323,7 +227,7 @@ namespace UnityEngine
 		static readonly List<Contact> s_enter = new List<Contact>(), s_stay = new List<Contact>(), s_exit = new List<Contact>();
 		static readonly List<long> s_gone = new List<long>();
 
-		internal static bool Overlaps(Collider2D.Shape a, Collider2D.Shape b)
+		static bool Overlaps(Collider2D.Shape a, Collider2D.Shape b)
 		{
 			if (a.minX > b.maxX || b.minX > a.maxX || a.minY > b.maxY || b.minY > a.maxY) return false;
 			if (a.circle && b.circle)
@@ -341,6 +245,8 @@ namespace UnityEngine
 			return true;
 		}
 
+		const float Gravity = -9.81f;
+
 		// One fixed step: move the bodies, then find trigger overlaps and send their messages.
 		static void PhysicsStep()
 		{
@@ -349,17 +255,15 @@ namespace UnityEngine
 			for (int i = 0; i < nb; i++)
 			{
 				Rigidbody2D rb = s_bodies[i];
-				if (!rb.Live || !rb.simulated || !rb.m_GameObject.activeInHierarchy) continue;
+				if (!rb.Live || !rb.m_GameObject.activeInHierarchy) continue;
 				if (!rb.isKinematic)
-					rb.velocity = new Vector2(rb.velocity.x + Physics2D.gravity.x * rb.gravityScale * dt,
-						rb.velocity.y + Physics2D.gravity.y * rb.gravityScale * dt);
+					rb.velocity = new Vector2(rb.velocity.x, rb.velocity.y + Gravity * rb.gravityScale * dt);
 				if (rb.velocity.x != 0f || rb.velocity.y != 0f)
 				{
 					Transform t = rb.transform;
 					Vector3 p = t.position;
 					t.position = new Vector3(p.x + rb.velocity.x * dt, p.y + rb.velocity.y * dt, p.z);
 				}
-				if (rb.angularVelocity != 0f) rb.transform.Rotate(0f, 0f, rb.angularVelocity * dt, Space.World);
 			}
 			Triggers();
 		}
@@ -377,11 +281,9 @@ namespace UnityEngine
 					Array.Resize(ref s_cols, n * 2); Array.Resize(ref s_shapes, n * 2); Array.Resize(ref s_rbs, n * 2);
 					Array.Resize(ref s_order, n * 2); Array.Resize(ref s_keys, n * 2);
 				}
-				Rigidbody2D rb = c.attachedRigidbody;
-				if (rb != null && !rb.simulated) continue;
 				s_cols[n] = c;
 				s_shapes[n] = c.GetShape();
-				s_rbs[n] = rb;
+				s_rbs[n] = c.attachedRigidbody;
 				s_order[n] = n;
 				s_keys[n] = s_shapes[n].minX;
 				n++;

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public struct Quaternion : IEquatable<Quaternion>
+	public struct Quaternion
 	{
 		public const float kEpsilon = 1E-06f;
 		public float x;
@@ -14,8 +14,6 @@ namespace UnityEngine
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-		public void Set(float newX, float newY, float newZ, float newW) { x = newX; y = newY; z = newZ; w = newW; }
 
 		public static Quaternion Euler(float x, float y, float z)
 		{
@@ -29,43 +27,6 @@ namespace UnityEngine
 				(float)(cy * cx * cz + sy * sx * sz));
 		}
 		public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
-
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				double qx = x, qy = y, qz = z, qw = w;
-				double sinX = 2.0 * (qw * qx - qy * qz);
-				double ax, ay, az;
-				if (Math.Abs(sinX) >= 0.999999)
-				{
-					ax = Math.Sign(sinX) * Math.PI / 2.0;
-					ay = Math.Atan2(-2.0 * (qx * qz - qw * qy), 1.0 - 2.0 * (qy * qy + qz * qz));
-					az = 0.0;
-				}
-				else
-				{
-					ax = Math.Asin(sinX);
-					ay = Math.Atan2(2.0 * (qx * qz + qw * qy), 1.0 - 2.0 * (qx * qx + qy * qy));
-					az = Math.Atan2(2.0 * (qx * qy + qw * qz), 1.0 - 2.0 * (qx * qx + qz * qz));
-				}
-				return new Vector3(Deg360(ax), Deg360(ay), Deg360(az));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float Deg360(double rad)
-		{
-			double d = rad * 180.0 / Math.PI;
-			d %= 360.0;
-			if (d < 0.0) d += 360.0;
-			d += 0.0; // no negative zero
-			// float components leave ~1e-5 degree noise: snap to the nearest 1/1000 degree when that close
-			double snapped = Math.Round(d * 1000.0) / 1000.0;
-			if (Math.Abs(snapped - d) < 5e-5) d = snapped;
-			float f = (float)d;
-			return f >= 360f ? 0f : f;
-		}
 
 		public static Quaternion AngleAxis(float angle, Vector3 axis)
 		{
@@ -95,16 +56,13 @@ namespace UnityEngine
 			float m = (float)Math.Sqrt(Dot(q, q));
 			return m < Mathf.Epsilon ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
-		public Quaternion normalized { get { return Normalize(this); } }
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) { return LerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			if (Dot(a, b) < 0f) b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
 			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) { return SlerpUnclamped(a, b, Mathf.Clamp01(t)); }
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			double dot = Dot(a, b);
@@ -143,12 +101,6 @@ namespace UnityEngine
 				(xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 1f - kEpsilon; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
-
-		public override bool Equals(object other) { return other is Quaternion && Equals((Quaternion)other); }
-		public bool Equals(Quaternion other) { return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w); }
-		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1); }
 		public override string ToString()
 		{
 			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);

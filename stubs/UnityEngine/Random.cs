@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine (not Unity itself): Random, a seedable generator over System.Random.
+// Stand-in for the Unity engine (not Unity itself): Random, a generator over System.Random.
 namespace UnityEngine
 {
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
-
-		public static void InitState(int seed) { rng = new System.Random(seed); }
+		static readonly System.Random rng = new System.Random();
 
 		// inclusive of both ends
 		public static float Range(float min, float max)
@@ -19,18 +17,6 @@ namespace UnityEngine
 		{
 			if (max <= min) return min;
 			return rng.Next(min, max);
-		}
-
-		public static float value { get { return Range(0f, 1f); } }
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double a = rng.NextDouble() * System.Math.PI * 2.0;
-				double r = System.Math.Sqrt(rng.NextDouble());
-				return new Vector2((float)(r * System.Math.Cos(a)), (float)(r * System.Math.Sin(a)));
-			}
 		}
 	}
 }

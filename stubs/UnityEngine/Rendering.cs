@@ -17,8 +17,6 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Material() { }
-
-		public Color color = Color.white;
 	}
 
 	public class RuntimeAnimatorController : Object
@@ -41,10 +39,8 @@ namespace UnityEngine
 			get { if (m_Material == null) m_Material = new Material(); return m_Material; }
 			set { m_Material = value; }
 		}
-		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 	}
 
 	public class SpriteRenderer : Renderer
@@ -55,59 +51,24 @@ namespace UnityEngine
 		public bool flipY;
 	}
 
+	// nothing is drawn and nothing reads the line back: what the game sets goes nowhere
 	public class LineRenderer : Renderer
 	{
-		Vector3[] m_Positions = new Vector3[2];
-
 		public bool useWorldSpace = true;
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
 
-		public int positionCount
-		{
-			get { return m_Positions.Length; }
-			set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
-		}
-		public void SetVertexCount(int count) { positionCount = count; }
-
-		public void SetPosition(int index, Vector3 position)
-		{
-			if (index >= 0 && index < m_Positions.Length) m_Positions[index] = position;
-		}
-		public Vector3 GetPosition(int index) { return m_Positions[index]; }
-
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetVertexCount(int count) { }
+		public void SetPosition(int index, Vector3 position) { }
+		public void SetColors(Color start, Color end) { }
+		public void SetWidth(float start, float end) { }
 	}
 
-	public class TrailRenderer : Renderer
-	{
-		public float time = 5f;
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
-		public float startWidth = 1f;
-		public float endWidth = 1f;
-
-		public void Clear() { }
-	}
+	public class TrailRenderer : Renderer { }
 
 	public class ParticleSystem : Component
 	{
-		bool m_Playing;
 		bool m_EmissionEnabled = true;
 
 		public Color startColor = Color.white;
-
-		public bool isPlaying { get { return m_Playing; } }
-
-		public void Play() { m_Playing = true; }
-		public void Play(bool withChildren) { m_Playing = true; }
-		public void Stop() { m_Playing = false; }
-		public void Stop(bool withChildren) { m_Playing = false; }
-		public void Pause() { m_Playing = false; }
-		public void Clear() { }
 
 		public EmissionModule emission { get { return new EmissionModule(this); } }
 
@@ -138,7 +99,6 @@ namespace UnityEngine
 		public bool orthographic = true;
 		public float orthographicSize = 5f;
 		public float aspect = 16f / 9f;
-		public Color backgroundColor = Color.black;
 
 		// the enabled Camera on an active object tagged "MainCamera"
 		public static Camera main
@@ -154,9 +114,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
-
 		// orthographic view: viewport (0..1, 0..1, distance along the view) to world and back
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
@@ -169,11 +126,6 @@ namespace UnityEngine
 			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
 			return new Vector3(local.x / (2f * orthographicSize * aspect) + 0.5f, local.y / (2f * orthographicSize) + 0.5f, local.z);
 		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
-		}
 	}
 
 	public class Animator : Behaviour
@@ -183,7 +135,6 @@ namespace UnityEngine
 		{
 			public string name;
 			public bool boolValue;
-			public float floatValue;
 			public int intValue;
 		}
 
@@ -203,15 +154,10 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) { Find(name, true).boolValue = value; }
 		public bool GetBool(string name) { Parameter p = Find(name, false); return p != null && p.boolValue; }
-		public void SetFloat(string name, float value) { Find(name, true).floatValue = value; }
-		public float GetFloat(string name) { Parameter p = Find(name, false); return p != null ? p.floatValue : 0f; }
+		// nothing reads float parameters back here
+		public void SetFloat(string name, float value) { }
 		public void SetInteger(string name, int value) { Find(name, true).intValue = value; }
 		public int GetInteger(string name) { Parameter p = Find(name, false); return p != null ? p.intValue : 0; }
-		// no state machine consumes triggers here: a trigger stays set until ResetTrigger
-		public void SetTrigger(string name) { Find(name, true).boolValue = true; }
-		public void ResetTrigger(string name) { Find(name, true).boolValue = false; }
-
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { }
 	}
 
 	public static class Gizmos
@@ -223,22 +169,13 @@ namespace UnityEngine
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 
-	public enum CursorLockMode { None, Locked, Confined }
-
 	public static class Cursor
 	{
 		public static bool visible = true;
-		public static CursorLockMode lockState = CursorLockMode.None;
 	}
 
 	public static class QualitySettings
 	{
 		public static int vSyncCount = 1;
-	}
-
-	public static class Screen
-	{
-		public static int width = 1920;
-		public static int height = 1080;
 	}
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
 		{
 			return Load(path, path != null && path.StartsWith("SFX/") ? typeof(AudioClip) : typeof(Object));
 		}
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (string.IsNullOrEmpty(path)) return null;

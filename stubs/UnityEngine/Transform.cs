@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine (not Unity itself): Transform, the position/rotation/scale of a
 // GameObject and its place in the parent/child hierarchy. World values follow the parent chain.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum Space { World = 0, Self = 1 }
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_parent;
 		internal readonly List<Transform> m_children = new List<Transform>();
@@ -19,13 +18,7 @@ namespace UnityEngine
 
 		// ---- local values ----
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
-		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-		public Vector3 localEulerAngles
-		{
-			get { return m_localRotation.eulerAngles; }
-			set { m_localRotation = Quaternion.Euler(value); }
-		}
 
 		// ---- world values ----
 		public Vector3 position
@@ -38,11 +31,6 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localRotation : Mul(m_parent.rotation, m_localRotation); }
 			set { m_localRotation = m_parent == null ? value : Mul(Inv(m_parent.rotation), value); }
 		}
-		public Vector3 eulerAngles
-		{
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
 		public Vector3 lossyScale
 		{
 			get { return m_parent == null ? m_localScale : Scale(m_parent.lossyScale, m_localScale); }
@@ -50,23 +38,19 @@ namespace UnityEngine
 
 		public Vector3 right { get { return Rot(rotation, new Vector3(1f, 0f, 0f)); } }
 		public Vector3 up { get { return Rot(rotation, new Vector3(0f, 1f, 0f)); } }
-		public Vector3 forward { get { return Rot(rotation, new Vector3(0f, 0f, 1f)); } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 r = m_localPosition + Rot(m_localRotation, Scale(m_localScale, p));
 			return m_parent == null ? r : m_parent.TransformPoint(r);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 l = m_parent == null ? p : m_parent.InverseTransformPoint(p);
 			Vector3 d = Rot(Inv(m_localRotation), l - m_localPosition);
 			return new Vector3(Div(d.x, m_localScale.x), Div(d.y, m_localScale.y), Div(d.z, m_localScale.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
 		public Vector3 TransformDirection(Vector3 d) { return Rot(rotation, d); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Rot(Inv(rotation), d); }
 
 		// ---- movement ----
 		public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
@@ -75,20 +59,9 @@ namespace UnityEngine
 			if (relativeTo == Space.World) position = position + translation;
 			else position = position + TransformDirection(translation);
 		}
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
-		public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			if (relativeTo == null) position = position + translation;
-			else position = position + relativeTo.TransformDirection(translation);
-		}
 
 		public void Rotate(Vector3 eulerAngles) { Rotate(eulerAngles, Space.Self); }
 		public void Rotate(Vector3 eulerAngles, Space relativeTo) { RotateBy(Quaternion.Euler(eulerAngles), relativeTo); }
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo) { Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo) { RotateBy(Quaternion.AngleAxis(angle, axis), relativeTo); }
 		void RotateBy(Quaternion q, Space relativeTo)
 		{
 			if (relativeTo == Space.Self) m_localRotation = Mul(m_localRotation, q);
@@ -105,8 +78,6 @@ namespace UnityEngine
 		{
 			get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; }
 		}
-		public int childCount { get { return m_children.Count; } }
-		public Transform GetChild(int index) { return m_children[index]; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -135,28 +106,11 @@ namespace UnityEngine
 			}
 		}
 
-		public void DetachChildren()
-		{
-			foreach (Transform c in m_children.ToArray()) c.SetParent(null, true);
-		}
 		public bool IsChildOf(Transform p)
 		{
 			for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true;
 			return false;
 		}
-		public void SetAsLastSibling()
-		{
-			if (m_parent == null) return;
-			m_parent.m_children.Remove(this);
-			m_parent.m_children.Add(this);
-		}
-		public void SetAsFirstSibling()
-		{
-			if (m_parent == null) return;
-			m_parent.m_children.Remove(this);
-			m_parent.m_children.Insert(0, this);
-		}
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 
 		// Direct child by name; a path with '/' walks down.
 		public Transform Find(string name)
@@ -173,8 +127,6 @@ namespace UnityEngine
 		}
 		[System.Obsolete("FindChild has been deprecated. Use Transform.Find instead.")]
 		public Transform FindChild(string name) { return Find(name); }
-
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		// ---- helpers (rotation about any axis through the Quaternion type) ----
 		static bool IsIdentity(Quaternion q) { return q.x == 0f && q.y == 0f && q.z == 0f; }

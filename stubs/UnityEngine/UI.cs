@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
@@ -12,9 +11,6 @@ namespace UnityEngine
 	}
 
 	public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
-	public enum VerticalWrapMode { Truncate = 0, Overflow = 1 }
-
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 }
 
 namespace UnityEngine.UI
@@ -28,7 +24,7 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum Type { Simple = 0, Filled = 3 }
 
 		float m_FillAmount = 1f;
 
@@ -41,10 +37,7 @@ namespace UnityEngine.UI
 	public class Text : MaskableGraphic
 	{
 		public string text = "";
-		public int fontSize = 14;
 		public HorizontalWrapMode horizontalOverflow = HorizontalWrapMode.Wrap;
-		public VerticalWrapMode verticalOverflow = VerticalWrapMode.Truncate;
-		public TextAnchor alignment = TextAnchor.UpperLeft;
 	}
 
 	[Serializable]
@@ -52,10 +45,6 @@ namespace UnityEngine.UI
 	{
 		public Color normalColor;
 		public Color highlightedColor;
-		public Color pressedColor;
-		public Color disabledColor;
-		public float colorMultiplier;
-		public float fadeDuration;
 
 		public static ColorBlock defaultColorBlock
 		{
@@ -64,11 +53,7 @@ namespace UnityEngine.UI
 				return new ColorBlock
 				{
 					normalColor = new Color(1f, 1f, 1f, 1f),
-					highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
-					pressedColor = new Color(0.784313738f, 0.784313738f, 0.784313738f, 1f),
-					disabledColor = new Color(0.784313738f, 0.784313738f, 0.784313738f, 0.5019608f),
-					colorMultiplier = 1f,
-					fadeDuration = 0.1f
+					highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f)
 				};
 			}
 		}
@@ -78,13 +63,11 @@ namespace UnityEngine.UI
 	public struct Navigation
 	{
 		[Flags]
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public enum Mode { Automatic = 3, Explicit = 4 }
 
 		public Mode mode;
 		public Selectable selectOnUp;
 		public Selectable selectOnDown;
-		public Selectable selectOnLeft;
-		public Selectable selectOnRight;
 
 		public static Navigation defaultNavigation { get { return new Navigation { mode = Mode.Automatic }; } }
 	}
@@ -94,8 +77,6 @@ namespace UnityEngine.UI
 		public bool interactable = true;
 		public ColorBlock colors = ColorBlock.defaultColorBlock;
 		public Navigation navigation = Navigation.defaultNavigation;
-
-		public virtual void Select() { EventSystem.current.SetSelectedGameObject(gameObject); }
 	}
 
 	public class Button : Selectable
@@ -144,12 +125,8 @@ namespace UnityEngine.UI
 		public class OptionData
 		{
 			public string text;
-			public Sprite image;
 
 			public OptionData() { }
-			public OptionData(string text) { this.text = text; }
-			public OptionData(Sprite image) { this.image = image; }
-			public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
 		}
 
 		int m_Value;
