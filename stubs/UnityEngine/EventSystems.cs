@@ -22,16 +22,13 @@ namespace UnityEngine.EventSystems
 		public GameObject firstSelectedGameObject;
 		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
 
-		// the most recently enabled EventSystem; one is made if none exists
+		// the most recently enabled EventSystem; null when there is none, as in Unity
 		public static EventSystem current
 		{
 			get
 			{
 				s_Enabled.RemoveAll(e => e == null || !e.enabled || !e.gameObject.activeInHierarchy);
-				if (s_Enabled.Count > 0) return s_Enabled[s_Enabled.Count - 1];
-				EventSystem made = new GameObject("EventSystem").AddComponent<EventSystem>();
-				if (!s_Enabled.Contains(made)) s_Enabled.Add(made);
-				return made;
+				return s_Enabled.Count > 0 ? s_Enabled[s_Enabled.Count - 1] : null;
 			}
 		}
 
