@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (not Unity itself): renderers, sprites, materials, particles, lights, cameras, animator, gizmos and display settings (they only keep what they are told).
+// Stand-in for the Unity engine (not Unity itself): renderers, sprites, materials, particles, lights, cameras, animator, gizmos and display settings (nothing is drawn: they keep what they are told, and isVisible is worked out from Camera.main's view).
 using System;
 using System.Collections.Generic;
 
@@ -31,8 +31,30 @@ namespace UnityEngine
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 
-		// nothing is drawn: a renderer counts as seen while it is enabled on an active object
-		public bool isVisible { get { return m_Enabled && gameObject != null && gameObject.activeInHierarchy; } }
+		// seen while enabled on an active object and its world box overlaps Camera.main's view
+		public bool isVisible
+		{
+			get
+			{
+				if (!m_Enabled || gameObject == null || !gameObject.activeInHierarchy) return false;
+				Camera cam = Camera.main;
+				if (cam == null) return false;
+				Bounds local = LocalBounds();
+				Vector3 lo = local.min, hi = local.max;
+				float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
+				for (int i = 0; i < 4; i++)
+				{
+					Vector3 corner = new Vector3((i & 1) == 0 ? lo.x : hi.x, (i & 2) == 0 ? lo.y : hi.y, local.center.z);
+					Vector3 v = cam.WorldToViewportPoint(transform.TransformPoint(corner));
+					minX = Math.Min(minX, v.x); maxX = Math.Max(maxX, v.x);
+					minY = Math.Min(minY, v.y); maxY = Math.Max(maxY, v.y);
+				}
+				return minX <= 1f && maxX >= 0f && minY <= 1f && maxY >= 0f;
+			}
+		}
+
+		// the box drawn, in the object's own space: a point at its position when there is nothing to size it
+		internal virtual Bounds LocalBounds() { return new Bounds(Vector3.zero, Vector3.zero); }
 
 		public Material material
 		{
@@ -49,6 +71,8 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public bool flipX;
 		public bool flipY;
+
+		internal override Bounds LocalBounds() { return sprite != null ? sprite.bounds : base.LocalBounds(); }
 	}
 
 	// nothing is drawn and nothing reads the line back: what the game sets goes nowhere
