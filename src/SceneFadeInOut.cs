@@ -14,7 +14,7 @@ public class SceneFadeInOut : MonoBehaviour {
 
 	public delegate void callbackAfterBlack();
 
-	// The full-screen image. When not set, the first Image under this object is used.
+	// The full-screen image.
 	public Image fadeImage;
 	// Alpha per second for a scene ending and for the fade in of a new scene. At 1 the screen is
 	// black after 1 s, inside MENU_SWITCH_SCENE_TIME and the game manager's switch times.
@@ -35,9 +35,6 @@ public class SceneFadeInOut : MonoBehaviour {
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
 
-		if (fadeImage == null) {
-			fadeImage = GetComponentInChildren<Image>();
-		}
 		SceneManager.sceneLoaded += OnSceneLoaded;
 
 		// The first scene fades in from black as well.

@@ -47,12 +47,9 @@ public class WaitSecretColliderController : MonoBehaviour {
 
 	/// <summary>
 	/// Same steps as a pickup in CollectableController; setting its activatee makes the coin play
-	/// its effect and disappear. A ninja who already picked the coin up gets nothing more.
+	/// its effect and disappear.
 	/// </summary>
 	void giveCollectable(Player player) {
-		if (player.hasCollectable) {
-			return;
-		}
 		player.hasCollectable = true;
 		GameMenuManager.Instance.setCollectableImage();
 		collectable.GetComponent<ActivateeController>().setActive(true);
