@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -39,31 +38,6 @@ public static partial class Scenes
 	public static readonly string[] BossTitles = { "BossScene1", "BossScene2", "BossScene3" };
 	public static readonly string[] BossLevels = { "LevelBOSSG", "LevelBOSSC", "LevelBOSSB" };
 	static readonly string[] worldLetters = { "G", "C", "B" };
-
-	/// <summary>
-	/// Every scene name the game's code loads, each of which has a layout here.
-	/// </summary>
-	public static string[] AllSceneNames
-	{
-		get
-		{
-			List<string> names = new List<string> { StartMenu, OptionsMenu, StatsMenu, IntroScene, CreditsMenu };
-			names.AddRange(Lobbies);
-			for (int w = 0; w < 3; w++)
-			{
-				for (int i = 1; i <= 10; i++)
-				{
-					names.Add(LevelName(w, i));
-				}
-				names.Add(BossTitles[w]);
-				names.Add(BossLevels[w]);
-			}
-			names.Add(Pong);
-			names.Add(SecretEndScene);
-			names.Add(CrashGameScene);
-			return names.ToArray();
-		}
-	}
 
 	/// <summary>
 	/// Level scene of world w (0 green, 1 purple, 2 black), number 1..10, e.g. "Level1G".
