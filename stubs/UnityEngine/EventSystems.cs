@@ -3,9 +3,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler { }
-	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+	public interface ISelectHandler { void OnSelect(BaseEventData eventData); }
+	public interface IDeselectHandler { void OnDeselect(BaseEventData eventData); }
 
 	public class BaseEventData
 	{
