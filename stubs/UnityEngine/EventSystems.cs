@@ -3,21 +3,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler { }
-	public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
-	public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+	public interface ISelectHandler { void OnSelect(BaseEventData eventData); }
+	public interface IDeselectHandler { void OnDeselect(BaseEventData eventData); }
 
 	public class BaseEventData
 	{
-		readonly EventSystem m_EventSystem;
-
-		public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-
-		public GameObject selectedObject
-		{
-			get { return m_EventSystem.currentSelectedGameObject; }
-			set { m_EventSystem.SetSelectedGameObject(value, this); }
-		}
+		public BaseEventData(EventSystem eventSystem) { }
 	}
 
 	public class EventSystem : MonoBehaviour
@@ -29,23 +20,14 @@ namespace UnityEngine.EventSystems
 
 		public GameObject firstSelectedGameObject;
 		public GameObject currentSelectedGameObject { get { return m_CurrentSelected; } }
-		public bool alreadySelecting { get { return m_Selecting; } }
 
-		// the most recently enabled EventSystem; one is made if none exists
+		// the most recently enabled EventSystem; null when there is none, as in Unity
 		public static EventSystem current
 		{
 			get
 			{
 				s_Enabled.RemoveAll(e => e == null || !e.enabled || !e.gameObject.activeInHierarchy);
-				if (s_Enabled.Count > 0) return s_Enabled[s_Enabled.Count - 1];
-				EventSystem made = new GameObject("EventSystem").AddComponent<EventSystem>();
-				if (!s_Enabled.Contains(made)) s_Enabled.Add(made);
-				return made;
-			}
-			set
-			{
-				s_Enabled.Remove(value);
-				s_Enabled.Add(value);
+				return s_Enabled.Count > 0 ? s_Enabled[s_Enabled.Count - 1] : null;
 			}
 		}
 
@@ -80,7 +62,7 @@ namespace UnityEngine.EventSystems
 		{
 			List<T> found = new List<T>();
 			if (go == null || !go.activeInHierarchy) return found;
-			foreach (Component c in go.GetComponents<Component>())
+			foreach (Component c in go.m_components)
 			{
 				T h = c as T;
 				if (h == null) continue;
