@@ -19,8 +19,7 @@ public static partial class Scenes
 	{
 		// PersistantManager keeps its GameObject across scenes; GameSavedManager and TutorialManager
 		// sit on the same object, which is what keeps them too (they have no DontDestroyOnLoad of
-		// their own). A later
-		// scene's copy passes its music on and destroys itself in Start.
+		// their own). A later scene's copy passes its music on and destroys itself in Start.
 		GameObject persistant = NewObject("PersistantManager");
 		Add<AudioSource>(persistant).playOnAwake = false;
 		Add<PersistantManager>(persistant).levelMusic = music;
