@@ -18,7 +18,7 @@ public class PongAI : MonoBehaviour {
 
     void FixedUpdate ()
     {
-        Vector2 velocity;
+        Vector2 velocity = rigidBody.velocity;
 
         // Exact equality of the two y values is the only case that eases toward zero.
         if (theBall.transform.position.y > transform.position.y)
@@ -31,7 +31,7 @@ public class PongAI : MonoBehaviour {
 
             // With lerpSpeed 1 at 50 physics steps per second, each step moves the velocity 2% of
             // the way to the target.
-            velocity = Vector2.Lerp(rigidBody.velocity, Vector2.up * speed, lerpSpeed * Time.deltaTime);
+            velocity = Vector2.Lerp(velocity, Vector2.up * speed, lerpSpeed * Time.deltaTime);
         }
         else if (theBall.transform.position.y < transform.position.y)
         {
@@ -41,7 +41,7 @@ public class PongAI : MonoBehaviour {
                 velocity = Vector2.zero;
             }
 
-            velocity = Vector2.Lerp(rigidBody.velocity, Vector2.down * speed, lerpSpeed * Time.deltaTime);
+            velocity = Vector2.Lerp(velocity, Vector2.down * speed, lerpSpeed * Time.deltaTime);
         }
         else
         {

@@ -288,6 +288,15 @@ public class SecretsTests : SecretSceneTests
 		Scenes.Start(SavePath, Scenes.Pong);
 		Func<int> balls = () => UnityEngine.Object.FindObjectsOfType<Ball>().Length;
 		Assert.Equal(1, balls());
+		// A paddle moving away from the ball turns at once: it eases toward the ball from rest.
+		Rigidbody2D left = GameObject.Find("LeftPaddle").GetComponent<Rigidbody2D>();
+		Rigidbody2D right = GameObject.Find("RightPaddle").GetComponent<Rigidbody2D>();
+		left.transform.position = new Vector3(-8f, -2f, 0f);
+		left.velocity = Vector2.down * 20f;
+		right.transform.position = new Vector3(8f, 2f, 0f);
+		right.velocity = Vector2.up * 20f;
+		Engine.Step(3);
+		Assert.True(left.velocity.y > 0f && right.velocity.y < 0f);
 		StepUntil(() => balls() > 1, 700);
 		Assert.Equal(2, balls());
 		Assert.StartsWith("H", Console()[2]);
