@@ -20,7 +20,8 @@ public class ConsoleController : MonoBehaviour {
 
 	private AudioSFXController audioSFXC;
 	private int textCount = 0;
-	private bool currentlyWritting = false;
+	// Lines still typing: each line types in its own routine, and several can type at once.
+	private int currentlyWritting = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -41,9 +42,9 @@ public class ConsoleController : MonoBehaviour {
 		textCount = 0;
 		// A line still typing stops here, with its keyboard loop.
 		StopAllCoroutines();
-		if (currentlyWritting) {
+		if (currentlyWritting > 0) {
 			audioSFXC.turnOffLooping();
-			currentlyWritting = false;
+			currentlyWritting = 0;
 		}
 		foreach (Text textToClear in texts) {
 			textToClear.text = string.Empty;
@@ -51,7 +52,7 @@ public class ConsoleController : MonoBehaviour {
 	}
 
 	IEnumerator waitToFinishThenClear(){
-		while (currentlyWritting) {
+		while (currentlyWritting > 0) {
 			yield return null;
 		}
 		clearTheTextBoxs ();
@@ -65,7 +66,7 @@ public class ConsoleController : MonoBehaviour {
 	}
 
 	private bool clearTheTextBoxs(){
-		if (!currentlyWritting) {
+		if (currentlyWritting == 0) {
 			textCount = 0;
 			foreach (Text textToClear in texts) {
 				textToClear.text = string.Empty;
@@ -108,13 +109,15 @@ public class ConsoleController : MonoBehaviour {
 
 	private IEnumerator writeToConsoleRoutine(string textToWrite, int textCountLocal){
  		int textPosition = 0;
-		currentlyWritting = true;
+		currentlyWritting++;
 		audioSFXC.turnOnLooping ();
  		while (textPosition < textToWrite.Length) {
  			texts[textCountLocal].text += textToWrite [textPosition++];
 			yield return new WaitForSeconds (writeSpeed);
 		}
-        audioSFXC.turnOffLooping ();
- 		currentlyWritting = false;
+		if (currentlyWritting == 1) {
+			audioSFXC.turnOffLooping ();
+		}
+ 		currentlyWritting--;
  	}
 }

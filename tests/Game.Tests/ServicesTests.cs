@@ -86,6 +86,20 @@ public class ServicesTests : GameTest
 		Assert.False(GameObject.Find("Console").GetComponent<AudioSource>().isPlaying);
 		Assert.False(ConsoleManager.Instance.consoleCanvasShowing());
 
+		// With every slot used and the short lines done, the long one still types (and sounds):
+		// the next line waits for it, then clears the boxes and types alone in the first.
+		foreach (string line in new[] { "This line takes a while to type.", "Hi", "Yo", "Ok" })
+		{
+			ConsoleManager.Instance.writeToConsole(line, "");
+		}
+		Engine.Step(10);
+		Assert.True(GameObject.Find("Console").GetComponent<AudioSource>().isPlaying);
+		ConsoleManager.Instance.writeToConsole("Next", "");
+		Assert.Equal("Hi", TextAt("ConsoleLine2"));
+		Engine.Step(120);
+		Assert.Equal("Next", TextAt("ConsoleLine1") + TextAt("ConsoleLine2") + TextAt("ConsoleLine3"));
+		ConsoleManager.Instance.clearAndHideConsole();
+
 		// Run left onto the spike: the death text shows the console again, in its first line.
 		Input.SetAxis("Horizontal", -1f);
 		for (int i = 0; i < 300 && GameManager.Instance.getPlayer().IsAlive(); i++)
