@@ -414,7 +414,7 @@ public class SecretColliderController : MonoBehaviour {
 	}
 
 	public void setTriggered(bool value) {
-		hasBeenTriggered = false;
+		hasBeenTriggered = value;
 	}
 
 	public bool notTriggeredAndEnabled() {
