@@ -64,7 +64,7 @@ public class PressurePlateController : MonoBehaviour {
             for (int i = 0; i < activateObjs.Length; i++)
             {
                 // An entry without an ActivateeController is stored as null and is not caught
-                // here.
+                // here; activateObjects skips it.
                 activateControllers[i] = activateObjs[i].GetComponent<ActivateeController>();
             }
         }
@@ -125,7 +125,7 @@ public class PressurePlateController : MonoBehaviour {
             currentActivateState = activate;
             foreach (ActivateeController ac in activateControllers)
             {
-                if (ac.isActive() != activate)
+                if (ac != null && ac.isActive() != activate)
                 {
                     ac.setActive(activate);
                 }

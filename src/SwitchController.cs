@@ -57,9 +57,9 @@ public class SwitchController : MonoBehaviour {
 		catch
 		{
             Debug.LogException(new System.Exception("No activatees for:" + transform.name));
-			// On a failure only the activate list is emptied; deactivateObjs keeps whatever was
-			// filled.
+			// On a failure both lists are emptied, so the switch toggles nothing.
 			activateControllers = new ActivateeController[0];
+			oppositeActivateControllers = new ActivateeController[0];
 		}
 
 
@@ -81,7 +81,7 @@ public class SwitchController : MonoBehaviour {
         enabled = false;
 		foreach (ActivateeController ac in activateControllers)
 		{
-			ac.setActive(switchIsOn);
+			if (ac != null) ac.setActive(switchIsOn);
 		}
 	
 	}
@@ -112,11 +112,11 @@ public class SwitchController : MonoBehaviour {
 				
 				foreach (ActivateeController ac in activateControllers)
 				{
-					ac.setActive(true);
+					if (ac != null) ac.setActive(true);
 				}
 				foreach (ActivateeController ac in oppositeActivateControllers)
 				{
-					ac.setActive(false);
+					if (ac != null) ac.setActive(false);
 				}
 
 			}
@@ -130,11 +130,11 @@ public class SwitchController : MonoBehaviour {
 				
 				foreach (ActivateeController ac in activateControllers)
 				{
-					ac.setActive(false);
+					if (ac != null) ac.setActive(false);
 				}
 				foreach (ActivateeController ac in oppositeActivateControllers)
 				{
-					ac.setActive(true);
+					if (ac != null) ac.setActive(true);
 				}
                 
 			}

@@ -36,6 +36,21 @@ public class LevelPartsTests : GameTest
 		Assert.Equal(1, LevelParts.WallState(switchWall));
 		Assert.True(ninja.IsAlive());
 		Assert.Empty(Engine.Exceptions);
+
+		// A plate and a switch that list a plain object (no activatee) before their wall still
+		// open that wall.
+		GameObject lamp = Scenes.Activate(Scenes.NewObject("Lamp", new Vector3(8f, 3f, 0f)));
+		GameObject wall3 = LevelParts.SlidingWall("PlateWall3", new Vector2(18f, 1.5f));
+		GameObject wall4 = LevelParts.SlidingWall("SwitchWall4", new Vector2(19f, 1.5f));
+		LevelParts.PressurePlate(new Vector2(4f, -0.25f), lamp, wall3);
+		LevelParts.Switch(new Vector2(6f, 0.25f), lamp, wall4);
+		WalkRightTo(4f);
+		Engine.Step(5);
+		Assert.True(wall3.GetComponent<ActivateeController>().isActive());
+		WalkRightTo(6.2f);
+		Engine.Step(5);
+		Assert.True(wall4.GetComponent<ActivateeController>().isActive());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -298,24 +313,24 @@ internal static class LevelParts
 		return wall.transform.FindChild("SlidingWall").GetComponent<Animator>().GetInteger("state");
 	}
 
-	public static void Switch(Vector2 position, GameObject target)
+	public static void Switch(Vector2 position, params GameObject[] targets)
 	{
 		GameObject go = Part("Switch", position, new Vector2(0.5f, 0.5f));
 		Scenes.Add<LightSpriteController>(go);
 		SwitchController s = Scenes.Add<SwitchController>(go);
-		s.activateObjs = new GameObject[] { target };
+		s.activateObjs = targets;
 		s.deactivateObjs = new GameObject[0];
 		s.switchUsed = Scenes.Art("Parts/SwitchUsed");
 		Scenes.Activate(go);
 	}
 
 	// A plate set into the ground (its top at position.y + 0.25); its rays look up for the ninja.
-	public static void PressurePlate(Vector2 position, GameObject target)
+	public static void PressurePlate(Vector2 position, params GameObject[] targets)
 	{
 		GameObject go = Part("PressurePlate", position, new Vector2(1f, 0.5f));
 		PressurePlateController p = Scenes.Add<PressurePlateController>(go);
 		p.layerMask = PlayerMask;
-		p.activateObjs = new GameObject[] { target };
+		p.activateObjs = targets;
 		Scenes.Activate(go);
 	}
 
