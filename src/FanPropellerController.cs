@@ -22,7 +22,7 @@ public class FanPropellerController : MonoBehaviour {
 	public float onDuration = 2f;
 	public float offDuration = 2f;
 
-	private float currentAnimationSpeed = 1f;  
+	private float currentAnimationSpeed = 0f;  
 	public float transitionLerpTime = 0.5f;
 
 	public LayerMask layerMask;
@@ -140,7 +140,7 @@ public class FanPropellerController : MonoBehaviour {
 			lineRenders[i] = newGameObject.AddComponent<LineRenderer>();
 			
 			lineRenders[i].material = material;
-			lineRenders[i].SetColors(new Color(255, 255, 255, 20), new Color(255, 255, 255, 20));
+			lineRenders[i].SetColors(new Color(1f, 1f, 1f, 20f / 255f), new Color(1f, 1f, 1f, 20f / 255f));
 			lineRenders[i].SetWidth(randomWidths[UnityEngine.Random.Range(0, randomWidthCount)], randomWidths[UnityEngine.Random.Range(0, randomWidthCount)]);
 			lineRenders[i].SetVertexCount(2);
 			

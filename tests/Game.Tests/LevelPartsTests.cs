@@ -59,6 +59,8 @@ public class LevelPartsTests : GameTest
 		Player ninja = StartLevel();
 		BoxCollider2D block = LevelParts.RetractableBlock(new Vector2(-3f, 2f), 1f, 1f).GetComponent<BoxCollider2D>();
 		LevelParts.Fan(new Vector2(2f, -0.75f), 3f);
+		// A fan switched off, set in the floor right under him, stays still.
+		LevelParts.Fan(new Vector2(0f, -0.75f), 3f, false);
 		PounderControllerN pounder = LevelParts.Pounder(new Vector2(6f, 3.2f));
 		bool retracted = false, cameBack = false;
 		float highest = 0f;
@@ -73,6 +75,7 @@ public class LevelPartsTests : GameTest
 		LevelParts.Run(40, watch);
 		Assert.True(block.enabled);
 		Assert.False(retracted);
+		Assert.True(highest < 0.6f);
 		LevelParts.Run(100, watch);
 		Assert.True(retracted && cameBack);
 
@@ -345,11 +348,11 @@ internal static class LevelParts
 		return Scenes.Activate(go);
 	}
 
-	// An always-on fan (its activatee starts active) blowing along its up axis.
-	public static void Fan(Vector2 position, float force)
+	// An always-on fan (its activatee starts active unless told not) blowing along its up axis.
+	public static void Fan(Vector2 position, float force, bool active = true)
 	{
 		GameObject go = Part("Fan", position, new Vector2(1f, 0.3f));
-		Scenes.Add<ActivateeController>(go).active = true;
+		Scenes.Add<ActivateeController>(go).active = active;
 		FanPropellerController f = Scenes.Add<FanPropellerController>(go);
 		f.force = force;
 		f.layerMask = PlayerMask;
