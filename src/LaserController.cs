@@ -227,8 +227,8 @@ public class LaserController : MonoBehaviour
 
     private void handleRayCasts()
     {
-        //Turn off the laze if it's not active
-        if (!activateeC.isActive())
+        //Turn off the laze if it's not active; the timed cycle does not go by the switch
+        if (alwaysOn && !activateeC.isActive())
             return;
         
         RaycastHit2D hit2;
@@ -241,8 +241,8 @@ public class LaserController : MonoBehaviour
         {
             RaycastHit2D killhit;
             // The kill ray stops at hit2.distance, so nothing behind the first blocking collider
-            // is killed.
-            killhit = Physics2D.Raycast(transform.position, transform.right, hit2.distance, killMask);
+            // is killed; with nothing blocking it runs the beam's full length.
+            killhit = Physics2D.Raycast(transform.position, transform.right, hit2 ? hit2.distance : lengthOfLineRenderer, killMask);
 
             if(killhit)
             {

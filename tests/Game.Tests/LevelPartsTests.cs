@@ -141,6 +141,17 @@ public class LevelPartsTests : GameTest
 		Assert.True(ninja.IsAlive());
 		StepUntil(() => !ninja.IsAlive(), 120);
 		Assert.Empty(Engine.Exceptions);
+
+		// So does one placed with no activatee, and one whose beam ends in the open, short of any
+		// wall.
+		ninja = StartLevel();
+		LevelParts.Laser(new Vector2(-9f, 0.5f), 40f, false);
+		StepUntil(() => !ninja.IsAlive(), 120);
+		Assert.Empty(Engine.Exceptions);
+		ninja = StartLevel();
+		LevelParts.Laser(new Vector2(-9f, 0.5f), 15f);
+		StepUntil(() => !ninja.IsAlive(), 120);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -463,9 +474,9 @@ internal static class LevelParts
 		Scenes.Activate(go);
 	}
 
-	// A laser on the shared timed cycle, beaming along +x to the first obstacle. Its activatee is
-	// set on: the timed cycle also casts nothing while it is off.
-	public static void Laser(Vector2 position)
+	// A laser on the shared timed cycle, beaming along +x to the first obstacle or for length. Its
+	// activatee, when it has one, is set on as a scene sets it; the timed cycle does not read it.
+	public static void Laser(Vector2 position, float length = 40f, bool hasActivatee = true)
 	{
 		GameObject hit = Scenes.NewObject("LazerHit");
 		Scenes.AddSound(hit);
@@ -473,14 +484,17 @@ internal static class LevelParts
 		Scenes.Add<LazerHitController>(hit);
 
 		GameObject go = Part("Laser", position, new Vector2(0.3f, 0.3f));
-		Scenes.Add<ActivateeController>(go).active = true;
+		if (hasActivatee)
+		{
+			Scenes.Add<ActivateeController>(go).active = true;
+		}
 		LaserController l = Scenes.Add<LaserController>(go);
 		l.layerMask = ObstacleMask;
 		l.killMask = PlayerMask;
 		l.offDuration = 0.2f;
 		l.beginDuration = 0.2f;
 		l.chargingDuration = 0.2f;
-		l.lengthOfLineRenderer = 40f;
+		l.lengthOfLineRenderer = length;
 		l.lazerHitEmitter = Scenes.Prefab(hit);
 		Scenes.Activate(go);
 	}
