@@ -36,7 +36,7 @@ public class EndGameCollider : MonoBehaviour {
 
     public void setTriggered (bool value)
     {
-        hasBeenTriggered = false;
+        hasBeenTriggered = value;
     }
 
     public bool notTriggeredAndEnabled()

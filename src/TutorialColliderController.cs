@@ -69,7 +69,7 @@ public class TutorialColliderController : MonoBehaviour {
 
 	public void setTriggered (bool value)
 	{
-		hasBeenTriggered = false;
+		hasBeenTriggered = value;
 	}
 
     public bool wasTriggered ()
