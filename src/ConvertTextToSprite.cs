@@ -82,17 +82,17 @@ public class ConvertTextToSprite : MonoBehaviour {
 			setMiddleXPosition();
 		}
 
-		if (fadeAway) {
-			// Fading begins as soon as the letters exist.
+		if (fadeAway && arrayOfSpriteRenderers.Count > 0) {
+			// Fading begins as soon as the letters exist; with none there is nothing to fade.
 			StartCoroutine (LerpSpritesFade (0.0f, fadeAwaySpeed));
 		}
 	}
 	
 	public void setMiddleXPosition(){
-		// Moves back by length / 2.5, not by half: a length of 5 moves it 2 units left. Each call
-		// shifts again, and only x changes.
-		float xSetBackDueToLength = lengthTotal / 2.5f;
-		transform.position = new Vector2 (transform.position.x - xSetBackDueToLength, transform.position.y); 
+		// Moves back by half the length: a length of 5 moves it 2.5 units left. Each call shifts
+		// again, and only x changes.
+		float xSetBackDueToLength = lengthTotal / 2f;
+		transform.position = new Vector3 (transform.position.x - xSetBackDueToLength, transform.position.y, transform.position.z); 
 	}
 
 	private IEnumerator LerpSpritesFade(float targetValue, float lerpSpeed)
