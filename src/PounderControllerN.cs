@@ -126,8 +126,8 @@ public class PounderControllerN : MonoBehaviour
                 else
                 {
                     topBoundsHeight = pounderTops[i].GetComponent<BoxCollider2D>().bounds.size.x;
-                    // Both values are read from the top brick's collider here.
-                    bottomBoundsHeight = pounderTops[i].GetComponent<BoxCollider2D>().bounds.size.x;
+                    // Sideways, each brick's step along the travel is its width.
+                    bottomBoundsHeight = pounderBottoms[i].GetComponent<BoxCollider2D>().bounds.size.x;
                 }
                 // Shrinking each brick's step by .05 makes neighbouring bricks overlap slightly.
                 topBoundsHeight -= .05f;
@@ -208,7 +208,9 @@ public class PounderControllerN : MonoBehaviour
         if (shotCount == 0)
         {
             // The first cycle begins with an up wait rather than an animation, so the first
-            // descent starts offsetTime + upWaitTime after sync.
+            // descent starts offsetTime + 2 * upWaitTime after sync: the wait before timeArrays[0]
+            // stands in for the up lerp, which with the defaults (animationLength 1, upWaitTime 1)
+            // keeps the first descent on the same marks as later cycles.
             timeArrays[0] = timePassedAlready + upWaitTime;
         }
         else
