@@ -36,6 +36,21 @@ public class LevelPartsTests : GameTest
 		Assert.Equal(1, LevelParts.WallState(switchWall));
 		Assert.True(ninja.IsAlive());
 		Assert.Empty(Engine.Exceptions);
+
+		// A plate and a switch that list a plain object (no activatee) before their wall still
+		// open that wall.
+		GameObject lamp = Scenes.Activate(Scenes.NewObject("Lamp", new Vector3(8f, 3f, 0f)));
+		GameObject wall3 = LevelParts.SlidingWall("PlateWall3", new Vector2(18f, 1.5f));
+		GameObject wall4 = LevelParts.SlidingWall("SwitchWall4", new Vector2(19f, 1.5f));
+		LevelParts.PressurePlate(new Vector2(4f, -0.25f), lamp, wall3);
+		LevelParts.Switch(new Vector2(6f, 0.25f), lamp, wall4);
+		WalkRightTo(4f);
+		Engine.Step(5);
+		Assert.True(wall3.GetComponent<ActivateeController>().isActive());
+		WalkRightTo(6.2f);
+		Engine.Step(5);
+		Assert.True(wall4.GetComponent<ActivateeController>().isActive());
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	[Fact]
@@ -44,6 +59,8 @@ public class LevelPartsTests : GameTest
 		Player ninja = StartLevel();
 		BoxCollider2D block = LevelParts.RetractableBlock(new Vector2(-3f, 2f), 1f, 1f).GetComponent<BoxCollider2D>();
 		LevelParts.Fan(new Vector2(2f, -0.75f), 3f);
+		// A fan switched off, set in the floor right under him, stays still.
+		LevelParts.Fan(new Vector2(0f, -0.75f), 3f, false);
 		PounderControllerN pounder = LevelParts.Pounder(new Vector2(6f, 3.2f));
 		bool retracted = false, cameBack = false;
 		float highest = 0f;
@@ -58,6 +75,7 @@ public class LevelPartsTests : GameTest
 		LevelParts.Run(40, watch);
 		Assert.True(block.enabled);
 		Assert.False(retracted);
+		Assert.True(highest < 0.6f);
 		LevelParts.Run(100, watch);
 		Assert.True(retracted && cameBack);
 
@@ -121,6 +139,17 @@ public class LevelPartsTests : GameTest
 		LevelParts.Laser(new Vector2(-9f, 0.5f));
 		Engine.Step(20);
 		Assert.True(ninja.IsAlive());
+		StepUntil(() => !ninja.IsAlive(), 120);
+		Assert.Empty(Engine.Exceptions);
+
+		// So does one placed with no activatee, and one whose beam ends in the open, short of any
+		// wall.
+		ninja = StartLevel();
+		LevelParts.Laser(new Vector2(-9f, 0.5f), 40f, false);
+		StepUntil(() => !ninja.IsAlive(), 120);
+		Assert.Empty(Engine.Exceptions);
+		ninja = StartLevel();
+		LevelParts.Laser(new Vector2(-9f, 0.5f), 15f);
 		StepUntil(() => !ninja.IsAlive(), 120);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -298,24 +327,24 @@ internal static class LevelParts
 		return wall.transform.FindChild("SlidingWall").GetComponent<Animator>().GetInteger("state");
 	}
 
-	public static void Switch(Vector2 position, GameObject target)
+	public static void Switch(Vector2 position, params GameObject[] targets)
 	{
 		GameObject go = Part("Switch", position, new Vector2(0.5f, 0.5f));
 		Scenes.Add<LightSpriteController>(go);
 		SwitchController s = Scenes.Add<SwitchController>(go);
-		s.activateObjs = new GameObject[] { target };
+		s.activateObjs = targets;
 		s.deactivateObjs = new GameObject[0];
 		s.switchUsed = Scenes.Art("Parts/SwitchUsed");
 		Scenes.Activate(go);
 	}
 
 	// A plate set into the ground (its top at position.y + 0.25); its rays look up for the ninja.
-	public static void PressurePlate(Vector2 position, GameObject target)
+	public static void PressurePlate(Vector2 position, params GameObject[] targets)
 	{
 		GameObject go = Part("PressurePlate", position, new Vector2(1f, 0.5f));
 		PressurePlateController p = Scenes.Add<PressurePlateController>(go);
 		p.layerMask = PlayerMask;
-		p.activateObjs = new GameObject[] { target };
+		p.activateObjs = targets;
 		Scenes.Activate(go);
 	}
 
@@ -330,11 +359,11 @@ internal static class LevelParts
 		return Scenes.Activate(go);
 	}
 
-	// An always-on fan (its activatee starts active) blowing along its up axis.
-	public static void Fan(Vector2 position, float force)
+	// An always-on fan (its activatee starts active unless told not) blowing along its up axis.
+	public static void Fan(Vector2 position, float force, bool active = true)
 	{
 		GameObject go = Part("Fan", position, new Vector2(1f, 0.3f));
-		Scenes.Add<ActivateeController>(go).active = true;
+		Scenes.Add<ActivateeController>(go).active = active;
 		FanPropellerController f = Scenes.Add<FanPropellerController>(go);
 		f.force = force;
 		f.layerMask = PlayerMask;
@@ -445,9 +474,9 @@ internal static class LevelParts
 		Scenes.Activate(go);
 	}
 
-	// A laser on the shared timed cycle, beaming along +x to the first obstacle. Its activatee is
-	// set on: the timed cycle also casts nothing while it is off.
-	public static void Laser(Vector2 position)
+	// A laser on the shared timed cycle, beaming along +x to the first obstacle or for length. Its
+	// activatee, when it has one, is set on as a scene sets it; the timed cycle does not read it.
+	public static void Laser(Vector2 position, float length = 40f, bool hasActivatee = true)
 	{
 		GameObject hit = Scenes.NewObject("LazerHit");
 		Scenes.AddSound(hit);
@@ -455,14 +484,17 @@ internal static class LevelParts
 		Scenes.Add<LazerHitController>(hit);
 
 		GameObject go = Part("Laser", position, new Vector2(0.3f, 0.3f));
-		Scenes.Add<ActivateeController>(go).active = true;
+		if (hasActivatee)
+		{
+			Scenes.Add<ActivateeController>(go).active = true;
+		}
 		LaserController l = Scenes.Add<LaserController>(go);
 		l.layerMask = ObstacleMask;
 		l.killMask = PlayerMask;
 		l.offDuration = 0.2f;
 		l.beginDuration = 0.2f;
 		l.chargingDuration = 0.2f;
-		l.lengthOfLineRenderer = 40f;
+		l.lengthOfLineRenderer = length;
 		l.lazerHitEmitter = Scenes.Prefab(hit);
 		Scenes.Activate(go);
 	}
