@@ -101,10 +101,10 @@ public class StartGameC : MonoBehaviour {
         switchingScenes = true;
         SFXManager.sfxManager.PlayButtonClick();
         PlayButton.interactable         = false;
-        CreditsButton.interactable      = false;
-        OptionsButton.interactable      = false;
-        QuitGameButton.interactable     = false;
-        StatsButton.interactable        = false;
+        if (CreditsButton != null)  { CreditsButton.interactable  = false; }
+        if (OptionsButton != null)  { OptionsButton.interactable  = false; }
+        if (QuitGameButton != null) { QuitGameButton.interactable = false; }
+        if (StatsButton != null)    { StatsButton.interactable    = false; }
         nextLevel = sceneToLoad;
         SceneFadeInOut.Instance.StartEndingScene();
 

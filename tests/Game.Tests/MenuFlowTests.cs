@@ -20,6 +20,8 @@ public class MenuFlowTests : FlowTest
 	{
 		StartWithSave(g => { g.setWatchedIntro(); g.CompletedLevel("Level3C", "20.00", false, 1); }, Scenes.StartMenu);
 		Assert.Equal("Continue", LabelOf("PlayButton"));
+		// A menu may leave its optional buttons unassigned, here Stats.
+		Object.FindObjectOfType<StartGameC>().StatsButton = null;
 		Engine.Step(40);
 
 		Click("QuitGameButton");
