@@ -11,7 +11,7 @@ public class GameSavedData
     public struct SAVED_LEVEL
     {
         public string levelName;
-        //times are "--.--" until done, timeCompleted is "ERROR" after a secret win
+        //times are "--.--" until done, timeCompleted is "ERROR" while the level is won only by a secret
         public string timeCompleted;
         public string timeCompletedWithCollectable;
         //best time of any timed win, with or without the collectable

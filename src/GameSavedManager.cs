@@ -379,7 +379,7 @@ public class GameSavedManager : MonoBehaviour {
         }
         if (newTime == "ERROR")
         {
-            return newTime;
+            return oldTime;
         }
 
         float newFloatTime = float.Parse(newTime);

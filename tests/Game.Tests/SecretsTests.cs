@@ -160,6 +160,15 @@ public class SecretsTests : SecretSceneTests
 		Assert.Equal("ERROR", saved.timeCompleted);
 		Assert.True(saved.secretCompleted);
 		Assert.Equal("--.--", saved.getBestTime());
+
+		// A secret win of a level already won on time keeps its best time.
+		GameSavedManager.Instance.CompletedLevel("Level4G", "20.00", false, 1);
+		win = Zone("WinZone", 2f);
+		win.makesPlayerWin = true;
+		Scenes.Activate(win.gameObject);
+		StepUntil(() => Scene == "Level5G", 400);
+		Assert.Equal("20.00", SavedLevel("Level4G").timeCompleted);
+		Assert.True(SavedLevel("Level4G").secretCompleted);
 		Assert.Empty(Engine.Exceptions);
 	}
 
