@@ -649,7 +649,7 @@ public class GameMenuManager : MonoBehaviour {
 					GameManager.Instance.PauseGame(true);
 					GameManager.Instance.DisablePlayerInputs(true);
 				}
-				else if (!soundOptionsMode)
+				else if (menuMode && !soundOptionsMode)
 				{
 					menuMode = false;
 					populateButtons(false);

@@ -56,6 +56,13 @@ public class ServicesTests : GameTest
 		Assert.False(player.isPaused());
 		Assert.False(SFXManager.sfxManager.isSFXPaused());
 		Assert.Equal(string.Empty, TextAt("HUDCanvas(Clone)/QuitGameButton/Text"));
+
+		// A pause made by something else is left alone: Cancel neither opens the menu nor resumes.
+		GameManager.Instance.PauseGame(true);
+		Press("Cancel");
+		Assert.Equal(0f, Time.timeScale);
+		Assert.True(player.isPaused());
+		Assert.Equal(string.Empty, TextAt("HUDCanvas(Clone)/QuitGameButton/Text"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
