@@ -77,7 +77,11 @@ public class GameMenu : MonoBehaviour
 	public void setQuestion(string text)
 	{
 		Question = text;
-		titleText.text = Question;
+		// Before Start has found the title, Start shows Question.
+		if(titleText != null)
+		{
+			titleText.text = Question;
+		}
 	}
 
 	public void setReferenceResolution(Vector2 resolution)
