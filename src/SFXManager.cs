@@ -54,7 +54,11 @@ public class SFXManager : MonoBehaviour
         GameModeManager.SFX_VOLUME = volume;
         foreach (AudioSFXController audioSFXC in sfxControllers)
         {
-            audioSFXC.setVolume(volume);
+            // Destroyed controllers stay in the list, as in pauseSFX.
+            if (audioSFXC != null)
+            {
+                audioSFXC.setVolume(volume);
+            }
         }
     }
 
