@@ -477,8 +477,12 @@ public class GameSavedManager : MonoBehaviour {
                     //this will happen any time a new var gets added to the GAME SAVED DATA FILE!
                     Debug.Log("Wrong config version:" + gameSavedData.cfgVersion);
 
-                    deleteSavedGameFile(false);
-                    createEmptyNewConfig();
+                    //keep the player's settings from the old file, only the progress starts over
+                    GameModeManager.SFX_VOLUME = gameSavedData.SFX_VOLUME;
+                    GameModeManager.MUSIC_VOLUME = gameSavedData.MUSIC_VOLUME;
+                    GameModeManager.GAME_SPEED = gameSavedData.GAME_SPEED;
+                    GameModeManager.SHOW_REPLAY = gameSavedData.SHOW_REPLAY;
+                    deleteSavedGameFile(true);
                 }
                 else
                 {
