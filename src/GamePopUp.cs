@@ -63,10 +63,8 @@ public class GamePopUp : MonoBehaviour
 	
 	public void setTitleString(string text)
 	{
-		// The given text is stored in OKString, so a later read of OKString returns the title, not
-		// the button label.
-		OKString = text;
-		titleText.text = OKString;
+		TitleText = text;
+		titleText.text = TitleText;
 	}
 	
 	public void setReferenceResolution(Vector2 resolution)
