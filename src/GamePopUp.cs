@@ -64,7 +64,11 @@ public class GamePopUp : MonoBehaviour
 	public void setTitleString(string text)
 	{
 		TitleText = text;
-		titleText.text = TitleText;
+		// Before Start has found the title, Start shows TitleText.
+		if(titleText != null)
+		{
+			titleText.text = TitleText;
+		}
 	}
 	
 	public void setReferenceResolution(Vector2 resolution)
