@@ -483,6 +483,7 @@ public class GameSavedManager : MonoBehaviour {
                     GameModeManager.GAME_SPEED = gameSavedData.GAME_SPEED;
                     GameModeManager.SHOW_REPLAY = gameSavedData.SHOW_REPLAY;
                     deleteSavedGameFile(true);
+                    createEmptyNewConfig();
                 }
                 else
                 {
