@@ -379,7 +379,7 @@ public class GameSavedManager : MonoBehaviour {
         }
         if (newTime == "ERROR")
         {
-            return newTime;
+            return oldTime;
         }
 
         float newFloatTime = float.Parse(newTime);
@@ -477,7 +477,12 @@ public class GameSavedManager : MonoBehaviour {
                     //this will happen any time a new var gets added to the GAME SAVED DATA FILE!
                     Debug.Log("Wrong config version:" + gameSavedData.cfgVersion);
 
-                    deleteSavedGameFile(false);
+                    //keep the player's settings from the old file, only the progress starts over
+                    GameModeManager.SFX_VOLUME = gameSavedData.SFX_VOLUME;
+                    GameModeManager.MUSIC_VOLUME = gameSavedData.MUSIC_VOLUME;
+                    GameModeManager.GAME_SPEED = gameSavedData.GAME_SPEED;
+                    GameModeManager.SHOW_REPLAY = gameSavedData.SHOW_REPLAY;
+                    deleteSavedGameFile(true);
                     createEmptyNewConfig();
                 }
                 else
