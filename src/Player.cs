@@ -1093,9 +1093,8 @@ public class Player : MonoBehaviour {
 			// gives an acceleration of 40 that decays by 30 per second.
 			appliedForce = new Vector2(force.x*40, force.y*40);
 		}else {
-			// The old force is summed before scaling, so any existing force gets multiplied by 40
-			// again.
-			appliedForce = new Vector2((appliedForce.x + force.x)*40, (appliedForce.y + force.y)*40);
+			// Only the new push is scaled by 40 and added to the force that is still decaying.
+			appliedForce = new Vector2(appliedForce.x + force.x*40, appliedForce.y + force.y*40);
 		}
 
 		appliedStep = step*30;

@@ -197,6 +197,10 @@ public class LevelPartsTests : GameTest
 		// Walking on right, he runs into the crank, which shoots him on far faster than he runs.
 		Input.SetAxis("Horizontal", 1f);
 		StepUntil(() => ninja.velocity.x > 15f, 240);
+		// A push while the crank's force still decays adds to it, not the old force 40 times over.
+		ninja.applyForce(Vector2.up, 1f, false, false);
+		Engine.Step();
+		Assert.InRange(ninja.velocity.x, 15f, 30f);
 		Assert.True(ninja.IsAlive());
 		Assert.Empty(Engine.Exceptions);
 	}
