@@ -575,7 +575,8 @@ public class Player : MonoBehaviour {
 	public void LerpPlayerAlpha(float lerpSpeed, float newAlpha) {
 
 		// A call with the same target and speed is ignored, so a fade already running is not
-		// started twice. A new target starts a second coroutine alongside any still running.
+		// started twice. A new target starts a new coroutine; the one still running sees that
+		// targetAlpha has changed and stops.
 		if(targetAlpha == newAlpha && targetLerpAlphaSpeed == lerpSpeed) {
 			return;
 		}
@@ -591,8 +592,13 @@ public class Player : MonoBehaviour {
 		float currentAlpha = getPlayerAlpha();
 
 		// Stops within ±0.01 of the target, then snaps to it exactly. Lerp by lerpSpeed*deltaTime
-		// only approaches the target and would never land on it.
+		// only approaches the target and would never land on it. A later call with another target
+		// ends this fade and leaves the alpha and after-image to the new one.
 		while(currentAlpha < newAlpha - 0.01f || currentAlpha > newAlpha + 0.01f) {
+
+			if(targetAlpha != newAlpha) {
+				yield break;
+			}
 
 			currentAlpha = Mathf.Lerp (getPlayerAlpha (), newAlpha, lerpSpeed * Time.deltaTime);
 			setPlayerAlphaValue(currentAlpha);

@@ -98,6 +98,11 @@ public class SecretsTests : SecretSceneTests
 		a.teleportLocation = new Vector2(6f, 0.5f);
 		a.reversePlayerControlls = true;
 		a.switchNinjaType = SecretColliderController.SWITCH_TO_NINJA.PURPLE;
+		// A starts fading him out slowly; B, reached before that ends, fades him back in.
+		a.setPlayersAlpha = 0f;
+		a.lerpSpeedAlpha = 2f;
+		b.setPlayersAlpha = 1f;
+		b.lerpSpeedAlpha = 10f;
 		foreach (SecretColliderController z in new[] { a, b, d })
 		{
 			Scenes.Activate(z.gameObject);
@@ -121,6 +126,7 @@ public class SecretsTests : SecretSceneTests
 		Engine.Step(60);
 		Assert.InRange(ninja.transform.position.x, -4f, 1f);
 		Assert.Equal(new[] { "You found me.", "Back again.", "Now go back.", "" }, Console());
+		Assert.Equal(1f, ninja.GetComponent<SpriteRenderer>().color.a);
 		Assert.Empty(Engine.Exceptions);
 	}
 
