@@ -1406,7 +1406,9 @@ public class Player : MonoBehaviour {
 			switchNinjaPressed = pif.switchNinjaPressed;
 
 			//change player movement
-			HandlePlayerMovement();
+			if(!movementDisabled) {
+				HandlePlayerMovement();
+			}
 			applyGravity();
 			//when the player presses the jump button
 			if(jumpPressed) {
