@@ -93,14 +93,18 @@ public class ShadowPlayer : MonoBehaviour
 	void Start ()
 	{
         shadowPlayerFrames = shadowPlayersList[myIndex];
-        lastDeathType = deathTypeList[myIndex];
-        lastDeathUseAnimation = lastDeathUseAnimationList[myIndex];
 
-        // Destroy is deferred to the end of the frame, so the rest of Start still runs for an
-        // empty run.
+        // An empty run (such as a slot cleared by resetArrays) may have no death entry left.
+        // Destroy is deferred to the end of the frame and Update still runs this frame, so isDead
+        // keeps it from indexing the empty list.
         if (shadowPlayerFrames == null || shadowPlayerFrames.Count == 0) {
             Destroy(gameObject);
+            isDead = true;
+            return;
         }
+
+        lastDeathType = deathTypeList[myIndex];
+        lastDeathUseAnimation = lastDeathUseAnimationList[myIndex];
 
         audioSFXC = GetComponent<AudioSFXController>();
 
