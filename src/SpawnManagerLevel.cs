@@ -21,7 +21,7 @@ public class SpawnManagerLevel : MonoBehaviour
 
 	//Shadow related
 	public GameObject shadowPlayer;
-	private GameObject spawnedShadowPlayerGO;
+	private GameObject[] spawnedShadowPlayerGO;
 
 	//Activatee controllers to activate the right objects for the level
 	public ActivateeController[] activateControllers;
@@ -259,6 +259,7 @@ public class SpawnManagerLevel : MonoBehaviour
 		playerGO.transform.position = playerSpawnPoint;
 		
 		//Loop through each index and spawn a new shadow player based off savedr variable
+		spawnedShadowPlayerGO = new GameObject[ShadowPlayer.getIndexesUsed()];
 		for(int i = 0; i < ShadowPlayer.getIndexesUsed(); i++)
 		{
 			// One shadow per used index, all stacked on the player. Each shadow gets its own index
@@ -266,6 +267,7 @@ public class SpawnManagerLevel : MonoBehaviour
 			GameObject shadowPlayerGO = Instantiate(shadowPlayer, playerGO.transform.position, playerGO.transform.rotation) as GameObject;
 			ShadowPlayer shadowPlayerScript = shadowPlayerGO.GetComponent<ShadowPlayer>();
 			shadowPlayerScript.myIndex = i;
+			spawnedShadowPlayerGO[i] = shadowPlayerGO;
 		}
 		
 		//Enabled any sendmessages with timesync, used in replay mode
@@ -277,7 +279,13 @@ public class SpawnManagerLevel : MonoBehaviour
 	{
 		if(spawnedShadowPlayerGO != null)
 		{
-			GameObject.Destroy(spawnedShadowPlayerGO);
+			foreach(GameObject shadowPlayerGO in spawnedShadowPlayerGO)
+			{
+				if(shadowPlayerGO != null)
+				{
+					GameObject.Destroy(shadowPlayerGO);
+				}
+			}
 		}
 	}
 
