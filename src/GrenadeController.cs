@@ -126,8 +126,8 @@ public class GrenadeController : MonoBehaviour {
 			// (40, 0) falling toward zero at 30 per second.
 			appliedForce = new Vector2(force.x * 40f, force.y * 40f);
 		} else {
-			// The previous force is added before scaling, so it gets multiplied by 40 again.
-			appliedForce = new Vector2((appliedForce.x + force.x) * 40f, (appliedForce.y + force.y) * 40f);
+			// Only the new push is scaled; the remaining force is already scaled.
+			appliedForce = new Vector2(appliedForce.x + force.x * 40f, appliedForce.y + force.y * 40f);
 		}
 		appliedStep = step * 30;
 	}
