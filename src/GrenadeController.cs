@@ -171,6 +171,7 @@ public class GrenadeController : MonoBehaviour {
 	/// Checks the collisions.
 	/// </summary>
 	private void checkCollisions() {
+		onGround = false;
 		float velocityDirection = velocity.y;
 		// The ray length uses the larger velocity component; the 0.2 margin catches surfaces just
 		// ahead.

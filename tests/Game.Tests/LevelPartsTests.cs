@@ -116,6 +116,19 @@ public class LevelPartsTests : GameTest
 		StepUntil(() => !ninja.IsAlive(), 200);
 		Assert.Empty(Engine.Exceptions);
 
+		// A grenade dropped slowly onto a block settles there, and falls once the block retracts.
+		StartLevel();
+		BoxCollider2D block = LevelParts.RetractableBlock(new Vector2(-6f, 1f), 2f, 5f).GetComponent<BoxCollider2D>();
+		LevelParts.Turret(new Vector2(-6f, 2.2f), 270f, new PartPrefabs(), TurretController.TurretAmmo.GRENADE, 1.5f);
+		UnityEngine.Object.FindObjectOfType<TurretController>().missleSpeed = 0.3f;
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<GrenadeController>() != null, 120);
+		Transform grenade = UnityEngine.Object.FindObjectOfType<GrenadeController>().transform;
+		StepUntil(() => !block.enabled, 60);
+		Assert.True(grenade.position.y > 1.5f);
+		Engine.Step(30);
+		Assert.True(grenade.position.y < 1f);
+		Assert.Empty(Engine.Exceptions);
+
 		// A timed laser (its activatee on, as the scene sets it) kills him once it fires.
 		ninja = StartLevel();
 		LevelParts.Laser(new Vector2(-9f, 0.5f));
