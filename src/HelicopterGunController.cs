@@ -110,8 +110,8 @@ public class HelicopterGunController : MonoBehaviour {
             if (gunRotationState == DIRECTION_OF_GUN.DOWN)
             {
                 stopShooting();
-                // Down is 270 degrees when facing right and 90 when facing left, because bullets
-                // and grenades are pushed along -right when the helicopter faces left, so the
+                // Down is 270 degrees when facing right and 90 when facing left, because bullets,
+                // grenades and rockets go along -right when the helicopter faces left, so the
                 // barrel must point the other way to still aim down.
                 if(parentController.getFacingDir() == 1)
                 {
@@ -215,15 +215,17 @@ public class HelicopterGunController : MonoBehaviour {
         }
         else if (ammoType == AMMO_TYPE.ROCKET) {
             GameObject rocketGO;
+            // Facing left turns the rocket half round, so it flies along -right like the bullets.
+            Quaternion rocketRotation = (parentController.getFacingDir() == 1) ? transform.rotation : transform.rotation * Quaternion.Euler(0.0f, 0.0f, 180f);
             // Spawn one nozzle-length ahead when firing forward while moving, so the rocket does
             // not start inside the moving helicopter.
             if (currentGunRotation == DIRECTION_OF_GUN.FORWARD && Mathf.Abs(parentController.getVelocity().x) > 0)
             {
-                rocketGO = (GameObject)Instantiate(rocket, nozzleTransform.transform.position + nozzleTransform.right, transform.rotation);
+                rocketGO = (GameObject)Instantiate(rocket, nozzleTransform.transform.position + nozzleTransform.right, rocketRotation);
             }
             else
             {
-                rocketGO = (GameObject)Instantiate(rocket, nozzleTransform.transform.position, transform.rotation);
+                rocketGO = (GameObject)Instantiate(rocket, nozzleTransform.transform.position, rocketRotation);
             }
             if (shootAtPlayer) {
                 RocketController rocketC = rocketGO.GetComponent<RocketController>();
