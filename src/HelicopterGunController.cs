@@ -218,10 +218,11 @@ public class HelicopterGunController : MonoBehaviour {
             // Facing left turns the rocket half round, so it flies along -right like the bullets.
             Quaternion rocketRotation = (parentController.getFacingDir() == 1) ? transform.rotation : transform.rotation * Quaternion.Euler(0.0f, 0.0f, 180f);
             // Spawn one nozzle-length ahead when firing forward while moving, so the rocket does
-            // not start inside the moving helicopter.
+            // not start inside the moving helicopter. The mirrored scale leaves right unchanged, so
+            // facing left takes the offset along -right.
             if (currentGunRotation == DIRECTION_OF_GUN.FORWARD && Mathf.Abs(parentController.getVelocity().x) > 0)
             {
-                rocketGO = (GameObject)Instantiate(rocket, nozzleTransform.transform.position + nozzleTransform.right, rocketRotation);
+                rocketGO = (GameObject)Instantiate(rocket, nozzleTransform.transform.position + nozzleTransform.right * parentController.getFacingDir(), rocketRotation);
             }
             else
             {

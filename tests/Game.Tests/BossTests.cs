@@ -85,6 +85,25 @@ public class BossTests : GameTest
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void HelicopterFlyingLeftFiresItsRocketsAhead()
+	{
+		StartLevel();
+		EnemyHelicopterController heli = Helicopter(new Vector2(16f, 5f), new PartPrefabs(), null, null);
+		heli.localWaypoints = new Vector3[] { Vector3.zero, new Vector3(-10f, 0f, 0f), new Vector3(-20f, 0f, 0f) };
+		BossZone(new Vector2(12f, 5f), BossTransitionController.TRIGGER_TYPE.TRIGGER_HELI_SHOOT_GUNS).intValues = new int[] { 1, 1, 0 };
+
+		// Gun 1 fires straight rockets: the first leaves ahead of its nozzle and flies on to the left.
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<RocketController>() != null, 300, "a rocket");
+		Transform rocket = UnityEngine.Object.FindObjectOfType<RocketController>().transform;
+		Assert.True(heli.transform.localScale.x < 0f);
+		Assert.True(rocket.position.x < heli.transform.Find("EnemyHelicopter/Gun1/Nozzle").position.x - 0.5f);
+		float firedAt = rocket.position.x;
+		Engine.Step(5);
+		Assert.True(rocket.position.x < firedAt - 0.5f);
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	static BossTransitionController BossZone(Vector2 position, BossTransitionController.TRIGGER_TYPE type)
 	{
 		GameObject go = Scenes.TriggerBox("BossZone", position, new Vector2(1f, 3f), Scenes.LayerTrigger, "BossTransitionCollider");
