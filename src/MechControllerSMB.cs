@@ -528,9 +528,10 @@ public class MechControllerSMB : MonoBehaviour {
     {
         GameObject barrelFlashI = Instantiate(barrelFlash, grenadeNozzle.position, grenadeNozzle.transform.rotation) as GameObject;
         // Random spin on the grenade itself. Its velocity follows only the nozzle's right
-        // direction, with a 3 passed to setVelocity alongside it.
+        // direction, with x mirrored by facing (the flipped scale leaves right unchanged), and a 3
+        // is passed to setVelocity alongside it.
         GameObject grenadeC = (GameObject)Instantiate(grenade, grenadeNozzle.position, Quaternion.Euler(0.0f, 0.0f, Random.Range(0f, 359f)));
-        grenadeC.GetComponent<GrenadeController>().setVelocity(grenadeRandomSpeed * grenadeNozzle.right, 3);
+        grenadeC.GetComponent<GrenadeController>().setVelocity(grenadeRandomSpeed * new Vector2(grenadeNozzle.right.x * faceDir, grenadeNozzle.right.y), 3);
         Invoke("stopShootAnimation", shootAnimationStop);
     }
 

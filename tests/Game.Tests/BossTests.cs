@@ -71,8 +71,11 @@ public class BossTests : GameTest
 	public void TurnedMechFiresAtTheNinjaAhead()
 	{
 		Player ninja = StartLevel();
-		MechControllerSMB mech = Mech(new Vector2(9f, 1f), new PartPrefabs());
+		PartPrefabs fx = new PartPrefabs();
+		MechControllerSMB mech = Mech(new Vector2(9f, 1f), fx);
+		mech.grenade = fx.grenade;
 		BossZone(new Vector2(11f, 1f), BossTransitionController.TRIGGER_TYPE.TRIGGER_MECH_SLIDING_FINISH).triggerCompletedAction = BossTransitionController.TRIGGER_COMPLETE_ACTION.MECH_TURN_AROUND_AND_CHASE;
+		BossZone(new Vector2(6f, 1f), BossTransitionController.TRIGGER_TYPE.TRIGGER_MECH_LAUNCH_GRENADES).floatValues = new float[] { 8f, 6f };
 
 		// It walks right into the zone, turns round and chases left: it sees the ninja ahead, and
 		// its missile flies at him.
@@ -82,6 +85,13 @@ public class BossTests : GameTest
 		float firedAt = missile.position.x;
 		Engine.Step(5);
 		Assert.True(missile.position.x < firedAt - 0.5f);
+
+		// Further left a zone has it launch a grenade, which also flies ahead of it.
+		StepUntil(() => UnityEngine.Object.FindObjectOfType<GrenadeController>() != null, 300, "a grenade");
+		Transform grenade = UnityEngine.Object.FindObjectOfType<GrenadeController>().transform;
+		float thrownAt = grenade.position.x;
+		Engine.Step(5);
+		Assert.True(grenade.position.x < thrownAt - 0.3f);
 		Assert.Empty(Engine.Exceptions);
 	}
 
