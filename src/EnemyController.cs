@@ -388,8 +388,6 @@ public class EnemyController : MonoBehaviour {
 
 		UpdateRaycastOrigins ();
 		
-		collisions.Reset ();
-		
 		// The goal switch is skipped only once isDying and isDead are both true. While dying,
 		// goalNum is DIE, which does nothing, but gravity and vertical collision keep running
 		// until DisableEnemy sets isDead after deathTime.
@@ -414,6 +412,9 @@ public class EnemyController : MonoBehaviour {
 				break;
 			}
 		}
+		// Goals read last frame's collision flags; they are cleared only now, before this
+		// frame's rays.
+		collisions.Reset ();
 		if (velocity.x != 0) {
 			faceDir = (int)Mathf.Sign (velocity.x);
 		}
@@ -745,8 +746,8 @@ public class EnemyController : MonoBehaviour {
 
 		float targetVelocityX = targetSpeed * faceDir;
 		// Acceleration is quicker in the air (0.1 s) than on the ground (0.2 s). collisions.below
-		// here still comes from the last VerticalCollisions run, because Reset cleared it this
-		// frame and the ray check happens after the goal logic.
+		// here still comes from the last VerticalCollisions run, because Reset and the ray check
+		// happen after the goal logic.
 		velocity.x = Mathf.SmoothDamp (velocity.x, targetVelocityX, ref velocityXSmoothing, (collisions.below)?accelerationTimeGrounded:accelerationTimeAirborne);
 	}
 	
