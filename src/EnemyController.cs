@@ -770,13 +770,12 @@ public class EnemyController : MonoBehaviour {
 			RaycastHit2D hit = Physics2D.Raycast(rayOrigin, Vector2.up * directionY, rayLength, verticalCollisionMask);
 			
 			if (hit) {
-				// The hit clamps movement to the gap, and the ray is shortened so later rays would
-				// only accept nearer hits. The loop stops at the first hit, though.
+				// The hit clamps movement to the gap, and the ray is shortened so later rays only
+				// accept nearer hits.
 				velocity.y = (hit.distance - skinWidth) * directionY;
 				rayLength = hit.distance;
 				collisions.below = (directionY == -1);
 				collisions.above = (directionY == 1);
-				break;
 			}
 		}
 	}
