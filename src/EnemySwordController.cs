@@ -647,13 +647,11 @@ public class EnemySwordController : MonoBehaviour
             if (hit)
             {
                 // The vertical velocity is shortened to stop exactly at the surface. The ray
-                // length is then reduced to the hit, though the loop stops at the first hit
-                // anyway.
+                // length is then reduced to the hit, so later rays only accept nearer hits.
                 velocity.y = (hit.distance - skinWidth) * sign;
                 rayLength = hit.distance;
                 collisions.below = sign == -1;
                 collisions.above = sign == 1;
-                break;
             }
         }
     }

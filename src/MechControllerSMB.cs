@@ -601,15 +601,13 @@ public class MechControllerSMB : MonoBehaviour {
                     continue;
                 }
 
-                // Shrinks the step to stop on the surface. Shortening rayLength would only matter
-                // for later rays, but the loop breaks on the first hit.
+                // Shrinks the step to stop on the surface. Shortening rayLength makes later rays
+                // accept only nearer hits.
                 velocity.y = (hit.distance - skinWidth) * directionY;
                 rayLength = hit.distance;
 
                 collisions.below = directionY == -1;
                 collisions.above = directionY == 1;
-
-                break;
             }
         }
     }
