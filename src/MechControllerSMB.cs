@@ -601,9 +601,10 @@ public class MechControllerSMB : MonoBehaviour {
                     continue;
                 }
 
-                // Shrinks the step to stop on the surface. Shortening rayLength makes later rays
-                // accept only nearer hits.
-                velocity.y = (hit.distance - skinWidth) * directionY;
+                // Shrinks the step to stop on the surface: the gap over deltaTime, as the move
+                // scales velocity by it. Shortening rayLength makes later rays accept only nearer
+                // hits.
+                velocity.y = (hit.distance - skinWidth) * directionY / Time.deltaTime;
                 rayLength = hit.distance;
 
                 collisions.below = directionY == -1;
