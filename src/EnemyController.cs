@@ -770,9 +770,9 @@ public class EnemyController : MonoBehaviour {
 			RaycastHit2D hit = Physics2D.Raycast(rayOrigin, Vector2.up * directionY, rayLength, verticalCollisionMask);
 			
 			if (hit) {
-				// The hit clamps movement to the gap, and the ray is shortened so later rays only
-				// accept nearer hits.
-				velocity.y = (hit.distance - skinWidth) * directionY;
+				// The hit clamps movement to the gap (over deltaTime, as the move scales velocity by
+				// it), and the ray is shortened so later rays only accept nearer hits.
+				velocity.y = (hit.distance - skinWidth) * directionY / Time.deltaTime;
 				rayLength = hit.distance;
 				collisions.below = (directionY == -1);
 				collisions.above = (directionY == 1);

@@ -646,9 +646,10 @@ public class EnemySwordController : MonoBehaviour
 
             if (hit)
             {
-                // The vertical velocity is shortened to stop exactly at the surface. The ray
-                // length is then reduced to the hit, so later rays only accept nearer hits.
-                velocity.y = (hit.distance - skinWidth) * sign;
+                // The vertical velocity is shortened to stop exactly at the surface (the gap over
+                // deltaTime, as the move scales velocity by it). The ray length is then reduced to
+                // the hit, so later rays only accept nearer hits.
+                velocity.y = (hit.distance - skinWidth) * sign / Time.deltaTime;
                 rayLength = hit.distance;
                 collisions.below = sign == -1;
                 collisions.above = sign == 1;
