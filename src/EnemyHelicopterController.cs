@@ -380,8 +380,8 @@ public class EnemyHelicopterController : MonoBehaviour {
 		
 		if (fromWaypointIndex >= localWaypoints.Length - 1)
 		{
-			// Past the last leg the helicopter waits 999 s, parked at the final waypoint.
-			nextMoveTime = Time.time + 999f;
+			// Past the last leg the helicopter stays parked at the final waypoint for good.
+			nextMoveTime = Mathf.Infinity;
 		}
 		else
 		{		
