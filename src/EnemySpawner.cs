@@ -140,9 +140,9 @@ public class EnemySpawner : MonoBehaviour {
 			
 			Vector3[] globalWaypoints = new Vector3[ wayPoints.Length ];
 			for(int i = 0; i < wayPoints.Length; i++) {
-				// While playing, the array is fresh, so every entry stays Vector3.zero. In the
-				// editor, the waypoints are drawn offset by the spawner position.
-				globalWaypoints[ i ] = ( Application.isPlaying ) ? globalWaypoints[ i ] : wayPoints[ i ] + transform.position;
+				// Playing or not, the waypoints are drawn offset by the spawner position, where
+				// each spawned enemy takes them from.
+				globalWaypoints[ i ] = wayPoints[ i ] + transform.position;
 				Vector3 pos = globalWaypoints[ i ];
 				Gizmos.DrawLine(pos - Vector3.up * size, pos + Vector3.up * size);
 				Gizmos.DrawLine(pos - Vector3.left * size, pos + Vector3.left * size);
