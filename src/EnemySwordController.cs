@@ -1059,7 +1059,8 @@ public class EnemySwordController : MonoBehaviour
     public void normalDamage(Vector3 position)
     {
         // Without a bullet direction, blood sprays away from the hit side. With one, an angle
-        // nearer 180 than 360 puts the spray on the right, offset 0.15 units from the center.
+        // nearer 90 (travelling right) than 270 (travelling left) puts the spray on the right,
+        // offset 0.15 units from the center.
         if (deathBulletDir == Vector3.zero)
         {
             if (position.x < transform.position.x)
@@ -1074,7 +1075,7 @@ public class EnemySwordController : MonoBehaviour
         else
         {
             float ang = GameModeManager.AngleFromVector2(deathBulletDir);
-            if (Mathf.Abs(ang - 180f) < Mathf.Abs(ang - 360))
+            if (Mathf.Abs(ang - 90f) < Mathf.Abs(ang - 270f))
             {
                 Instantiate(bloodHitDirection, new Vector3(transform.position.x + 0.15f, position.y, 0.0f), Quaternion.Euler(190.0f, -90.0f, 0.0f));
             }
