@@ -991,7 +991,8 @@ public class EnemyController : MonoBehaviour {
 	
 	public void normalDamage(Vector3 position){
 		// With no bullet direction, blood sprays away from the hit position. Otherwise the
-		// direction's angle decides: angles nearer 180 than 360 spray to the right of the body.
+		// direction's angle decides: angles nearer 90 (travelling right) than 270 (travelling
+		// left) spray to the right of the body.
 		if(deathBulletDir == Vector3.zero){
 			if (position.x < transform.position.x) {
 				Instantiate (bloodHitDirection, new Vector3 (transform.position.x + 0.15f, position.y, 0f), Quaternion.Euler (new Vector3 (190f, -90f, 0f)));
@@ -1000,7 +1001,7 @@ public class EnemyController : MonoBehaviour {
 			}
 		}else{
 			float angle = GameModeManager.AngleFromVector2 (deathBulletDir);
-			if( Mathf.Abs(angle-180f) < Mathf.Abs(angle-360f) ){
+			if( Mathf.Abs(angle-90f) < Mathf.Abs(angle-270f) ){
 				Instantiate (bloodHitDirection, new Vector3 (transform.position.x + 0.15f, position.y, 0f), Quaternion.Euler (new Vector3 (190f, -90f, 0f)));
 			}else{
 				Instantiate (bloodHitDirection, new Vector3 (transform.position.x - 0.15f, position.y, 0f), Quaternion.Euler (new Vector3 (-170f, 90f, 0f)));
