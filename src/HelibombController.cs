@@ -41,9 +41,9 @@ public class HelibombController : MonoBehaviour {
 		float circleCenterY = 0;//circleCenter for explosions is at the midpoint of the Artilery object
 
 		float angle;
-		// Both ends are inclusive: 8 degree steps fire 46 bullets, with 0 and 360 at the same
-		// spot; 16 degree steps fire 23, from 0 to 352.
-		for (angle = 0; angle <= 360; angle += degreesPerBullet) //create bullets fired in a 360 degree circle
+		// The end is exclusive, so 360 (the same spot as 0) is not fired twice: 8 degree steps
+		// fire 45 bullets, from 0 to 352; 16 degree steps fire 23, from 0 to 352.
+		for (angle = 0; angle < 360; angle += degreesPerBullet) //create bullets fired in a 360 degree circle
 		{
 			float dx = Mathf.Cos((circleCenterX+angle)*Mathf.Deg2Rad); //up-down or x depends on the radius
 			float dy = Mathf.Sin((circleCenterY+angle)*Mathf.Deg2Rad);
