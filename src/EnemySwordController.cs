@@ -520,8 +520,8 @@ public class EnemySwordController : MonoBehaviour
         }
         else
         {
-            // The stored force is summed with the new one, and the sum is scaled by 40 again.
-            appliedForce = new Vector2((appliedForce.x + force.x) * movementFactor, (appliedForce.y + force.y) * movementFactor);
+            // Only the new push is scaled; the stored force is already scaled.
+            appliedForce = new Vector2(appliedForce.x + force.x * movementFactor, appliedForce.y + force.y * movementFactor);
         }
         appliedStep = step * 30;
 
