@@ -388,8 +388,6 @@ public class EnemyController : MonoBehaviour {
 
 		UpdateRaycastOrigins ();
 		
-		collisions.Reset ();
-		
 		// The goal switch is skipped only once isDying and isDead are both true. While dying,
 		// goalNum is DIE, which does nothing, but gravity and vertical collision keep running
 		// until DisableEnemy sets isDead after deathTime.
@@ -414,6 +412,9 @@ public class EnemyController : MonoBehaviour {
 				break;
 			}
 		}
+		// Goals read last frame's collision flags; they are cleared only now, before this
+		// frame's rays.
+		collisions.Reset ();
 		if (velocity.x != 0) {
 			faceDir = (int)Mathf.Sign (velocity.x);
 		}
@@ -745,8 +746,8 @@ public class EnemyController : MonoBehaviour {
 
 		float targetVelocityX = targetSpeed * faceDir;
 		// Acceleration is quicker in the air (0.1 s) than on the ground (0.2 s). collisions.below
-		// here still comes from the last VerticalCollisions run, because Reset cleared it this
-		// frame and the ray check happens after the goal logic.
+		// here still comes from the last VerticalCollisions run, because Reset and the ray check
+		// happen after the goal logic.
 		velocity.x = Mathf.SmoothDamp (velocity.x, targetVelocityX, ref velocityXSmoothing, (collisions.below)?accelerationTimeGrounded:accelerationTimeAirborne);
 	}
 	
@@ -769,13 +770,12 @@ public class EnemyController : MonoBehaviour {
 			RaycastHit2D hit = Physics2D.Raycast(rayOrigin, Vector2.up * directionY, rayLength, verticalCollisionMask);
 			
 			if (hit) {
-				// The hit clamps movement to the gap, and the ray is shortened so later rays would
-				// only accept nearer hits. The loop stops at the first hit, though.
-				velocity.y = (hit.distance - skinWidth) * directionY;
+				// The hit clamps movement to the gap (over deltaTime, as the move scales velocity by
+				// it), and the ray is shortened so later rays only accept nearer hits.
+				velocity.y = (hit.distance - skinWidth) * directionY / Time.deltaTime;
 				rayLength = hit.distance;
 				collisions.below = (directionY == -1);
 				collisions.above = (directionY == 1);
-				break;
 			}
 		}
 	}
@@ -991,7 +991,8 @@ public class EnemyController : MonoBehaviour {
 	
 	public void normalDamage(Vector3 position){
 		// With no bullet direction, blood sprays away from the hit position. Otherwise the
-		// direction's angle decides: angles nearer 180 than 360 spray to the right of the body.
+		// direction's angle decides: angles nearer 90 (travelling right) than 270 (travelling
+		// left) spray to the right of the body.
 		if(deathBulletDir == Vector3.zero){
 			if (position.x < transform.position.x) {
 				Instantiate (bloodHitDirection, new Vector3 (transform.position.x + 0.15f, position.y, 0f), Quaternion.Euler (new Vector3 (190f, -90f, 0f)));
@@ -1000,7 +1001,7 @@ public class EnemyController : MonoBehaviour {
 			}
 		}else{
 			float angle = GameModeManager.AngleFromVector2 (deathBulletDir);
-			if( Mathf.Abs(angle-180f) < Mathf.Abs(angle-360f) ){
+			if( Mathf.Abs(angle-90f) < Mathf.Abs(angle-270f) ){
 				Instantiate (bloodHitDirection, new Vector3 (transform.position.x + 0.15f, position.y, 0f), Quaternion.Euler (new Vector3 (190f, -90f, 0f)));
 			}else{
 				Instantiate (bloodHitDirection, new Vector3 (transform.position.x - 0.15f, position.y, 0f), Quaternion.Euler (new Vector3 (-170f, 90f, 0f)));

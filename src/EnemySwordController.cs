@@ -520,8 +520,8 @@ public class EnemySwordController : MonoBehaviour
         }
         else
         {
-            // The stored force is summed with the new one, and the sum is scaled by 40 again.
-            appliedForce = new Vector2((appliedForce.x + force.x) * movementFactor, (appliedForce.y + force.y) * movementFactor);
+            // Only the new push is scaled; the stored force is already scaled.
+            appliedForce = new Vector2(appliedForce.x + force.x * movementFactor, appliedForce.y + force.y * movementFactor);
         }
         appliedStep = step * 30;
 
@@ -646,14 +646,13 @@ public class EnemySwordController : MonoBehaviour
 
             if (hit)
             {
-                // The vertical velocity is shortened to stop exactly at the surface. The ray
-                // length is then reduced to the hit, though the loop stops at the first hit
-                // anyway.
-                velocity.y = (hit.distance - skinWidth) * sign;
+                // The vertical velocity is shortened to stop exactly at the surface (the gap over
+                // deltaTime, as the move scales velocity by it). The ray length is then reduced to
+                // the hit, so later rays only accept nearer hits.
+                velocity.y = (hit.distance - skinWidth) * sign / Time.deltaTime;
                 rayLength = hit.distance;
                 collisions.below = sign == -1;
                 collisions.above = sign == 1;
-                break;
             }
         }
     }
@@ -1060,7 +1059,8 @@ public class EnemySwordController : MonoBehaviour
     public void normalDamage(Vector3 position)
     {
         // Without a bullet direction, blood sprays away from the hit side. With one, an angle
-        // nearer 180 than 360 puts the spray on the right, offset 0.15 units from the center.
+        // nearer 90 (travelling right) than 270 (travelling left) puts the spray on the right,
+        // offset 0.15 units from the center.
         if (deathBulletDir == Vector3.zero)
         {
             if (position.x < transform.position.x)
@@ -1075,7 +1075,7 @@ public class EnemySwordController : MonoBehaviour
         else
         {
             float ang = GameModeManager.AngleFromVector2(deathBulletDir);
-            if (Mathf.Abs(ang - 180f) < Mathf.Abs(ang - 360))
+            if (Mathf.Abs(ang - 90f) < Mathf.Abs(ang - 270f))
             {
                 Instantiate(bloodHitDirection, new Vector3(transform.position.x + 0.15f, position.y, 0.0f), Quaternion.Euler(190.0f, -90.0f, 0.0f));
             }

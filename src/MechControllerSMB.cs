@@ -528,9 +528,10 @@ public class MechControllerSMB : MonoBehaviour {
     {
         GameObject barrelFlashI = Instantiate(barrelFlash, grenadeNozzle.position, grenadeNozzle.transform.rotation) as GameObject;
         // Random spin on the grenade itself. Its velocity follows only the nozzle's right
-        // direction, with a 3 passed to setVelocity alongside it.
+        // direction, with x mirrored by facing (the flipped scale leaves right unchanged), and a 3
+        // is passed to setVelocity alongside it.
         GameObject grenadeC = (GameObject)Instantiate(grenade, grenadeNozzle.position, Quaternion.Euler(0.0f, 0.0f, Random.Range(0f, 359f)));
-        grenadeC.GetComponent<GrenadeController>().setVelocity(grenadeRandomSpeed * grenadeNozzle.right, 3);
+        grenadeC.GetComponent<GrenadeController>().setVelocity(grenadeRandomSpeed * new Vector2(grenadeNozzle.right.x * faceDir, grenadeNozzle.right.y), 3);
         Invoke("stopShootAnimation", shootAnimationStop);
     }
 
@@ -600,15 +601,14 @@ public class MechControllerSMB : MonoBehaviour {
                     continue;
                 }
 
-                // Shrinks the step to stop on the surface. Shortening rayLength would only matter
-                // for later rays, but the loop breaks on the first hit.
-                velocity.y = (hit.distance - skinWidth) * directionY;
+                // Shrinks the step to stop on the surface: the gap over deltaTime, as the move
+                // scales velocity by it. Shortening rayLength makes later rays accept only nearer
+                // hits.
+                velocity.y = (hit.distance - skinWidth) * directionY / Time.deltaTime;
                 rayLength = hit.distance;
 
                 collisions.below = directionY == -1;
                 collisions.above = directionY == 1;
-
-                break;
             }
         }
     }
