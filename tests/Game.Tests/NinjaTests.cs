@@ -311,30 +311,4 @@ public class NinjaTests : GameTest
 		Assert.Equal(0.5f, p.transform.position.y, 2);
 		Assert.Empty(Engine.Exceptions);
 	}
-
-	[Fact]
-	public void AGhostOfAnAttemptThatRecordedNoFrameLeavesTheReplayQuietly()
-	{
-		// A secret zone over the spawn ends the first attempt's ghost before it records a frame.
-		NewRun("Level2G");
-		GameObject zone = Scenes.TriggerBox("SpawnZone", new Vector2(0f, Scenes.GroundTop + 1f), new Vector2(1f, 2f));
-		SecretColliderController secret = Scenes.Add<SecretColliderController>(zone);
-		secret.stringValue = secret.delayedText = secret.deathString = secret.secretDemoText = string.Empty;
-		secret.activateControllers = secret.deactivateControllers = new ActivateeController[0];
-		secret.enableOtherSecrets = secret.disableOtherSecrets = new SecretColliderController[0];
-		secret.destroyGameObject = new GameObject[0];
-		Scenes.Activate(zone);
-		Engine.Step(3);
-		Input.SetAxis("Horizontal", -1f);
-		Player p = StepUntilReload(Ninja());
-
-		// The next attempt wins; its replay drops the empty ghost.
-		Input.SetAxis("Horizontal", 1f);
-		StepUntil(() => GameManager.Instance.levelCompleted, 200);
-		Input.SetAxis("Horizontal", 0f);
-		p = StepUntilReload(p);
-		Assert.True(ReplayManager.Instance.isReplayMode);
-		Assert.Null(UnityEngine.Object.FindObjectOfType<ShadowPlayer>());
-		Assert.Empty(Engine.Exceptions);
-	}
 }

@@ -320,4 +320,24 @@ public class SecretsTests : SecretSceneTests
 		StepUntil(() => Scene == Scenes.SecretEndScene, 600);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void AGhostOfAnAttemptThatRecordedNoFrameLeavesTheReplayQuietly()
+	{
+		// A secret zone over the spawn ends the first attempt's ghost before it records a frame.
+		NewRun("Level2G");
+		Scenes.Activate(Zone("SpawnZone", 0f).gameObject);
+		Engine.Step(3);
+		Input.SetAxis("Horizontal", -1f);
+		Player p = StepUntilReload(Ninja());
+
+		// The next attempt wins; its replay drops the empty ghost.
+		Input.SetAxis("Horizontal", 1f);
+		StepUntil(() => GameManager.Instance.levelCompleted, 200);
+		Input.SetAxis("Horizontal", 0f);
+		p = StepUntilReload(p);
+		Assert.True(ReplayManager.Instance.isReplayMode);
+		Assert.Null(UnityEngine.Object.FindObjectOfType<ShadowPlayer>());
+		Assert.Empty(Engine.Exceptions);
+	}
 }
