@@ -22,7 +22,7 @@ public class FanPropellerController : MonoBehaviour {
 	public float onDuration = 2f;
 	public float offDuration = 2f;
 
-	private float currentAnimationSpeed = 0f;  
+	private float currentAnimationSpeed = 1f;  
 	public float transitionLerpTime = 0.5f;
 
 	public LayerMask layerMask;
@@ -86,7 +86,11 @@ public class FanPropellerController : MonoBehaviour {
 		activateeC = GetComponent<ActivateeController>();
 
 		myAnimator = GetComponent<Animator>();
-		// An active alwaysOn fan starts at speed 0 and spins up through the lerp in Update.
+		// An alwaysOn fan's tracked speed starts at 0, so an inactive one stays still and an active
+		// one spins up through the lerp in Update; a timed fan starts on.
+		if (alwaysOn) {
+			currentAnimationSpeed = 0f;
+		}
 		if (activateeC.isActive() && alwaysOn) {
 			myAnimator.speed = 0f;
 		}

@@ -90,6 +90,13 @@ public class LevelPartsTests : GameTest
 		StepUntil(() => !ninja.IsAlive(), 165);
 		Assert.Same(pounder.pounderBloodSprite, pounder.GetComponent<SpriteRenderer>().sprite);
 		Assert.Empty(Engine.Exceptions);
+
+		// A weak timed fan right under him lifts him in its first on phase.
+		ninja = StartLevel();
+		LevelParts.Fan(new Vector2(0f, -0.75f), 3f, true, false);
+		highest = 0f;
+		LevelParts.Run(60, watch);
+		Assert.True(highest > 1.5f);
 	}
 
 	[Fact]
@@ -376,13 +383,15 @@ internal static class LevelParts
 		return Scenes.Activate(go);
 	}
 
-	// An always-on fan (its activatee starts active unless told not) blowing along its up axis.
-	public static void Fan(Vector2 position, float force, bool active = true)
+	// A fan blowing along its up axis: always on (its activatee starts active unless told not), or
+	// timed (on 2 s, off 2 s).
+	public static void Fan(Vector2 position, float force, bool active = true, bool alwaysOn = true)
 	{
 		GameObject go = Part("Fan", position, new Vector2(1f, 0.3f));
 		Scenes.Add<ActivateeController>(go).active = active;
 		FanPropellerController f = Scenes.Add<FanPropellerController>(go);
 		f.force = force;
+		f.alwaysOn = alwaysOn;
 		f.layerMask = PlayerMask;
 		Scenes.Activate(go);
 	}
