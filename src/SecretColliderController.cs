@@ -220,7 +220,7 @@ public class SecretColliderController : MonoBehaviour {
 
 
 			if (killPlayer) {
-				player.killPlayerSecret(5, true);
+				player.killPlayerSecret(Player.DEATH_TYPE_SPIKED, true);
 			}
 
 			if (makesPlayerLose) {
