@@ -17,8 +17,7 @@ namespace UnityEngine
 			string name = path.Substring(path.LastIndexOf('/') + 1);
 			if (systemTypeInstance == typeof(GameObject))
 			{
-				var go = new GameObject(name, false);   // a template, never in the scene
-				return go;
+				return new GameObject(name, false);   // a template, never in the scene
 			}
 			if (typeof(Component).IsAssignableFrom(systemTypeInstance))
 			{
