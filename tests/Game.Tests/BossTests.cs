@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 6's bosses built into the Level1G layout and steered by BossTransitionController zones:
+/// The bosses built into the Level1G layout and steered by BossTransitionController zones:
 /// the helicopter with its guns, and the mech that ends in the jetpack boss.
 /// </summary>
 public class BossTests : GameTest

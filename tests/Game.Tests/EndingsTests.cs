@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 10: the scripted secret endings (the final room, the chest, the end collider) and the
+/// The scripted secret endings (the final room, the chest, the end collider) and the
 /// helicopter's secret ending.
 /// </summary>
 public class EndingsTests : SecretSceneTests

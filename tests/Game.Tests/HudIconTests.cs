@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Issue 7: the HUD's special ability icon follows the ninja type.
+/// The HUD's special ability icon follows the ninja type.
 /// </summary>
 public class HudIconTests : GameTest
 {

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 6's level parts, each built into the Level1G layout the way a scene holds it (created
+/// The level parts, each built into the Level1G layout the way a scene holds it (created
 /// inactive, components added, fields set, then activated) and run frame by frame.
 /// </summary>
 public class LevelPartsTests : GameTest
@@ -301,7 +301,7 @@ public class LevelPartsTests : GameTest
 }
 
 /// <summary>
-/// Issue 6's level parts laid out as a scene holds them, and frames run under a watch.
+/// The level parts laid out as a scene holds them, and frames run under a watch.
 /// </summary>
 internal static class LevelParts
 {

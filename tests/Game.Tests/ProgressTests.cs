@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// Issue 3: the save file's version check, lobby spawns, checkpoints and the boss rule.
+/// The save file's version check, lobby spawns, checkpoints and the boss rule.
 /// </summary>
 public class ProgressTests : GameTest
 {

@@ -68,7 +68,7 @@ public abstract class SecretSceneTests : GameTest
 }
 
 /// <summary>
-/// Issue 10: secret zones, the crash secret, the ninja switch unlock and the timed console scripts.
+/// Secret zones, the crash secret, the ninja switch unlock and the timed console scripts.
 /// </summary>
 public class SecretsTests : SecretSceneTests
 {

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 /// <summary>
-/// The services of issue 4 (scene fade, pause input, secret console, SFX volume, camera) through
+/// The services (scene fade, pause input, secret console, SFX volume, camera) through
 /// the scenes that use them.
 /// </summary>
 public class ServicesTests : GameTest
