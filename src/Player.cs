@@ -1639,7 +1639,7 @@ public class Player : MonoBehaviour {
 		deathBulletDir = bulletDir;
 
 		if(IsPlayerDying()) {
-			DestroyDeadPlayersBody((ushort)deathType);
+			DestroyDeadPlayersBody(deathType);
 			return true;
 		}
 			
