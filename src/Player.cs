@@ -1346,14 +1346,14 @@ public class Player : MonoBehaviour {
 	//the difference between this and stopShadowPlayer is that this freezes him in current frame AS dying. no blood frames.
 	public void shadowPlayerDyingFrame() {
 		if(!isReplayMode && GameModeManager.SHOW_REPLAY  && !shadowReplayPlayerStopped) {
-			ShadowPlayer.setShadowPlayerListDeath(shadowPlayerList,-2, false);
+			ShadowPlayer.setShadowPlayerListDeath(shadowPlayerList,ShadowPlayer.DEATH_TYPE_DYING, false);
 			shadowReplayPlayerStopped = true;
 		}
 	}
 
 	public void stopShadowPlayerReplay() {
 		if(!isReplayMode && GameModeManager.SHOW_REPLAY  && !shadowReplayPlayerStopped) {
-			ShadowPlayer.setShadowPlayerListDeath(shadowPlayerList,-1, false);
+			ShadowPlayer.setShadowPlayerListDeath(shadowPlayerList,ShadowPlayer.DEATH_TYPE_SECRET, false);
 			shadowReplayPlayerStopped = true;
 		}
 	}
