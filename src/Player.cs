@@ -973,7 +973,7 @@ public class Player : MonoBehaviour {
 		
 		if(saManager.checkIfCanUseAbility()) {
 
-			GameManager.Instance.setAbilityActive(m_playerNumber,1);
+			GameManager.Instance.setAbilityActive(m_playerNumber,GameManager.SPECIAL_ABILITY_NUM);
 			
 			if(saManager.type == SpecialAbilityManager.ABILITY_TYPE.DOUBLE_JUMP) {
 				ResetJumpAnimation();
@@ -1035,9 +1035,9 @@ public class Player : MonoBehaviour {
 			specialAbilityIsOnCoolDown = true;
 
 			if(saManager.type == SpecialAbilityManager.ABILITY_TYPE.DASH_FORWARD) {
-				GameManager.Instance.startAbilityCooldown(m_playerNumber, saManager.abilityCooldown, 1, saManager.playDashOffCooldownClip);
+				GameManager.Instance.startAbilityCooldown(m_playerNumber, saManager.abilityCooldown, GameManager.SPECIAL_ABILITY_NUM, saManager.playDashOffCooldownClip);
 			}else {
-				GameManager.Instance.startAbilityCooldown(m_playerNumber, saManager.abilityCooldown, 1, null);
+				GameManager.Instance.startAbilityCooldown(m_playerNumber, saManager.abilityCooldown, GameManager.SPECIAL_ABILITY_NUM, null);
 			}
 
 			// Cooldowns of 0.1 s or less clear at once instead of through Invoke.
@@ -1284,7 +1284,7 @@ public class Player : MonoBehaviour {
 			// This reuses DISTANCE_TO_UPDATE_REPLAY_PLAYER (0.02) as the delay in seconds before
 			// the throw dust appears.
 			StartCoroutine(spawnNinjaDustThrow(facingDir, DISTANCE_TO_UPDATE_REPLAY_PLAYER));
-			GameManager.Instance.setAbilityActive(m_playerNumber, 2);
+			GameManager.Instance.setAbilityActive(m_playerNumber, GameManager.THROW_ABILITY_NUM);
 
 			// The throw lasts throwDuration (0.3 s); the cooldown starts only after it ends.
 			Invoke("ResetThrowing", throwDuration);
@@ -1297,7 +1297,7 @@ public class Player : MonoBehaviour {
 		isThrowingWeapon = false;
 		weaponThrowPressed = false;
 		weaponThrowIsOnCoolDown = true;
-		GameManager.Instance.startAbilityCooldown(m_playerNumber, throwCoolDown, 2, null);
+		GameManager.Instance.startAbilityCooldown(m_playerNumber, throwCoolDown, GameManager.THROW_ABILITY_NUM, null);
 		Invoke("ResetWeaponThrowCooldown", throwCoolDown);
 	}
 
