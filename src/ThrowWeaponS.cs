@@ -269,9 +269,9 @@ public class ThrowWeaponS : MonoBehaviour {
 					Player scr = col.gameObject.GetComponent<Player>();
 					// Spinning knives call a different kill variant than straight ones.
 					if (!GameModeManager.KNIFE_SPIN) {
-						scr.killPlayer(2, true, col.transform.position);
+						scr.killPlayer(Player.DEATH_TYPE_NORMAL, true, col.transform.position);
 					} else {
-						scr.killPlayer(1, false, col.transform.position);
+						scr.killPlayer(Player.DEATH_TYPE_EXPLOAD, false, col.transform.position);
 					}
 					// set a achievement if it is completed
 					AchievementManager.setAchievementCompleted (AchievementManager.ACHIEVEMENTS.KILL_YOURSELF_WITH_OWN_WEAPON);
