@@ -412,21 +412,21 @@ public class ShadowPlayer : MonoBehaviour
 
     public void waterDeath(Vector2 pposition) {
         // Splash prefabs fade through their SpriteRenderer rather than particles.
-        GameObject bloodSplatter = Instantiate (waterSplash, pposition, transform.rotation) as GameObject;
-        Color c = bloodSplatter.GetComponent<SpriteRenderer>().color;
-        bloodSplatter.GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, SHADOW_DEATH_EFFECT_ALPHA);
+        GameObject splash = Instantiate (waterSplash, pposition, transform.rotation) as GameObject;
+        Color c = splash.GetComponent<SpriteRenderer>().color;
+        splash.GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, SHADOW_DEATH_EFFECT_ALPHA);
     }
 
     public void waterDeathBlue(Vector2 pposition) {
-        GameObject bloodSplatter = Instantiate (waterSplashBlue, pposition, transform.rotation) as GameObject;
-        Color c = bloodSplatter.GetComponent<SpriteRenderer>().color;
-        bloodSplatter.GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, SHADOW_DEATH_EFFECT_ALPHA);
+        GameObject splash = Instantiate (waterSplashBlue, pposition, transform.rotation) as GameObject;
+        Color c = splash.GetComponent<SpriteRenderer>().color;
+        splash.GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, SHADOW_DEATH_EFFECT_ALPHA);
     }
 
     public void lavalDeath(Vector2 pposition) {
-        GameObject bloodSplatter = Instantiate (lavaSplash, pposition, transform.rotation) as GameObject;
-        Color c = bloodSplatter.GetComponent<SpriteRenderer>().color;
-        bloodSplatter.GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, SHADOW_DEATH_EFFECT_ALPHA);
+        GameObject splash = Instantiate (lavaSplash, pposition, transform.rotation) as GameObject;
+        Color c = splash.GetComponent<SpriteRenderer>().color;
+        splash.GetComponent<SpriteRenderer>().color = new Color(c.r, c.g, c.b, SHADOW_DEATH_EFFECT_ALPHA);
     }
 	  
 
