@@ -1392,7 +1392,7 @@ public class Player : MonoBehaviour {
 				// A frame holds the position from before its inputs were processed, so the drift is
 				// checked before they move the player; after the move it would be one frame behind.
 				if(Mathf.Abs(Vector2.Distance(pif.position, transform.position)) > DISTANCE_TO_UPDATE_REPLAY_PLAYER) {
-					transform.position = (Vector3)pif.position;
+					transform.position = pif.position;
 				}
 			}else {
 				pif = new PlayerFrameController.PlayerInputFrame();
