@@ -1831,17 +1831,17 @@ public class Player : MonoBehaviour {
 
 			controller.CalculateMiddles(true);
 
-			float dist1 = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleTop, pposition));
-			float dist2 = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleBottom, pposition));
-			float dist3 = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleRight, pposition));
-			float dist4 = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleLeft, pposition));
+			float distTop = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleTop, pposition));
+			float distBottom = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleBottom, pposition));
+			float distRight = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleRight, pposition));
+			float distLeft = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleLeft, pposition));
 
 
-			if(dist4 < dist1 && dist4 < dist2 && dist4 < dist3) {//left
+			if(distLeft < distTop && distLeft < distBottom && distLeft < distRight) {//left
 				Instantiate(bloodHitDirection, new Vector3(transform.position.x+0.15f, pposition.y, 0), Quaternion.Euler(190,-90,0));
-			}else if(dist3 < dist1 && dist3 < dist2 && dist3 < dist4) {//right
+			}else if(distRight < distTop && distRight < distBottom && distRight < distLeft) {//right
 				Instantiate(bloodHitDirection, new Vector3(transform.position.x-0.15f, pposition.y, 0), Quaternion.Euler(-170,90,0));
-			}else if(dist1 < dist2) {
+			}else if(distTop < distBottom) {
 				Instantiate(bloodHitDirection, new Vector3(pposition.x, transform.position.y - 0.2f, 0), Quaternion.Euler(90,-90,0));
 			}else{
 
@@ -1852,16 +1852,16 @@ public class Player : MonoBehaviour {
 
 			float dirAngle = GameModeManager.AngleFromVector2(deathBulletDir);
 
-			float dist1 = Mathf.Abs(dirAngle - 90);
-			float dist2 = Mathf.Abs(dirAngle - 270);
-			float dist3 = Mathf.Abs(dirAngle - 180);
-			float dist4 = Mathf.Abs(dirAngle - 360);
+			float angleTo90 = Mathf.Abs(dirAngle - 90);
+			float angleTo270 = Mathf.Abs(dirAngle - 270);
+			float angleTo180 = Mathf.Abs(dirAngle - 180);
+			float angleTo360 = Mathf.Abs(dirAngle - 360);
 
-			if(dist1 < dist3 && dist1 < dist4 && dist1 < dist2) {
+			if(angleTo90 < angleTo180 && angleTo90 < angleTo360 && angleTo90 < angleTo270) {
 				Instantiate(bloodHitDirection, new Vector3(transform.position.x+0.15f, pposition.y, 0), Quaternion.Euler(190,-90,0));
-			}else if(dist2 < dist3 && dist2 < dist4 && dist2 < dist1) {
+			}else if(angleTo270 < angleTo180 && angleTo270 < angleTo360 && angleTo270 < angleTo90) {
 				Instantiate(bloodHitDirection, new Vector3(transform.position.x-0.15f, pposition.y, 0), Quaternion.Euler(-170,90,0));
-			}else if(dist3 < dist4) {
+			}else if(angleTo180 < angleTo360) {
 				Instantiate(bloodHitDirection, new Vector3(pposition.x, transform.position.y - 0.2f, 0), Quaternion.Euler(90,-90,0));
 			}else{
 				
