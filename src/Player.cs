@@ -973,7 +973,7 @@ public class Player : MonoBehaviour {
 		
 		if(saManager.checkIfCanUseAbility()) {
 
-			GameManager.Instance.setAbilityActive(m_playerNumber,1);
+			GameManager.Instance.setAbilityActive(m_playerNumber,GameManager.SPECIAL_ABILITY_NUM);
 			
 			if(saManager.type == SpecialAbilityManager.ABILITY_TYPE.DOUBLE_JUMP) {
 				ResetJumpAnimation();
@@ -1035,9 +1035,9 @@ public class Player : MonoBehaviour {
 			specialAbilityIsOnCoolDown = true;
 
 			if(saManager.type == SpecialAbilityManager.ABILITY_TYPE.DASH_FORWARD) {
-				GameManager.Instance.startAbilityCooldown(m_playerNumber, saManager.abilityCooldown, 1, saManager.playDashOffCooldownClip);
+				GameManager.Instance.startAbilityCooldown(m_playerNumber, saManager.abilityCooldown, GameManager.SPECIAL_ABILITY_NUM, saManager.playDashOffCooldownClip);
 			}else {
-				GameManager.Instance.startAbilityCooldown(m_playerNumber, saManager.abilityCooldown, 1, null);
+				GameManager.Instance.startAbilityCooldown(m_playerNumber, saManager.abilityCooldown, GameManager.SPECIAL_ABILITY_NUM, null);
 			}
 
 			// Cooldowns of 0.1 s or less clear at once instead of through Invoke.
@@ -1284,7 +1284,7 @@ public class Player : MonoBehaviour {
 			// This reuses DISTANCE_TO_UPDATE_REPLAY_PLAYER (0.02) as the delay in seconds before
 			// the throw dust appears.
 			StartCoroutine(spawnNinjaDustThrow(facingDir, DISTANCE_TO_UPDATE_REPLAY_PLAYER));
-			GameManager.Instance.setAbilityActive(m_playerNumber, 2);
+			GameManager.Instance.setAbilityActive(m_playerNumber, GameManager.THROW_ABILITY_NUM);
 
 			// The throw lasts throwDuration (0.3 s); the cooldown starts only after it ends.
 			Invoke("ResetThrowing", throwDuration);
@@ -1297,7 +1297,7 @@ public class Player : MonoBehaviour {
 		isThrowingWeapon = false;
 		weaponThrowPressed = false;
 		weaponThrowIsOnCoolDown = true;
-		GameManager.Instance.startAbilityCooldown(m_playerNumber, throwCoolDown, 2, null);
+		GameManager.Instance.startAbilityCooldown(m_playerNumber, throwCoolDown, GameManager.THROW_ABILITY_NUM, null);
 		Invoke("ResetWeaponThrowCooldown", throwCoolDown);
 	}
 
@@ -1346,14 +1346,14 @@ public class Player : MonoBehaviour {
 	//the difference between this and stopShadowPlayer is that this freezes him in current frame AS dying. no blood frames.
 	public void shadowPlayerDyingFrame() {
 		if(!isReplayMode && GameModeManager.SHOW_REPLAY  && !shadowReplayPlayerStopped) {
-			ShadowPlayer.setShadowPlayerListDeath(shadowPlayerList,-2, false);
+			ShadowPlayer.setShadowPlayerListDeath(shadowPlayerList,ShadowPlayer.DEATH_TYPE_DYING, false);
 			shadowReplayPlayerStopped = true;
 		}
 	}
 
 	public void stopShadowPlayerReplay() {
 		if(!isReplayMode && GameModeManager.SHOW_REPLAY  && !shadowReplayPlayerStopped) {
-			ShadowPlayer.setShadowPlayerListDeath(shadowPlayerList,-1, false);
+			ShadowPlayer.setShadowPlayerListDeath(shadowPlayerList,ShadowPlayer.DEATH_TYPE_SECRET, false);
 			shadowReplayPlayerStopped = true;
 		}
 	}
@@ -1392,7 +1392,7 @@ public class Player : MonoBehaviour {
 				// A frame holds the position from before its inputs were processed, so the drift is
 				// checked before they move the player; after the move it would be one frame behind.
 				if(Mathf.Abs(Vector2.Distance(pif.position, transform.position)) > DISTANCE_TO_UPDATE_REPLAY_PLAYER) {
-					transform.position = (Vector3)pif.position;
+					transform.position = pif.position;
 				}
 			}else {
 				pif = new PlayerFrameController.PlayerInputFrame();
@@ -1639,7 +1639,7 @@ public class Player : MonoBehaviour {
 		deathBulletDir = bulletDir;
 
 		if(IsPlayerDying()) {
-			DestroyDeadPlayersBody((ushort)deathType);
+			DestroyDeadPlayersBody(deathType);
 			return true;
 		}
 			
@@ -1831,17 +1831,17 @@ public class Player : MonoBehaviour {
 
 			controller.CalculateMiddles(true);
 
-			float dist1 = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleTop, pposition));
-			float dist2 = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleBottom, pposition));
-			float dist3 = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleRight, pposition));
-			float dist4 = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleLeft, pposition));
+			float distTop = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleTop, pposition));
+			float distBottom = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleBottom, pposition));
+			float distRight = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleRight, pposition));
+			float distLeft = Mathf.Abs(Vector2.Distance(controller.raycastOrigins.middleLeft, pposition));
 
 
-			if(dist4 < dist1 && dist4 < dist2 && dist4 < dist3) {//left
+			if(distLeft < distTop && distLeft < distBottom && distLeft < distRight) {//left
 				Instantiate(bloodHitDirection, new Vector3(transform.position.x+0.15f, pposition.y, 0), Quaternion.Euler(190,-90,0));
-			}else if(dist3 < dist1 && dist3 < dist2 && dist3 < dist4) {//right
+			}else if(distRight < distTop && distRight < distBottom && distRight < distLeft) {//right
 				Instantiate(bloodHitDirection, new Vector3(transform.position.x-0.15f, pposition.y, 0), Quaternion.Euler(-170,90,0));
-			}else if(dist1 < dist2) {
+			}else if(distTop < distBottom) {
 				Instantiate(bloodHitDirection, new Vector3(pposition.x, transform.position.y - 0.2f, 0), Quaternion.Euler(90,-90,0));
 			}else{
 
@@ -1852,16 +1852,16 @@ public class Player : MonoBehaviour {
 
 			float dirAngle = GameModeManager.AngleFromVector2(deathBulletDir);
 
-			float dist1 = Mathf.Abs(dirAngle - 90);
-			float dist2 = Mathf.Abs(dirAngle - 270);
-			float dist3 = Mathf.Abs(dirAngle - 180);
-			float dist4 = Mathf.Abs(dirAngle - 360);
+			float angleTo90 = Mathf.Abs(dirAngle - 90);
+			float angleTo270 = Mathf.Abs(dirAngle - 270);
+			float angleTo180 = Mathf.Abs(dirAngle - 180);
+			float angleTo360 = Mathf.Abs(dirAngle - 360);
 
-			if(dist1 < dist3 && dist1 < dist4 && dist1 < dist2) {
+			if(angleTo90 < angleTo180 && angleTo90 < angleTo360 && angleTo90 < angleTo270) {
 				Instantiate(bloodHitDirection, new Vector3(transform.position.x+0.15f, pposition.y, 0), Quaternion.Euler(190,-90,0));
-			}else if(dist2 < dist3 && dist2 < dist4 && dist2 < dist1) {
+			}else if(angleTo270 < angleTo180 && angleTo270 < angleTo360 && angleTo270 < angleTo90) {
 				Instantiate(bloodHitDirection, new Vector3(transform.position.x-0.15f, pposition.y, 0), Quaternion.Euler(-170,90,0));
-			}else if(dist3 < dist4) {
+			}else if(angleTo180 < angleTo360) {
 				Instantiate(bloodHitDirection, new Vector3(pposition.x, transform.position.y - 0.2f, 0), Quaternion.Euler(90,-90,0));
 			}else{
 				
