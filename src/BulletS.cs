@@ -82,7 +82,7 @@ public class BulletS : MonoBehaviour {
 			Player scr = col.gameObject.GetComponent<Player>();
 			// The bullet is not destroyed on hitting the player, so it keeps flying after the kill
 			// call.
-			scr.killPlayer(2, true, transform.position, null, rBody.velocity.normalized);
+			scr.killPlayer(Player.DEATH_TYPE_NORMAL, true, transform.position, null, rBody.velocity.normalized);
 		}
 		// if the collision is on an enemy
 		else if (tag == "Enemy") {

@@ -201,7 +201,7 @@ public class GrenadeController : MonoBehaviour {
 		if (tag == "Player") {
 			Player scr = col.gameObject.GetComponent<Player>();
 			// killPlayer must report success before the grenade explodes; otherwise it passes on.
-			if (scr.IsAlive() && scr.killPlayer(1, false, col.transform.position)) {
+			if (scr.IsAlive() && scr.killPlayer(Player.DEATH_TYPE_EXPLOAD, false, col.transform.position)) {
 				explosion();
 				Destroy(gameObject);
 			}

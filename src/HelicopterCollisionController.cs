@@ -33,7 +33,7 @@ public class HelicopterCollisionController : MonoBehaviour {
 	{
 		if (col.tag == "Player" && playerDeathEnabled) {
 			Player player = col.gameObject.GetComponent<Player>();
-			player.killPlayer(1, false, col.transform.position, null);
+			player.killPlayer(Player.DEATH_TYPE_EXPLOAD, false, col.transform.position, null);
 		}
 		
 		if (col.tag == "BossTransitionCollider") {

@@ -380,10 +380,10 @@ public class MechControllerSMB : MonoBehaviour {
             // Contact kills with different arguments depending on whether the mech is sliding or
             // chasing.
             if (goalNum == SLIDING || goalNum == CHASE_PLAYERS) {
-                playerC.killPlayer(1, false, col.transform.position, null);
+                playerC.killPlayer(Player.DEATH_TYPE_EXPLOAD, false, col.transform.position, null);
             }
             else {
-                playerC.killPlayer(2, true, col.transform.position, null);
+                playerC.killPlayer(Player.DEATH_TYPE_NORMAL, true, col.transform.position, null);
             }
         }
         if(col.tag == "BossTransitionCollider")

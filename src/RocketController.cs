@@ -159,7 +159,7 @@ public class RocketController : MonoBehaviour {
 		else if (tag == "Player") {
 			Player scr = col.gameObject.GetComponent<Player>();
 			// The rocket survives if killPlayer reports no kill.
-			if (scr.IsAlive() && scr.killPlayer(1, false, col.transform.position)) {
+			if (scr.IsAlive() && scr.killPlayer(Player.DEATH_TYPE_EXPLOAD, false, col.transform.position)) {
 				rocketCollision();
 				Destroy(gameObject);
 			}
