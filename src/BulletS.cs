@@ -90,7 +90,7 @@ public class BulletS : MonoBehaviour {
 			if (shooterSet && shooter != col.gameObject) {
 				EnemyController scr = col.gameObject.GetComponent<EnemyController>();
 				if (!scr.IsDead()) {
-					scr.kill(1, transform.position, rBody.velocity.normalized);
+					scr.kill(EnemyController.DEATH_TYPE_NORMAL, transform.position, rBody.velocity.normalized);
 				}
 			}
 		}

@@ -214,7 +214,7 @@ public class GrenadeController : MonoBehaviour {
 			if (shooterSet && shooter != col.gameObject) {
 				EnemyController scr = col.gameObject.GetComponent<EnemyController>();
 				if (!scr.IsDead()) {
-					scr.kill(4, col.transform.position);
+					scr.kill(EnemyController.DEATH_TYPE_EXPLOAD, col.transform.position);
 					explosion();
 					Destroy(gameObject);
 				}

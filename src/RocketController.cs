@@ -169,7 +169,7 @@ public class RocketController : MonoBehaviour {
 			if (shooterSet && shooter != col.gameObject) {
 				EnemyController scr = col.gameObject.GetComponent<EnemyController>();
 				if (!scr.IsDead()) {
-					scr.kill(4, col.transform.position);
+					scr.kill(EnemyController.DEATH_TYPE_EXPLOAD, col.transform.position);
 					rocketCollision();
 					Destroy(gameObject);
 				}
@@ -178,7 +178,7 @@ public class RocketController : MonoBehaviour {
 			EnemySwordController scr = col.gameObject.GetComponent<EnemySwordController>();
 			if (!scr.IsDead()) {
 				// Sword enemies take kill type 3 here, while grenades use 4 for the same enemy.
-				scr.kill(3, col.transform.position, null);
+				scr.kill(EnemySwordController.DEATH_TYPE_EXPLOAD, col.transform.position, null);
 				rocketCollision();
 				Destroy(gameObject);
 			}
