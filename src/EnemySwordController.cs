@@ -256,9 +256,8 @@ public class EnemySwordController : MonoBehaviour
 	void AfterAttackGoal(){
 		velocity.x = 0;
 		if(Time.time > timeToWait){
-			// 6 is MOVE_TOWARDS_PLAYER. The 2 s cooldown set here gates the next attack, except at
-			// 1 unit or closer.
-			goalNum = 6;
+			// The 2 s cooldown set here gates the next attack, except at 1 unit or closer.
+			goalNum = MOVE_TOWARDS_PLAYER;
 			timeToWait = Time.time + attackCooldown;
             setAttack(false);
 		}
@@ -934,9 +933,8 @@ public class EnemySwordController : MonoBehaviour
         kill(deathType, position, deathTransformParent, Vector3.zero);
     }
     public void kill(int deathType, Vector3 position, Transform deathTransformParent, Vector3 bulletDirection) {
-        // 3 is DIE. This guard makes repeated kills a no-op, so effects and kill counts happen
-        // once.
-        if (goalNum == 3)
+        // This guard makes repeated kills a no-op, so effects and kill counts happen once.
+        if (goalNum == DIE)
         {
             return;
         }
