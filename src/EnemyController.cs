@@ -504,7 +504,7 @@ public class EnemyController : MonoBehaviour {
 	private bool checkRayHit(Vector2 angle, float length, bool inFront){
 		// Rays start from Head and are only blocked by targetLayerMask, so anything outside that
 		// mask does not block line of sight.
-		RaycastHit2D hit = Physics2D.Raycast ((Vector2)Head.transform.position, angle, length, targetLayerMask);
+		RaycastHit2D hit = Physics2D.Raycast (Head.transform.position, angle, length, targetLayerMask);
 		if (hit && hit.collider.tag == "Player") {
 			Player tempPlayer = hit.collider.gameObject.GetComponent<Player> ();
 			int playerNumber = tempPlayer.getPlayerNumber ();

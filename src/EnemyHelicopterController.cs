@@ -347,7 +347,7 @@ public class EnemyHelicopterController : MonoBehaviour {
 		if (isDead) {
 			velocity = Vector2.zero;
 		} else {
-			velocity = (Vector2) CalculateMovement();
+			velocity = CalculateMovement();
 		}
 
 		handleEngineDirection();

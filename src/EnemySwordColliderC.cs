@@ -30,7 +30,7 @@ public class EnemySwordColliderC : MonoBehaviour {
 			if(isActive){
 				// The death direction comes from the parent's velocity. At zero velocity,
 				// normalized gives zero.
-				col.GetComponent<Player>().killPlayer(Player.DEATH_TYPE_NORMAL,true,col.transform.position,null,(Vector3)parentEnemyC.velocity.normalized);
+				col.GetComponent<Player>().killPlayer(Player.DEATH_TYPE_NORMAL,true,col.transform.position,null,parentEnemyC.velocity.normalized);
 
 			}
 		} else if (col.tag == "Kunai"){
