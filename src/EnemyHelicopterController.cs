@@ -134,7 +134,7 @@ public class EnemyHelicopterController : MonoBehaviour {
     /// everything else the bullet speed. Turning a gun off keeps its last shoot configuration and
     /// only sends the rotate call with firing off.
     /// </summary>
-    public void setGunStatus(int gunNumber, bool gunOn, float gun1FireRate, bool gunLockOn, HelicopterGunController.AMMO_TYPE ammoType, HelicopterGunController.DIRECTION_OF_GUN direction)
+    public void setGunStatus(int gunNumber, bool gunOn, float fireRate, bool gunLockOn, HelicopterGunController.AMMO_TYPE ammoType, HelicopterGunController.DIRECTION_OF_GUN direction)
     {
 		HelicopterGunController tempGunController;
 
@@ -160,7 +160,7 @@ public class EnemyHelicopterController : MonoBehaviour {
 
         if (gunOn)
         {
-            tempGunController.setShootConfiguration(gun1FireRate, projSpeed, gunLockOn, ammoType);
+            tempGunController.setShootConfiguration(fireRate, projSpeed, gunLockOn, ammoType);
             tempGunController.rotateAndShoot(direction, true, rotateSpeed);
         }
         else
