@@ -57,13 +57,13 @@ public class HelicopterGunController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Any gunCount other than 1 also flips the broken sprite vertically, so a second gun's wreck
+    /// Any gunNumber other than 1 also flips the broken sprite vertically, so a second gun's wreck
     /// mirrors the first.
     /// </summary>
-    public void Death(int gunCount = 1)
+    public void Death(int gunNumber = 1)
     {
         sRenderer.sprite = brokenGunSprite;
-        if(gunCount != 1)
+        if(gunNumber != 1)
         {
             sRenderer.flipY = true;
         }
