@@ -241,16 +241,16 @@ public class HelicopterGunController : MonoBehaviour {
             }
         }
         else {
-            float offsetLeft = 0f;
-            float offsetRight = 0f;
-            // Three grenades in a spread. offsetLeft shifts each spawn point along x, offsetRight
+            float spawnOffsetX = 0f;
+            float throwOffsetX = 0f;
+            // Three grenades in a spread. spawnOffsetX shifts each spawn point along x, throwOffsetX
             // adds to the x of the throw direction before scaling. With speed 15 facing right and
             // the barrel forward, the x velocities are 22.5, 18.75 and 15.
             for (int i = 0; i < 3; i++) {
                 switch (i) {
-                    case 2: offsetLeft = -0.3f; offsetRight = 0f; break;
-                    case 1: offsetLeft = 0f; offsetRight = 0.25f; break;
-                    case 0: offsetLeft = 0.3f; offsetRight = 0.5f; break;
+                    case 2: spawnOffsetX = -0.3f; throwOffsetX = 0f; break;
+                    case 1: spawnOffsetX = 0f; throwOffsetX = 0.25f; break;
+                    case 0: spawnOffsetX = 0.3f; throwOffsetX = 0.5f; break;
                     default: break;
                 }
 
@@ -258,15 +258,15 @@ public class HelicopterGunController : MonoBehaviour {
                 // flips too.
                 if(parentController.getFacingDir() == -1)
                 {
-                    GameObject grenadeGO = (GameObject)Instantiate(grenade, new Vector3(nozzleTransform.position.x - offsetLeft, nozzleTransform.position.y, nozzleTransform.position.z), transform.rotation);
+                    GameObject grenadeGO = (GameObject)Instantiate(grenade, new Vector3(nozzleTransform.position.x - spawnOffsetX, nozzleTransform.position.y, nozzleTransform.position.z), transform.rotation);
                     GrenadeController grenadeC = grenadeGO.GetComponent<GrenadeController>();
-                    grenadeC.setVelocity(-projectileSpeed * new Vector3(transform.right.x + offsetRight, transform.right.y, transform.right.z), grenadeTimeToLive);
+                    grenadeC.setVelocity(-projectileSpeed * new Vector3(transform.right.x + throwOffsetX, transform.right.y, transform.right.z), grenadeTimeToLive);
                 }
                 else
                 {
-                    GameObject grenadeGO = (GameObject)Instantiate(grenade, new Vector3(nozzleTransform.position.x + offsetLeft, nozzleTransform.position.y, nozzleTransform.position.z), transform.rotation);
+                    GameObject grenadeGO = (GameObject)Instantiate(grenade, new Vector3(nozzleTransform.position.x + spawnOffsetX, nozzleTransform.position.y, nozzleTransform.position.z), transform.rotation);
                     GrenadeController grenadeC = grenadeGO.GetComponent<GrenadeController>();
-                    grenadeC.setVelocity(projectileSpeed * new Vector3(transform.right.x + offsetRight, transform.right.y, transform.right.z), grenadeTimeToLive);
+                    grenadeC.setVelocity(projectileSpeed * new Vector3(transform.right.x + throwOffsetX, transform.right.y, transform.right.z), grenadeTimeToLive);
                 }
             }
         }
