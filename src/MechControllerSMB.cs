@@ -620,9 +620,7 @@ public class MechControllerSMB : MonoBehaviour {
     /// and a step of 6.
     /// </summary>
     bool playerInFOV() {
-        Vector2 targetDir = transform.right * faceDir;
-
-        Vector2 ourAngle = targetDir;
+        Vector2 ourAngle = transform.right * faceDir;
 
         if (checkRayHit(ourAngle, targetRayLength)) {
             return true;
