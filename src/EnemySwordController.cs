@@ -556,9 +556,7 @@ public class EnemySwordController : MonoBehaviour
         {
             appliedForce.y = 0;
         }
-        Vector2 newVelocity = new Vector2 (velocity.x + appliedForce.x * Time.deltaTime, velocity.y + appliedForce.y * Time.deltaTime); 
-        velocity.x = newVelocity.x;
-        velocity.y = newVelocity.y;	
+        velocity = new Vector2 (velocity.x + appliedForce.x * Time.deltaTime, velocity.y + appliedForce.y * Time.deltaTime);
 
         // The force decays linearly to zero. appliedStep sets how fast, and the force is never
         // overshot into the opposite direction.

@@ -149,9 +149,7 @@ public class GrenadeController : MonoBehaviour {
 			}
 			velocity.y = 0;
 		}
-		Vector2 newVelocity = new Vector2 (velocity.x + appliedForce.x * Time.deltaTime, velocity.y + appliedForce.y * Time.deltaTime);
-		velocity.x = newVelocity.x;
-		velocity.y = newVelocity.y;
+		velocity = new Vector2 (velocity.x + appliedForce.x * Time.deltaTime, velocity.y + appliedForce.y * Time.deltaTime);
 		appliedForce = Vector2.MoveTowards(appliedForce, Vector2.zero, appliedStep * Time.deltaTime);
 	}
 
