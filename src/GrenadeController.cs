@@ -149,9 +149,7 @@ public class GrenadeController : MonoBehaviour {
 			}
 			velocity.y = 0;
 		}
-		Vector2 newVelocity = new Vector2 (velocity.x + appliedForce.x * Time.deltaTime, velocity.y + appliedForce.y * Time.deltaTime);
-		velocity.x = newVelocity.x;
-		velocity.y = newVelocity.y;
+		velocity = new Vector2 (velocity.x + appliedForce.x * Time.deltaTime, velocity.y + appliedForce.y * Time.deltaTime);
 		appliedForce = Vector2.MoveTowards(appliedForce, Vector2.zero, appliedStep * Time.deltaTime);
 	}
 
@@ -201,7 +199,7 @@ public class GrenadeController : MonoBehaviour {
 		if (tag == "Player") {
 			Player scr = col.gameObject.GetComponent<Player>();
 			// killPlayer must report success before the grenade explodes; otherwise it passes on.
-			if (scr.IsAlive() && scr.killPlayer(1, false, col.transform.position)) {
+			if (scr.IsAlive() && scr.killPlayer(Player.DEATH_TYPE_EXPLOAD, false, col.transform.position)) {
 				explosion();
 				Destroy(gameObject);
 			}
@@ -214,7 +212,7 @@ public class GrenadeController : MonoBehaviour {
 			if (shooterSet && shooter != col.gameObject) {
 				EnemyController scr = col.gameObject.GetComponent<EnemyController>();
 				if (!scr.IsDead()) {
-					scr.kill(4, col.transform.position);
+					scr.kill(EnemyController.DEATH_TYPE_EXPLOAD, col.transform.position);
 					explosion();
 					Destroy(gameObject);
 				}
