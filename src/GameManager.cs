@@ -290,14 +290,14 @@ public class GameManager : MonoBehaviour
     string countdownTimer(ref float time)
     {
         time = time - Time.deltaTime;
-        string machineGunTimerValue = "0";
+        string timerValue = "0";
         if (time < 0)
         {
             time = 0;
-            return machineGunTimerValue;
+            return timerValue;
         }
-        machineGunTimerValue = time.ToString("0.0");
-        return machineGunTimerValue;
+        timerValue = time.ToString("0.0");
+        return timerValue;
     }
     public void resetAbilityCooldown()
     {
