@@ -909,7 +909,7 @@ public class GameManager : MonoBehaviour
                 if (levelCompleted && !wonWithSecret)
                 {
                     player.playerWin();
-                    ((Camera)Camera.main).GetComponent<CameraFollow>().setZoomSettingsLevelWin();
+                    Camera.main.GetComponent<CameraFollow>().setZoomSettingsLevelWin();
                 }
 
                 else
