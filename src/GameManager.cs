@@ -629,7 +629,7 @@ public class GameManager : MonoBehaviour
             loadDelay = SWITCH_SCENE_TIME;
             // This is one scene-switch time plus half of one. Activation at 1.875 s comes after
             // the 1.25 s load delay and the 0.75 s fade.
-            switchSceneTime = 1.25f + 0.625f;
+            switchSceneTime = SWITCH_SCENE_TIME + 0.625f;
         }
 
 
