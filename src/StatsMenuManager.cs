@@ -86,7 +86,7 @@ public class StatsMenuManager : MonoBehaviour
 		float totalTime = 0f;
 		
 		// 11 levels for each of the three colours give the 33 used in the totals below.
-		for(int b = 0; b < 11; b++)
+		for(int b = 0; b < GameSavedManager.NUM_OF_LEVELS_FOR_NINJA_TYPE; b++)
 		{
 			//Green levels start here
 			if(gameSavedData.greenLevels[b].levelCompleted())
