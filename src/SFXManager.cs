@@ -52,12 +52,12 @@ public class SFXManager : MonoBehaviour
     public void setSoundFXVolume (float volume)
     {
         GameModeManager.SFX_VOLUME = volume;
-        foreach (AudioSFXController audioSFXC in sfxControllers)
+        foreach (AudioSFXController controller in sfxControllers)
         {
             // Destroyed controllers stay in the list, as in pauseSFX.
-            if (audioSFXC != null)
+            if (controller != null)
             {
-                audioSFXC.setVolume(volume);
+                controller.setVolume(volume);
             }
         }
     }
@@ -70,11 +70,11 @@ public class SFXManager : MonoBehaviour
     //called by game manager to pause and any other controllers if needed
     public void pauseSFX(bool pause)
     {
-        foreach (AudioSFXController audioSFXC in sfxControllers)
+        foreach (AudioSFXController controller in sfxControllers)
         {
             // Destroyed controllers stay in the list and compare equal to null in Unity, so they
             // are skipped.
-            if (audioSFXC == null)
+            if (controller == null)
             {
                 continue;
             }
@@ -82,12 +82,12 @@ public class SFXManager : MonoBehaviour
             {
                 // isPaused only changes if the list holds at least one live controller.
                 isPaused = true;
-                audioSFXC.pause();
+                controller.pause();
             }
             else
             {
                 isPaused = false;
-                audioSFXC.unPause();
+                controller.unPause();
             }
         }
     }
