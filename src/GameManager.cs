@@ -290,14 +290,14 @@ public class GameManager : MonoBehaviour
     string countdownTimer(ref float time)
     {
         time = time - Time.deltaTime;
-        string machineGunTimerValue = "0";
+        string timerValue = "0";
         if (time < 0)
         {
             time = 0;
-            return machineGunTimerValue;
+            return timerValue;
         }
-        machineGunTimerValue = time.ToString("0.0");
-        return machineGunTimerValue;
+        timerValue = time.ToString("0.0");
+        return timerValue;
     }
     public void resetAbilityCooldown()
     {
@@ -629,7 +629,7 @@ public class GameManager : MonoBehaviour
             loadDelay = SWITCH_SCENE_TIME;
             // This is one scene-switch time plus half of one. Activation at 1.875 s comes after
             // the 1.25 s load delay and the 0.75 s fade.
-            switchSceneTime = 1.25f + 0.625f;
+            switchSceneTime = SWITCH_SCENE_TIME + 0.625f;
         }
 
 
@@ -909,7 +909,7 @@ public class GameManager : MonoBehaviour
                 if (levelCompleted && !wonWithSecret)
                 {
                     player.playerWin();
-                    ((Camera)Camera.main).GetComponent<CameraFollow>().setZoomSettingsLevelWin();
+                    Camera.main.GetComponent<CameraFollow>().setZoomSettingsLevelWin();
                 }
 
                 else
