@@ -292,7 +292,7 @@ public class PounderControllerN : MonoBehaviour
 
         if (isLerping)
         {
-            float timeSinceStart = (float)(Time.time - timeStartedLerping);
+            float timeSinceStart = Time.time - timeStartedLerping;
             // This can go past 1 for one frame. Vector3.Lerp clamps it, so the pounder stops
             // exactly at endPosition.
             float percentageComplete = timeSinceStart / animationLength;
