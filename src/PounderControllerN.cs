@@ -337,7 +337,7 @@ public class PounderControllerN : MonoBehaviour
                 // the player, but with the other arguments.
                 if(poundState == DOWN)
                 {                  
-                    if(p.killPlayer(4, false, p.transform.position, null))
+                    if(p.killPlayer(Player.DEATH_TYPE_SMASHED, false, p.transform.position, null))
                     {
                         setHasBlood();
                     }
@@ -345,7 +345,7 @@ public class PounderControllerN : MonoBehaviour
                 // Pounder continously kills you at certain action.
                 else
                 {
-                    p.killPlayer(5, true, p.transform.position, null);
+                    p.killPlayer(Player.DEATH_TYPE_SPIKED, true, p.transform.position, null);
                 }
             }
         }
