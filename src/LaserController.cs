@@ -248,7 +248,7 @@ public class LaserController : MonoBehaviour
             {
                 // Every collider on killMask must carry a Player component.
                 Player player = killhit.collider.gameObject.GetComponent<Player>();
-                player.killPlayer(1, false, player.transform.position, null);
+                player.killPlayer(Player.DEATH_TYPE_EXPLOAD, false, player.transform.position, null);
             }
         }
 
@@ -265,11 +265,11 @@ public class LaserController : MonoBehaviour
                 // Each tag must come with its matching controller on the same collider.
                 if(hit2.collider.tag == "EnemySword")
                 {
-                    hit2.collider.GetComponent<EnemySwordController>().kill(3, hit2.collider.transform.position, null);
+                    hit2.collider.GetComponent<EnemySwordController>().kill(EnemySwordController.DEATH_TYPE_EXPLOAD, hit2.collider.transform.position, null);
                 }
                 else if (hit2.collider.tag == "Enemy")
                 {
-                    hit2.collider.GetComponent<EnemyController>().kill(4, hit2.collider.transform.position);
+                    hit2.collider.GetComponent<EnemyController>().kill(EnemyController.DEATH_TYPE_EXPLOAD, hit2.collider.transform.position);
                 }
                 else if (hit2.collider.tag == "AIPlayer")
                 {
