@@ -231,8 +231,8 @@ public class LaserController : MonoBehaviour
         if (alwaysOn && !activateeC.isActive())
             return;
         
-        RaycastHit2D hit2;
-        hit2 = Physics2D.Raycast(transform.position, transform.right, lengthOfLineRenderer, layerMask);
+        RaycastHit2D beamHit;
+        beamHit = Physics2D.Raycast(transform.position, transform.right, lengthOfLineRenderer, layerMask);
 
         Vector2 endPoint;
 
@@ -240,9 +240,9 @@ public class LaserController : MonoBehaviour
         if(state == ACTIVE_STATE)
         {
             RaycastHit2D killhit;
-            // The kill ray stops at hit2.distance, so nothing behind the first blocking collider
+            // The kill ray stops at beamHit.distance, so nothing behind the first blocking collider
             // is killed; with nothing blocking it runs the beam's full length.
-            killhit = Physics2D.Raycast(transform.position, transform.right, hit2 ? hit2.distance : lengthOfLineRenderer, killMask);
+            killhit = Physics2D.Raycast(transform.position, transform.right, beamHit ? beamHit.distance : lengthOfLineRenderer, killMask);
 
             if(killhit)
             {
@@ -252,28 +252,28 @@ public class LaserController : MonoBehaviour
             }
         }
 
-        if (hit2)
+        if (beamHit)
         {
             // The end point is pushed hitOffset (0.3) past the hit so the beam visibly reaches
             // into the surface.
-            endPoint = hit2.point + new Vector2(transform.right.x * hitOffset, transform.right.y * hitOffset);
-            lazerEmitter.transform.position = hit2.point;
+            endPoint = beamHit.point + new Vector2(transform.right.x * hitOffset, transform.right.y * hitOffset);
+            lazerEmitter.transform.position = beamHit.point;
 
             if (state == ACTIVE_STATE)
             {
                 lazerHitC.turnOnLazerHit(true);
                 // Each tag must come with its matching controller on the same collider.
-                if(hit2.collider.tag == "EnemySword")
+                if(beamHit.collider.tag == "EnemySword")
                 {
-                    hit2.collider.GetComponent<EnemySwordController>().kill(EnemySwordController.DEATH_TYPE_EXPLOAD, hit2.collider.transform.position, null);
+                    beamHit.collider.GetComponent<EnemySwordController>().kill(EnemySwordController.DEATH_TYPE_EXPLOAD, beamHit.collider.transform.position, null);
                 }
-                else if (hit2.collider.tag == "Enemy")
+                else if (beamHit.collider.tag == "Enemy")
                 {
-                    hit2.collider.GetComponent<EnemyController>().kill(EnemyController.DEATH_TYPE_EXPLOAD, hit2.collider.transform.position);
+                    beamHit.collider.GetComponent<EnemyController>().kill(EnemyController.DEATH_TYPE_EXPLOAD, beamHit.collider.transform.position);
                 }
-                else if (hit2.collider.tag == "AIPlayer")
+                else if (beamHit.collider.tag == "AIPlayer")
                 {
-                    hit2.collider.GetComponent<AIPlayerController>().LazerDeath();
+                    beamHit.collider.GetComponent<AIPlayerController>().LazerDeath();
                 }
             }
             else
