@@ -104,7 +104,7 @@ public class SlidingWallController : MonoBehaviour {
 		if (hit) {
 			if (hit.collider.tag == "Player") {
 				Player player = hit.collider.gameObject.GetComponent<Player> ();
-				player.killPlayer (4, false, player.transform.position);
+				player.killPlayer (Player.DEATH_TYPE_SMASHED, false, player.transform.position);
 			}
 		}
 	}
