@@ -97,9 +97,7 @@ public class SlidingWallController : MonoBehaviour {
 	}
 
 	private void checkForRayHit(Vector3 rayDirection) {
-		Vector3 middleBottomPoint = raycastOrigins.middleBottomPoint;
-
-		RaycastHit2D hit = Physics2D.Raycast (middleBottomPoint, rayDirection, rayCastLength, rayMask);
+		RaycastHit2D hit = Physics2D.Raycast (raycastOrigins.middleBottomPoint, rayDirection, rayCastLength, rayMask);
 
 		if (hit) {
 			if (hit.collider.tag == "Player") {
