@@ -26,12 +26,12 @@ public class SpikeController : MonoBehaviour {
         else if (col.tag == "EnemySword")
         {
             EnemySwordController enemyswordController = col.GetComponent<EnemySwordController>();
-            enemyswordController.kill(8, transform.position, null);
+            enemyswordController.kill(EnemySwordController.DEATH_TYPE_SPIKE, transform.position, null);
         }
         else if (col.tag == "Enemy")
         {
             EnemyController enemyController = col.GetComponent<EnemyController>();
-            enemyController.kill(8, transform.position);
+            enemyController.kill(EnemyController.DEATH_TYPE_SPIKED, transform.position);
         }
     }
 
@@ -66,10 +66,10 @@ public class SpikeController : MonoBehaviour {
         Player player = col.gameObject.GetComponent<Player>();
         // Compares absolute speed so fast falls and fast horizontal hits both count.
         if (Mathf.Abs(player.velocity.x) > xVelocityExpload || Mathf.Abs(player.velocity.y) > yVelocityExpload) {
-            if (player.killPlayer(11, false, col.transform.position))
+            if (player.killPlayer(Player.DEATH_TYPE_EXPLOAD_SPIKED, false, col.transform.position))
                 setHasBlood();
         } else {
-            if (player.killPlayer(5, true, col.transform.position))
+            if (player.killPlayer(Player.DEATH_TYPE_SPIKED, true, col.transform.position))
                 setHasBlood();
         }
     }
