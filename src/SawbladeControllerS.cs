@@ -36,7 +36,7 @@ public class SawbladeControllerS : MonoBehaviour
             EnemyController enemyController = col.GetComponent<EnemyController>();
             if (!enemyController.IsDead())
             {
-                enemyController.kill(7, col.transform.position);
+                enemyController.kill(EnemyController.DEATH_TYPE_SAW_BLADE, col.transform.position);
                 collisionOccuredSaw(true);
             }
         }
@@ -45,7 +45,7 @@ public class SawbladeControllerS : MonoBehaviour
             EnemySwordController enemyswordController = col.GetComponent<EnemySwordController>();
             if (!enemyswordController.IsDead())
             {
-                enemyswordController.kill(7, col.transform.position, null);
+                enemyswordController.kill(EnemySwordController.DEATH_TYPE_SAW_BLADE, col.transform.position, null);
                 collisionOccuredSaw(true);
             }
         }
@@ -62,7 +62,7 @@ public class SawbladeControllerS : MonoBehaviour
 
 	void killPlayerOnCollision(Collider2D col) {
         Player player = col.gameObject.GetComponent<Player>();
-        if (player.killPlayer(7, false, col.transform.position))
+        if (player.killPlayer(Player.DEATH_TYPE_SAW, false, col.transform.position))
         {
             collisionOccuredSaw(true);
         }
