@@ -153,9 +153,7 @@ public class ConveryorController : MonoBehaviour
                             {
                                 AppliedForceManager.Instance.addPlayerMoved(playerNumber);
                                 movedPassengers.Add(hit2d.transform);
-                                float xForceAdded = velocity.x;
-                                float yForceAdded = velocity.y;
-                                passengerMovement.Add(new PassengerMovement(hit2d.transform, new Vector3(xForceAdded, yForceAdded), true));
+                                passengerMovement.Add(new PassengerMovement(hit2d.transform, new Vector3(velocity.x, velocity.y), true));
                             }
                         }
                         
