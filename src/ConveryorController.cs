@@ -128,13 +128,13 @@ public class ConveryorController : MonoBehaviour
         if (velocity.x != 0)
         {
             // Rays cast upward this far from the inset top edge find riders.
-            float verticalATip = 0.12f;
+            float rayLength = 0.12f;
 
             for (int i = 0; i < verticalRayCount; ++i)
             {
                 Vector2 rayOrigin = raycastOrigins.topLeft;
                 rayOrigin += Vector2.right * (verticalRaySpacing * i);
-                RaycastHit2D hit2d = Physics2D.Raycast(rayOrigin, Vector2.up, verticalATip, passengerMask);
+                RaycastHit2D hit2d = Physics2D.Raycast(rayOrigin, Vector2.up, rayLength, passengerMask);
 
                 if (hit2d)
                 {
