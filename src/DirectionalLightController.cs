@@ -153,11 +153,11 @@ public class DirectionalLightController : MonoBehaviour {
 
     private void lerpLightIntensity(float toValue)
     {
-        float t = lightC.intensity;
+        float intensity = lightC.intensity;
         // The lerp factor is a per-frame fraction, so the fade eases in and may not reach its
         // target before the phase ends; ON and OFF then set the exact value.
-        t = Mathf.Lerp(t, toValue, lerpSpeed * Time.deltaTime);
-        lightC.intensity = t;
+        intensity = Mathf.Lerp(intensity, toValue, lerpSpeed * Time.deltaTime);
+        lightC.intensity = intensity;
     }
 
 }
