@@ -65,12 +65,12 @@ public class LightningController : MonoBehaviour {
 
     private void ResizeSpriteToScreen()
     {
-        Vector3 s = new Vector3(1, 1, 1);
-        s.y = orthoSize + 2;
+        Vector3 scale = new Vector3(1, 1, 1);
+        scale.y = orthoSize + 2;
         // The scale follows the camera's ortho size so the flash spans the view, e.g. size 5 gives
         // y 7 and x about 3.18.
-        s.x = s.y / 2.2f;
+        scale.x = scale.y / 2.2f;
 
-        transform.localScale = s;
+        transform.localScale = scale;
     }
 }
