@@ -15,7 +15,7 @@ public class LightSpriteController : MonoBehaviour {
     public float verticalOffset;
     public float pointLightNegOffset = 2;
 
-    private Light lightGO;
+    private Light lightC;
 
 	// Use this for initialization
 	void Start () {
@@ -23,13 +23,13 @@ public class LightSpriteController : MonoBehaviour {
         {
             GameObject pGO = Instantiate(pointLight, new Vector3(transform.position.x, transform.position.y + verticalOffset, transform.position.z - pointLightNegOffset), transform.rotation) as GameObject;
             pGO.transform.parent = transform;
-            lightGO = pGO.GetComponent<Light>();
-            lightGO.range = pointLightRange;
+            lightC = pGO.GetComponent<Light>();
+            lightC.range = pointLightRange;
             // The intensity comes from GameManager, so pointLightIntesity has no effect here.
-            lightGO.intensity = GameManager.Instance.pointLightIntensity;
+            lightC.intensity = GameManager.Instance.pointLightIntensity;
             if (!pointLightOn)
             {
-                lightGO.enabled = false;
+                lightC.enabled = false;
             }
         }
 		
@@ -38,15 +38,15 @@ public class LightSpriteController : MonoBehaviour {
     public void enablePointLight(bool enable)
     {
         // Does nothing before Start has made the light, or when no light is added.
-        if(addPointLight && lightGO != null)
+        if(addPointLight && lightC != null)
         {
             if(enable)
             {
-                lightGO.enabled = true;
+                lightC.enabled = true;
             }
             else
             {
-                lightGO.enabled = false;
+                lightC.enabled = false;
             }
         }
     }
