@@ -30,7 +30,7 @@ public class PressurePlateController : MonoBehaviour {
     public AudioClip clickClip;
 
     Animator myAnimator;
-    int state = 0;
+    int state = IDLE;
     public bool setActive = true;
     bool currentActivateState;
 
