@@ -35,7 +35,7 @@ public class DoorController : MonoBehaviour {
 	private const float animationTime = 0.5f;
 	private float waitForTime;
 
-	private int DoorState = 0;
+	private int DoorState = DOOR_IDLE;
 
 	private const float offsetDistance = 0.25f;
 	
