@@ -128,13 +128,13 @@ public class ConveryorController : MonoBehaviour
         if (velocity.x != 0)
         {
             // Rays cast upward this far from the inset top edge find riders.
-            float verticalATip = 0.12f;
+            float rayLength = 0.12f;
 
             for (int i = 0; i < verticalRayCount; ++i)
             {
                 Vector2 rayOrigin = raycastOrigins.topLeft;
                 rayOrigin += Vector2.right * (verticalRaySpacing * i);
-                RaycastHit2D hit2d = Physics2D.Raycast(rayOrigin, Vector2.up, verticalATip, passengerMask);
+                RaycastHit2D hit2d = Physics2D.Raycast(rayOrigin, Vector2.up, rayLength, passengerMask);
 
                 if (hit2d)
                 {
@@ -153,9 +153,7 @@ public class ConveryorController : MonoBehaviour
                             {
                                 AppliedForceManager.Instance.addPlayerMoved(playerNumber);
                                 movedPassengers.Add(hit2d.transform);
-                                float xForceAdded = velocity.x;
-                                float yForceAdded = velocity.y;
-                                passengerMovement.Add(new PassengerMovement(hit2d.transform, new Vector3(xForceAdded, yForceAdded), true));
+                                passengerMovement.Add(new PassengerMovement(hit2d.transform, new Vector3(velocity.x, velocity.y), true));
                             }
                         }
                         

@@ -97,14 +97,12 @@ public class SlidingWallController : MonoBehaviour {
 	}
 
 	private void checkForRayHit(Vector3 rayDirection) {
-		Vector3 middleBottomPoint = raycastOrigins.middleBottomPoint;
-
-		RaycastHit2D hit = Physics2D.Raycast (middleBottomPoint, rayDirection, rayCastLength, rayMask);
+		RaycastHit2D hit = Physics2D.Raycast (raycastOrigins.middleBottomPoint, rayDirection, rayCastLength, rayMask);
 
 		if (hit) {
 			if (hit.collider.tag == "Player") {
 				Player player = hit.collider.gameObject.GetComponent<Player> ();
-				player.killPlayer (4, false, player.transform.position);
+				player.killPlayer (Player.DEATH_TYPE_SMASHED, false, player.transform.position);
 			}
 		}
 	}
